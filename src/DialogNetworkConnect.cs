@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using CommonLib;
 
 /// <summary>
 /// Network-error dialog with retry or return to title. It also forwards server calls, sending every

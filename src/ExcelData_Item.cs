@@ -177,7 +177,8 @@ public class ExcelData_Item {
 		ARMOR,
 		GAUNTLET,
 		SHOES,
-		CONSUME
+		CONSUME,
+		CARD		// カード（専用シート）
 	}
 	
 	public enum Element {

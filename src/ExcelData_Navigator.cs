@@ -174,6 +174,16 @@ public class ExcelData_Navigator {
 		Init = 99
 	}
 	
+	// チュートリアル進行の保存枠（SceneType - 8）
+	public enum TutorialType {
+		GACHA = (int)SceneType.TutorialGacha - 8
+	}
+	
+	public enum TutorialStepType {
+		GENERAL,	// 未表示
+		FIN			// 表示済み
+	}
+	
 	public enum ExCalc {
 		None = 0,
 		SpGaugeMax,		// SPゲージ最大

@@ -1,7 +1,7 @@
 using CommonLib;
 using UnityEngine;
 using System.Collections.Generic;
-using ExcelData_DungeonArea;
+using static ExcelData_DungeonArea;
 
 /// <summary>
 /// 初期化やリセット処理の定義

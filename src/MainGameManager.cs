@@ -2,11 +2,11 @@ using CommonLib;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ExcelData_Enemy;
-using ExcelData_Skill;
-using ExcelData_DungeonArea;
-using ExcelData_Navigator;
-using ExcelData_Item;
+using static ExcelData_Enemy;
+using static ExcelData_Skill;
+using static ExcelData_DungeonArea;
+using static ExcelData_Navigator;
+using static ExcelData_Item;
 
 public partial class MainGameManager : Singleton<MainGameManager>
 {
@@ -1226,7 +1226,7 @@ public partial class MainGameManager : Singleton<MainGameManager>
 					AudioManager.Instance.StopBgm(true);
 					AudioManager.Instance.PlayBgm(AudioManager.BGM.Clear,false);
 					if( is_tutorial ){
-						SaveDataManager.Instance.SetTutorialData(0,TutorialState.DisplayStatus.CLEAR);
+						SaveDataManager.Instance.SetTutorialData(0,(int)TutorialState.DisplayStatus.CLEAR);
 					}
 
 					TaskManager.WaitAfterExec (0.5f,()=>{

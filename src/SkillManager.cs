@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using ExcelData_Skill;
-using ExcelData_Item;
-using ExcelData_Enemy;
+using static ExcelData_Skill;
+using static ExcelData_Item;
+using static ExcelData_Enemy;
 
 /// <summary>
 /// スキル計算
