@@ -160,7 +160,7 @@ public static class Shell
 				else if (c is UniWebView)
 				{
 					var w = (UniWebView)c;
-					sb.AppendLine("[web view] " + PathOf(go.transform) + (w.IsShown ? " shown" : " hidden") + " url=" + w.url + (w.LoadedHtml != null ? " html=" + w.LoadedHtml : ""));
+					sb.AppendLine("[web view] " + PathOf(go.transform) + (w.IsShown ? " shown" : " hidden") + " url=" + w.url + (w.LoadedHtml != null ? " html=" + w.LoadedHtml.Trim() : ""));
 				}
 			}
 		}

@@ -1,10 +1,9 @@
 // Stand-in for iTween (the tweening library, global class iTween): each call adds an iTween component to the
 // target that, after "delay", moves a value to its end over "time" seconds of the simulated clock and calls the
-// "onupdate"/"oncomplete" methods the hash names by SendMessage, as the real one does. Easing is linear.
+// "onupdate"/"oncomplete" methods the hash names by SendMessage, as the real one does. Easing is linear (the game
+// reads only end values and callbacks).
 using System;
 using System.Collections;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -31,7 +30,6 @@ public class iTween : MonoBehaviour
 	// 開始時に取る値: 0 = 始点, 1 = 終点
 	private Vector3 v0, v1;
 	private Quaternion q0;
-	private Color c0, c1;
 	private Renderer[] renderers;
 	private Color[] rendererStart;
 
@@ -210,7 +208,7 @@ public class iTween : MonoBehaviour
 				v1 = Target(args["amount"], Vector3.zero);
 				break;
 			case "colorto":
-				renderers = Array.FindAll(GetComponentsInChildren<Renderer>(), r => r.material != null);
+				renderers = GetComponentsInChildren<Renderer>();
 				rendererStart = new Color[renderers.Length];
 				for (int i = 0; i < renderers.Length; i++)
 				{
@@ -297,7 +295,7 @@ public class iTween : MonoBehaviour
 			case "colorto":
 				for (int i = 0; i < renderers.Length; i++)
 				{
-					if (renderers[i] != null && renderers[i].material != null)
+					if (renderers[i] != null)
 					{
 						renderers[i].material.color = Color.Lerp(rendererStart[i], EndColor(rendererStart[i]), p);
 					}
@@ -355,7 +353,8 @@ public class iTween : MonoBehaviour
 	}
 	#endregion
 
-	#region 呼び出し（SendMessage と同じく、対象の全コンポーネントの同名メソッドを非公開も含めて呼ぶ）
+	#region 呼び出し
+	// 本物と同じく対象（既定はこの GameObject）へ SendMessage する
 	private void CallBack(string callbackType, object value)
 	{
 		if (!args.Contains(callbackType))
@@ -369,38 +368,7 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		GameObject target = args[callbackType + "target"] as GameObject ?? gameObject;
-		foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
-		{
-			MethodInfo m = FindMethod(behaviour.GetType(), name);
-			if (m == null)
-			{
-				continue;
-			}
-			ParameterInfo[] ps = m.GetParameters();
-			try
-			{
-				m.Invoke(behaviour, ps.Length == 0 ? null : new object[] { value });
-			}
-			catch (TargetInvocationException e)
-			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
-		}
-	}
-
-	private static MethodInfo FindMethod(Type type, string name)
-	{
-		for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
-		{
-			foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (m.Name == name && m.GetParameters().Length <= 1)
-				{
-					return m;
-				}
-			}
-		}
-		return null;
+		target.SendMessage(name, value, SendMessageOptions.DontRequireReceiver);
 	}
 	#endregion
 }
