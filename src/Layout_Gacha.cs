@@ -277,12 +277,12 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 		if (SaveDataManager.Fp < GACHA_FP_UNIT)
 		{
 			//FP不足
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.ERROR_FINISH, StringTable.SHORTAGE_FP, ()=>{}, null, null);
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close, StringTable.SHORTAGE_FP, ()=>{}, null, null);
 		}
 		else
 		{
 			//ガチャ確認
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.BUSY_WINDOW, StringTable.LAYOUT_GACHA_FRIEND_SINGLE_CONFIRM.Replace("<num>", GACHA_FP_UNIT.ToString()),
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Confirm, StringTable.LAYOUT_GACHA_FRIEND_SINGLE_CONFIRM.Replace("<num>", GACHA_FP_UNIT.ToString()),
 				() =>
 				{
 					//バリア開始
@@ -316,12 +316,12 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 		if (SaveDataManager.Fp < GACHA_FP_UNIT * cnt_lottery)
 		{
 			//FP不足
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.ERROR_FINISH, StringTable.SHORTAGE_FP, ()=>{}, null, null);
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close, StringTable.SHORTAGE_FP, ()=>{}, null, null);
 		}
 		else
 		{
 			//ガチャ確認
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.BUSY_WINDOW, 
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Confirm, 
 				StringTable.LAYOUT_GACHA_FRIEND_MULTI_CONFIRM.Replace("<num>", (GACHA_FP_UNIT * cnt_lottery).ToString()).Replace("<cnt>", cnt_lottery.ToString()),
 				() =>
 				{
@@ -434,12 +434,12 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 		if (SaveDataManager.Orb < GACHA_CURRENCY_UNIT)
 		{
 			//贄不足
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.ERROR_FINISH, StringTable.SHORTAGE_DP, ()=>{}, null, null);
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close, StringTable.SHORTAGE_DP, ()=>{}, null, null);
 		}
 		else
 		{
 			//ガチャ確認
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.BUSY_WINDOW, StringTable.LAYOUT_GACHA_ORB_SINGLE_CONFIRM.Replace("<num>", GACHA_CURRENCY_UNIT.ToString()),
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Confirm, StringTable.LAYOUT_GACHA_ORB_SINGLE_CONFIRM.Replace("<num>", GACHA_CURRENCY_UNIT.ToString()),
 				() =>
 				{
 					//バリア開始
@@ -489,12 +489,12 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 		if (SaveDataManager.Orb < GACHA_CURRENCY_UNIT * cnt_lottery)
 		{
 			//贄不足
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.ERROR_FINISH, StringTable.SHORTAGE_DP, ()=>{}, null, null);
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close, StringTable.SHORTAGE_DP, ()=>{}, null, null);
 		}
 		else
 		{
 			//ガチャ確認
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.BUSY_WINDOW, 
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Confirm, 
                                                                           StringTable.LAYOUT_GACHA_ORB_MULTI_CONFIRM.Replace("<num>", (GACHA_CURRENCY_UNIT * cnt_lottery).ToString()).Replace("<cnt>", cnt_lottery.ToString()),
 				() =>
 				{
@@ -601,7 +601,7 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 	{
 		//装備スロットが足りないとき
 		if (SaveDataManager.ItemEquipSlotCurrent > SaveDataManager.ItemEquipSlotMax) {
-			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.OK_FUNC_CANCEL,
+			CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Slot_Select,
 				StringTable.SHOTAGE_ITEM_EQUIP_SLOT,
 				() => {},
 				() => {
@@ -618,7 +618,7 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 		//消耗品スロットが足りないとき(アイテム検索の時は処理を通る)
 		if (SaveDataManager.ItemConsumeSlotCurrent > SaveDataManager.ItemConsumeSlotMax) {
 			if (_is_item_slot) {
-				CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.OK_FUNC_CANCEL,
+				CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Slot_Select,
 					StringTable.SHOTAGE_ITEM_CONSUME_SLOT,
 					() => {},
 					() => {

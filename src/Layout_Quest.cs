@@ -678,7 +678,7 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 	/// </summary>
 	public override bool DoBack()
 	{
-		if(	CommonLib.Singleton<Scene_Home>.Instance.CurrentRoot == Scene_Home.Root.ROOT )
+		if(	CommonLib.Singleton<Scene_Home>.Instance.CurrentRoot == Scene_Home.Root.Home )
 		{
 			if(type_layout != LayoutType.DungeonSelect)
 			{

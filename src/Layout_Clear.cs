@@ -1,0 +1,135 @@
+using UnityEngine;
+using CommonLib;
+
+/// <summary>
+/// クエストクリア: 得た経験値・ゴールド・アイテムを出し、ボーナス (広告で 2 倍) を勧め、
+/// 次へで持ち帰ってホームへ戻る
+/// </summary>
+public class Layout_Clear : BaseTask
+{
+	// プレイヤーの経験値 (PlayerManager に無いのでここで持つ): 今のレベルで溜めた分
+	private const string KEY_PLAYER_EXP = "DATA_PLAYER_EXP";
+	private const int EXP_PER_LEVEL = 100;		// 次のレベルまで = レベル x 100
+
+	public UILabel label_exp;
+	public UILabel label_gold;
+	public UILabel label_item;
+	public GameObject obj_button_bonus;
+	public BoxCollider col_next;
+	public DialogQuestExtraBonus dialog_bonus;
+
+	private bool is_bonus_init;
+
+	public void SetData(int _exp, int _gold)
+	{
+		label_exp.text = _exp.ToString();
+		label_gold.text = _gold.ToString();
+		label_item.text = MainGameManager.ListCurrentItem.Count.ToString();
+		obj_button_bonus.SetActive(true);
+		col_next.enabled = true;
+		is_bonus_init = false;
+	}
+
+	// ボーナスを両方受け取ったらボタンを消す
+	public void CloseBonus()
+	{
+		obj_button_bonus.SetActive(false);
+	}
+
+	// ボーナスで 2 倍になった値を出す
+	public override void DoUpdate()
+	{
+		if (!gameObject.activeSelf)
+		{
+			return;
+		}
+		label_exp.text = MainGameManager.CurrentExp.ToString();
+		label_gold.text = MainGameManager.CurrentGold.ToString();
+	}
+
+	public void OnClickBonus()
+	{
+		// 2 回目からは受け取った状態のまま開き直す
+		if (is_bonus_init)
+		{
+			dialog_bonus.ReOpen();
+		}
+		else
+		{
+			dialog_bonus.Init();
+			is_bonus_init = true;
+		}
+		dialog_bonus.ActClose = () =>
+		{
+			dialog_bonus._CommonClose();
+			dialog_bonus.gameObject.SetActive(false);
+		};
+		dialog_bonus.gameObject.SetActive(true);
+		dialog_bonus._CommonOpen();
+	}
+
+	public void OnClickNext()
+	{
+		col_next.enabled = false;
+		int level = PlayerManager.BaseStatus.level;
+		Commit();
+		if (PlayerManager.BaseStatus.level > level)
+		{
+			DialogManager.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close,
+				StringTable.QUEST_LEVEL_UP.Replace("<level>", PlayerManager.BaseStatus.level.ToString()),
+				() => { ReturnHome(MainGameManager.Result.Success); });
+		}
+		else
+		{
+			ReturnHome(MainGameManager.Result.Success);
+		}
+	}
+
+	// 得たものを持ち帰る
+	private void Commit()
+	{
+		SaveDataManager.Gold += MainGameManager.CurrentGold;
+		foreach (int id in MainGameManager.ListCurrentItem)
+		{
+			ItemManager.Add(id);
+			if (DatabaseManager.Item.GetItemDataAtId(id).type == ExcelData_Item.Type.MONSTER)
+			{
+				AchievementManager.AddAchievementData(AchievementManager.Type.MonsterSphere, 1);
+			}
+		}
+		AchievementManager.AddAchievementData(AchievementManager.Type.QuestClear, 1);
+		AddPlayerExp(MainGameManager.CurrentExp);
+		Singleton<SaveDataManager>.Instance.Save();
+	}
+
+	// レベルが上がったらスタミナを全回復
+	private static void AddPlayerExp(int _exp)
+	{
+		Status_Player status = PlayerManager.BaseStatus;
+		int exp = PlayerPrefs.GetInt(KEY_PLAYER_EXP, 0) + _exp;
+		while (exp >= status.level * EXP_PER_LEVEL)
+		{
+			exp -= status.level * EXP_PER_LEVEL;
+			status.level++;
+			SaveDataManager.Stamina = Singleton<PlayerManager>.Instance.CalcCurrentStamina();
+		}
+		PlayerPrefs.SetInt(KEY_PLAYER_EXP, exp);
+	}
+
+	/// <summary>
+	/// 暗転してホームへ戻る。結果はホームのナビゲーターが読む
+	/// </summary>
+	public static void ReturnHome(MainGameManager.Result _result)
+	{
+		ScreenManager.FadeIn(0.3f, ScreenManager.FadeColor.Black);
+		ScreenManager.WaitFadeAfterExec(() =>
+		{
+			MainGameManager.CameraFilterMono = false;
+			MainGameManager.QuestResult = _result;
+			Scene_Home.SetRoot(Scene_Home.Root.Home);
+			Scene_Home.Instance.OnClickHome();
+			Singleton<AudioManager>.Instance.PlayBgm(AudioManager.BGM.Home, true);
+			ScreenManager.FadeOut(0.3f, ScreenManager.FadeColor.Black);
+		});
+	}
+}
