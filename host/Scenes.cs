@@ -7,8 +7,10 @@ public static class Scenes
 	public const string WebViewTop = "WebViewTop";
 	public const string LocalHTML = "LocalHTML";
 
-	// 起動時のシーン (ビルド番号 0 のシーンができるまではウェブビューのデモ)
-	public const string Default = WebViewTop;
+	public const string Title = "Title";
+
+	// 起動時のシーン (ビルド番号 0)
+	public const string Default = Title;
 
 	static bool registered;
 
@@ -19,6 +21,7 @@ public static class Scenes
 			return;
 		}
 		registered = true;
+		EngineHost.RegisterScene(Title, 0, TitleScene.Build);
 		EngineHost.RegisterScene(WebViewTop, 1, BuildWebViewTop);
 		EngineHost.RegisterScene(LocalHTML, 2, BuildLocalHTML);
 	}

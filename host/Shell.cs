@@ -168,7 +168,7 @@ public static class Shell
 		{
 			foreach (var l in go.GetComponents<UILabel>())
 			{
-				if (l.enabled && !string.IsNullOrEmpty(l.text))
+				if (l.enabled && l.alpha > 0.01f && !string.IsNullOrEmpty(l.text))
 				{
 					sb.AppendLine(PathOf(go.transform) + ": " + l.text.Replace("\n", " / "));
 				}

@@ -1,0 +1,270 @@
+// The scene "Title" (build index 0): the objects of the game's scene, wired as the editor holds them.
+// References that the code indexes by meaning are wired here; every other one is a blank placeholder.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityStandardAssets.ImageEffects;
+
+public static class TitleScene
+{
+	// 並びに意味のある配列の要素数
+	static readonly Dictionary<string, int> counts = new Dictionary<string, int>
+	{
+		{ "Scene_Home.array_sp_frame", 10 },
+		{ "DialogCommonMessage.array_root", 5 },
+		{ "DialogWebView.webViewList", 4 },
+		{ "DialogSortSetting.array_sp_frame", 5 }, { "DialogSortSetting.array_button", 5 },
+		{ "UiMainGame.array_sp_menu_frame", 5 }, { "UiMainGame.array_sp_menu_caption", 5 },
+		{ "UiMainGame.array_menu_button_col", 5 }, { "UiMainGame.array_col_menu", 5 }, { "UiMainGame.array_danger_frame", 2 },
+		{ "Window_WeaponSet.array_root_weapon", 3 }, { "Window_WeaponSet.array_sp_frame", 3 },
+		{ "Window_WeaponSet.array_slider_sp", 3 }, { "Window_WeaponSet.array_col_weapon", 3 },
+		{ "Window_Equip.array_button_slot", 8 }, { "Window_Equip.array_sp_slot_frame", 8 },
+		{ "Window_Item.array_sp_tab", 2 },
+		{ "Window_Parameter.array_label_status", 7 }, { "Window_Parameter.array_label_fx", 7 },
+		{ "Layout_Alloc.array_label_add", 7 }, { "Layout_Alloc.array_button_add", 7 }, { "Layout_Alloc.array_button_sub", 7 },
+		{ "Layout_BattlePlayerStatus.array_sp_aliment", 5 },
+		{ "EnemyDataInfo.array_sp_aliment", 5 }, { "EnemyDataInfo.array_sp_debuff", 5 },
+		{ "Window_SkillLog.array_root_widget", 3 }, { "Window_SkillLog.array_sp_frame", 3 }, { "Window_SkillLog.array_log", 3 },
+		{ "Layout_Bar.array_sp_tab", 4 }, { "Layout_Bar.array_label_tab", 4 },
+		{ "Layout_LegionBranch.array_sp_tab", 4 }, { "Layout_LegionBranch.array_label_tab", 4 },
+		{ "Layout_Gacha.array_obj_root", 3 }, { "Layout_Gacha.array_item", 11 },
+		{ "Layout_Shop.array_button_iab", 5 },
+		{ "Layout_Menu.array_obj_root", 3 },
+		{ "Layout_Select.array_label_up", 5 },
+		{ "Item_Detail.array_label_skill_name", 3 }, { "Item_Detail.array_label_skill_text", 3 },
+		{ "Quest_Friend_Row.array_weapon_item", 3 }, { "Quest_Friend_Row.array_label_lv", 3 }, { "Quest_Friend_Row.array_friend_obj", 2 },
+		{ "OtherPlayer_List_Row.array_obj_root_button", 4 },
+		{ "TitleAnimation.charaList", 2 }, { "TitleAnimation.moveList", 2 },
+		{ "ColosseumBattle.array_player", 5 }, { "ColosseumBattle.array_rival", 5 },
+		{ "ColosseumSetting.array_piece", 5 }, { "ColosseumAnimeEffect.Effect", 6 },
+		{ "GachaManager.array_obj_sphere", 4 },
+		{ "MiniGameMain.card_position_anchor", 12 }, { "MiniGameMain.card_position_anchor_2", 12 }, { "MiniGameMain.card_position_anchor_3", 12 },
+		{ "CoinAnimationScript.coins", 3 },
+	};
+
+	public static void Build()
+	{
+		SceneBuilder.Counts = counts;
+		Prefabs();
+		var b = new SceneBuilder();
+
+		// カメラとライト
+		var cam_root = b.Root("Root_MainCamera");
+		var cam = b.Child(cam_root, "Main Camera");
+		cam.tag = "MainCamera";
+		b.Add<Camera>(cam);
+		b.Add<Animator>(cam);
+		b.Add<Grayscale>(cam).enabled = false;
+		b.Root("Light_Directional");
+
+		// 常駐するマネージャ
+		var sys = b.Root("System");
+		b.Add<SaveDataManager>(b.Child(sys, "SaveDataManager"));
+		b.Add<PlayerManager>(b.Child(sys, "PlayerManager"));
+		var item_manager = b.Add<ItemManager>(b.Child(sys, "ItemManager"));
+		b.Add<NiftyNetwork>(b.Child(sys, "NiftyNetwork"));
+		b.Add<AudioManager>(b.Child(sys, "AudioManager"));
+		b.Add<ColosseumAudio>(b.Child(sys, "ColosseumAudio"));
+		b.Add<InputManager>(b.Child(sys, "InputManager"));
+		b.Add<SkillManager>(b.Child(sys, "SkillManager"));
+		b.Add<BattleManager>(b.Child(sys, "BattleManager"));
+		b.Add<EnemyBehaviorManager>(b.Child(sys, "EnemyBehaviorManager"));
+		var enemy = b.Child(sys, "EnemyManager");
+		b.Add<EnemyManager>(enemy, ("obj_root_enemy", b.Child(enemy, "Root_Enemy")), ("obj_root_shadow", b.Child(enemy, "Root_Shadow")));
+		var main_game = b.Child(sys, "MainGameManager");
+		b.Add<MainGameManager>(main_game, ("obj_root_map", b.Child(main_game, "Root_Map")), ("obj_root_dynamic", b.Child(main_game, "Root_Dynamic")));
+		b.Add<AdManager>(b.Child(sys, "AdManager"));
+
+		// UI
+		var ui = b.Root("UI Root");
+		b.Add<UIRoot>(ui);
+		b.Add<Camera>(ui);
+		var ui_camera = b.Add<UICamera>(ui);
+		var panel = b.Child(ui, "Panel");
+		b.Add<UIPanel>(panel);
+		var screen = b.Add<ScreenManager>(ui, ("obj_panel_root", panel), ("sp_fade", Sprite(b, ui, "Fade", false)),
+			("obj_touch_block", b.Child(ui, "TouchBlock", false)), ("obj_load_tips", b.Child(ui, "LoadTips", false)));
+
+		Title(b, panel, Home(b, panel));
+		Dialogs(b, panel);
+		b.Done();
+
+		// どこからも登録されないマネージャをタスクに登録する (DialogManager は自分で登録する)
+		TaskManager.Add(item_manager);
+		TaskManager.Add(MainGameManager.Instance);
+		TaskManager.Add(InputManager.Instance);
+		TaskManager.Add(BattleManager.Instance);
+		TaskManager.Add(EnemyManager.Instance);
+		TaskManager.Add(PlayerManager.Instance);
+	}
+
+	static GameObject Sprite(SceneBuilder b, GameObject parent, string name, bool active = true)
+	{
+		var go = b.Child(parent, name, active);
+		b.Add<UISprite>(go);
+		return go;
+	}
+
+	static UIButton Button(SceneBuilder b, GameObject parent, string name, MonoBehaviour target, string method, params int[] args)
+	{
+		var go = b.Child(parent, name);
+		b.Add<BoxCollider>(go);
+		var button = b.Add<UIButton>(go);
+		var d = new EventDelegate(target, method);
+		if (args.Length > 0)
+		{
+			d.parameters[0].value = args[0];
+		}
+		button.onClick.Add(d);
+		return button;
+	}
+
+	// タイトル: オープニング、タイトルアニメ、登録画面
+	static void Title(SceneBuilder b, GameObject panel, GameObject home)
+	{
+		var root = b.Child(panel, "Title");
+		var title = b.Add<Scene_Title>(root, ("obj_home", home));
+		var anim_obj = b.Child(root, "TitleAnimation");
+		var anim = b.Add<TitleAnimation>(anim_obj);
+		var start = Button(b, anim_obj, "StartButton", title, "OnClickStart").gameObject;
+		b.Add<UIWidget>(start);
+		SceneBuilder.Set(anim, "buttonObject", start);
+		b.Add<UITexture>(b.Child(anim_obj, "Logo"));
+		var story = EngineHost.NewPrefab("StoryLabel");
+		story.AddComponent<UILabel>();
+		b.Add<TitleOpening>(b.Child(root, "TitleOpening"), ("titleAnim", anim), ("storyLabel", story), ("textSpeed", 60f),
+			("texFadeList", new TitleOpening.TextureFade[0]));
+
+		var reg = b.Child(root, "Register", false);
+		SceneBuilder.Set(title, "obj_register", reg);
+		for (int i = 0; i < 6; i++)
+		{
+			Button(b, reg, "Team" + i, title, "OnClickTeam", i);
+		}
+		var input = b.Add<UIInput>(b.Child(reg, "InputName"));
+		SceneBuilder.Set(title, "input_name", input);
+		Button(b, reg, "OK", title, "OnClickRegister");
+	}
+
+	// ホーム: レイアウト、ウィンドウ、メインゲームと闘技場のルート
+	static GameObject Home(SceneBuilder b, GameObject panel)
+	{
+		var home = b.Child(panel, "Home", false);
+		var root_home = b.Child(home, "Root_Home");
+		var root_main = b.Child(home, "Root_MainGame", false);
+		var root_colosseum = b.Child(home, "Root_Colosseum", false);
+		var common = b.Child(home, "Panel_Common");
+
+		var layouts = new CommonLib.BaseTask[]
+		{
+			b.Add<Layout_Home>(b.Child(root_home, "Layout_Home")),
+			b.Add<Layout_Quest>(b.Child(root_home, "Layout_Quest", false)),
+			b.Add<Layout_Item>(b.Child(root_home, "Layout_Item", false)),
+			b.Add<Layout_Shop>(b.Child(root_home, "Layout_Shop", false)),
+			b.Add<Layout_Gacha>(b.Child(root_home, "Layout_Gacha", false)),
+			b.Add<Layout_Etc>(b.Child(root_home, "Layout_Etc", false)),
+			b.Add<Layout_Colosseum>(b.Child(root_home, "Layout_Colosseum", false)),
+			b.Add<Layout_Bar>(b.Child(root_home, "Layout_Bar", false)),
+			b.Add<Layout_LegionBranch>(b.Child(root_home, "Layout_LegionBranch", false)),
+			b.Add<Layout_Debug>(b.Child(root_home, "Layout_Debug", false)),
+		};
+		var select = b.Child(layouts[(int)Scene_Home.Layout.Item].gameObject, "Layout_Select", false);
+		b.Add<Layout_Select>(select);
+		b.Add<DialogSaleCation>(b.Child(layouts[(int)Scene_Home.Layout.Item].gameObject, "DialogSaleCation", false));
+
+		var window_item = b.Child(common, "Window_Item");
+		b.Add<Window_Item>(window_item);
+		b.Add<Window_Equip>(b.Child(common, "Window_Equip"));
+		b.Add<Window_PlayerStatus>(b.Child(common, "Window_PlayerStatus"));
+		var menu = b.Child(home, "Menu_Home");
+		var scene_home = b.Add<Scene_Home>(home, ("array_obj_layout", layouts), ("obj_item_window", window_item), ("obj_panel_common", common),
+			("obj_root_home", root_home), ("obj_root_maingame", root_main), ("obj_root_colosseum", root_colosseum), ("obj_menu_home", menu));
+		foreach (var m in new[] { "OnClickHome", "OnClickQuest", "OnClickItem", "OnClickShop", "OnClickGacha", "OnClickEtc", "OnClickColosseum", "OnClickBar", "OnClickLegionBranch", "OnClickDebug" })
+		{
+			Button(b, menu, m.Substring(7), scene_home, m);
+		}
+
+		// メインゲーム (ダンジョン) の UI
+		var ui_main = b.Child(root_main, "UiMainGame");
+		b.Add<UiMainGame>(ui_main, ("layout_clear", b.Add<Layout_Clear>(b.Child(ui_main, "Layout_Clear"))),
+			("layout_gameover", b.Add<Layout_GameOver>(b.Child(ui_main, "Layout_GameOver"))));
+		b.Add<Window_Log>(b.Child(ui_main, "Window_Log"));
+		b.Add<Window_SkillLog>(b.Child(ui_main, "Window_SkillLog"));
+		var weapon_set = b.Child(ui_main, "Window_WeaponSet");
+		b.Add<Window_WeaponSet>(weapon_set, ("layout_menu", b.Add<Layout_Menu>(b.Child(weapon_set, "Layout_Menu", false))));
+		b.Add<Layout_ActionButton>(b.Child(ui_main, "Layout_ActionButton"));
+		b.Add<Layout_LoadingAd>(b.Child(panel, "Layout_LoadingAd", false));
+
+		// 闘技場
+		var colosseum = b.Child(root_colosseum, "Colosseum");
+		b.Add<ColosseumBase>(colosseum);
+		b.Add<ColosseumManager>(colosseum, ("setting", b.Add<ColosseumSetting>(b.Child(colosseum, "Setting", false))),
+			("battle", b.Add<ColosseumBattle>(b.Child(colosseum, "Battle", false))));
+		return home;
+	}
+
+	// ダイアログ (閉じた状態で置く)
+	static void Dialogs(SceneBuilder b, GameObject panel)
+	{
+		var root = b.Child(panel, "Dialogs");
+		var manager = b.Add<DialogManager>(root);
+		var types = new[] { typeof(DialogCommonMessage), typeof(DialogNavigator), typeof(DialogWebView), typeof(DialogItemBuy),
+			typeof(DialogCollectivelyReceive), typeof(DialogBeta), typeof(DialogSystemSetting), typeof(DialogColosseumResult),
+			typeof(DialogGreetingResult), typeof(DialogTogertherResult), typeof(DialogCheerResult), typeof(DialogNetworkConnect) };
+		var fields = new[] { "dialog_common_message", "dialog_navigator", "dialog_web_view", "dialog_item_buy", "dialog_collectively_receive",
+			"dialog_beta", "dialog_system_setting", "dialog_colosseum_result", "dialog_greeting_result", "dialog_togerther_result",
+			"dialog_cheer_result", "dialog_network_connect" };
+		for (int i = 0; i < types.Length; i++)
+		{
+			var go = b.Child(root, types[i].Name, false);
+			SceneBuilder.Set(manager, fields[i], go.AddComponent(types[i]));
+		}
+		var cheer_row = EngineHost.NewPrefab("CheerResultRow");
+		cheer_row.AddComponent<CheerResultRow>();
+		SceneBuilder.Set(manager.dialog_cheer_result, "prefab_cheer_row", cheer_row);
+		SceneBuilder.Set(manager.dialog_collectively_receive, "prefab_cheer_row", cheer_row);
+		var web = manager.dialog_web_view;
+		var views = new UniWebView[4];
+		for (int i = 0; i < views.Length; i++)
+		{
+			var holder = b.Child(b.Child(web.gameObject, "WebRoot" + i), "Holder");
+			views[i] = b.Add<UniWebView>(b.Child(holder, "WebView"));
+		}
+		SceneBuilder.Set(web, "webViewList", views);
+	}
+
+	// Resources.Load と PrefabManager が渡すプレハブ
+	static void Prefabs()
+	{
+		Prefab<Inventory_Item_Row>("Prefab/Inventory_Item_Row", true);
+		Prefab<ItemUnit>("Prefab/ItemUnit", true);
+		Prefab<Inventory_Temp_Row>("Prefab/Inventory_Temp_Row", false);
+		Prefab<Effect_MonsterSphere>("Effect/Effect_Monster_Shpere", false);
+		Prefab<Effect_SphereGet>("Effect/Effect_Sphere_Get", false);
+		Prefab<Effect_Strength_Material>("Effect/Effect_Strength_Material", false);
+		Prefab<Effect_DamageFont>("Effect/Effect_Damage_Font", false);
+		Prefab<Effect_GetItem>("Effect/Effect_Get_Item", false);
+		Prefab<Effect_TuchMask>("Effect/Effect_TouchMask", false);
+		Prefab<TreasureChest>("Dungeon/FieldObject/treasureChest", true).AddComponent<Animator>();
+		Prefab<CoinAnimationScript>("Dungeon/FieldObject/coinBag", true).AddComponent<Animator>();
+		foreach (var e in new[] { "fire", "water", "wind", "dark", "light" })
+		{
+			Prefab<MonsterSphere>("Dungeon/FieldObject/monsterSphere_" + e, true).AddComponent<Animator>();
+		}
+	}
+
+	static GameObject Prefab<T>(string path, bool collider) where T : Component
+	{
+		var go = EngineHost.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
+		if (collider)
+		{
+			go.AddComponent<BoxCollider>();
+		}
+		var c = go.AddComponent<T>();
+		if (c is MonoBehaviour)
+		{
+			SceneBuilder.Fill(c);
+		}
+		EngineHost.RegisterResource(path, go);
+		return go;
+	}
+}
