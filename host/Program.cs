@@ -8,8 +8,19 @@ public static class Program
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
 		Shell.Start(args.Length > 0 ? args[0] : Scenes.Default);
 		string line;
-		while ((line = Console.ReadLine()) != null && Shell.Execute(line))
+		while ((line = Console.ReadLine()) != null)
 		{
+			try
+			{
+				if (!Shell.Execute(line))
+				{
+					break;
+				}
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("Exception: " + (e.InnerException ?? e));
+			}
 		}
 	}
 }

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
+using Object = UnityEngine.Object;
 
 public static class TitleScene
 {
@@ -44,7 +45,7 @@ public static class TitleScene
 	public static void Build()
 	{
 		SceneBuilder.Counts = counts;
-		Prefabs();
+		SceneBuilder.Refs = Prefabs();
 		var b = new SceneBuilder();
 
 		// カメラとライト
@@ -218,8 +219,7 @@ public static class TitleScene
 			var go = b.Child(root, types[i].Name, false);
 			SceneBuilder.Set(manager, fields[i], go.AddComponent(types[i]));
 		}
-		var cheer_row = EngineHost.NewPrefab("CheerResultRow");
-		cheer_row.AddComponent<CheerResultRow>();
+		var cheer_row = Row<CheerResultRow>();
 		SceneBuilder.Set(manager.dialog_cheer_result, "prefab_cheer_row", cheer_row);
 		SceneBuilder.Set(manager.dialog_collectively_receive, "prefab_cheer_row", cheer_row);
 		var web = manager.dialog_web_view;
@@ -232,9 +232,20 @@ public static class TitleScene
 		SceneBuilder.Set(web, "webViewList", views);
 	}
 
-	// Resources.Load と PrefabManager が渡すプレハブ
-	static void Prefabs()
+	// Resources.Load と PrefabManager が渡すプレハブ、リストの行のプレハブ
+	static Dictionary<string, Object> Prefabs()
 	{
+		var refs = new Dictionary<string, Object>
+		{
+			{ "Layout_Quest.prefab_dungeon_row", Row<Quest_Dungeon_Row>() },
+			{ "Layout_Quest.prefab_area_row", Row<Quest_Area_Row>() },
+			{ "Layout_Quest.prefab_friend_row", Row<Quest_Friend_Row>() },
+			{ "Layout_Colosseum.prefab_opponent_row", Row<Opponent_List_Row>() },
+			{ "Layout_LegionBranch.prefab_mission", Row<Mission_Row>() },
+			{ "Layout_LegionBranch.prefab_present", Row<Present_Row>() },
+			{ "Layout_Bar.prefab_row", Row<OtherPlayer_List_Row>() },
+			{ "DialogParameter.prefab_row", Row<DialogParameterNicknameRow>() },
+		};
 		Prefab<Inventory_Item_Row>("Prefab/Inventory_Item_Row", true);
 		Prefab<ItemUnit>("Prefab/ItemUnit", true);
 		Prefab<Inventory_Temp_Row>("Prefab/Inventory_Temp_Row", false);
@@ -250,6 +261,17 @@ public static class TitleScene
 		{
 			Prefab<MonsterSphere>("Dungeon/FieldObject/monsterSphere_" + e, true).AddComponent<Animator>();
 		}
+		return refs;
+	}
+
+	// リストの行: 行のコンポーネント、当たり判定、登場の動き
+	static GameObject Row<T>() where T : MonoBehaviour
+	{
+		var go = EngineHost.NewPrefab(typeof(T).Name);
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<MotionTween>();
+		SceneBuilder.Fill(go.AddComponent<T>());
+		return go;
 	}
 
 	static GameObject Prefab<T>(string path, bool collider) where T : Component

@@ -14,6 +14,13 @@ public static class Play
 	public static void Start(string scene)
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Directory.CreateTempSubdirectory("game").FullName);
+		Environment.SetEnvironmentVariable("GAME_STORE", null);
+		Restart(scene);
+	}
+
+	// The app is started again on the same save.
+	public static void Restart(string scene)
+	{
 		Log = new StringWriter();
 		Console.SetOut(Log);
 		Scenes.Register();
@@ -29,5 +36,46 @@ public static class Play
 		{
 			EngineHost.Step();
 		}
+	}
+
+	// Typed commands, as the host takes them.
+	public static void Do(params string[] lines)
+	{
+		foreach (var line in lines)
+		{
+			Shell.Execute(line);
+		}
+	}
+
+	public static string Screen()
+	{
+		return Shell.Screen();
+	}
+
+	// First start: story, title, registration of a team and a name.
+	public static void Register(int team, string name)
+	{
+		Do("tap TitleOpening.SkipButtonDown", "wait 5", "tap Scene_Title.OnClickStart", "tap Scene_Title.OnClickTeam " + team,
+			"tap UIInput.set_value " + name, "tap Scene_Title.OnClickRegister", "wait 3");
+	}
+
+	// A player who has registered and played the tutorials starts the app again and is at the home.
+	public static void AtHome(string name, Action<NCMB.NCMBObject> server = null)
+	{
+		Start(Scenes.Title);
+		Register(0, name);
+		for (int i = 0; i < 10; i++)
+		{
+			SaveDataManager.Instance.SetTutorialData(i, 1);
+		}
+		SaveDataManager.Instance.Save();
+		if (server != null)
+		{
+			var q = new NCMB.NCMBQuery<NCMB.NCMBObject>("UserData");
+			q.WhereEqualTo(NiftyNetwork.FIELD_USER_NAME, name);
+			q.FindAsync((list, e) => { server(list[0]); list[0].SaveAsync(); });
+		}
+		Restart(Scenes.Title);
+		Do("tap TitleOpening.SkipButtonDown", "wait 5", "tap Scene_Title.OnClickStart", "wait 3");
 	}
 }
