@@ -52,6 +52,8 @@ public static class TitleScene
 		var cam_root = b.Root("Root_MainCamera");
 		var cam = b.Child(cam_root, "Main Camera");
 		cam.tag = "MainCamera";
+		// ルートの少し後ろから前を見る (足元の拾い物とドロップが画面に入り、タップの届く 30 以内)
+		cam.transform.localPosition = new Vector3(0f, 0f, -15f);
 		b.Add<Camera>(cam);
 		b.Add<Animator>(cam);
 		b.Add<Grayscale>(cam).enabled = false;
@@ -186,8 +188,16 @@ public static class TitleScene
 
 		// メインゲーム (ダンジョン) の UI
 		var ui_main = b.Child(root_main, "UiMainGame");
+		// 戦闘のターゲットカーソル: 動く的 (当たり判定と絵) と空振りの面
+		var cursor = b.Child(ui_main, "TargetCursor");
+		var target = b.Child(cursor, "Target");
+		var blank = b.Child(cursor, "Blank");
+		b.Add<BoxCollider>(target);
+		b.Add<BoxCollider>(blank);
+		b.Add<TargetCursor>(cursor, ("obj_tex_target", target), ("sp_target", target), ("call_target", target),
+			("obj_sp_blank", blank), ("call_blank", blank));
 		b.Add<UiMainGame>(ui_main, ("layout_clear", b.Add<Layout_Clear>(b.Child(ui_main, "Layout_Clear"))),
-			("layout_gameover", b.Add<Layout_GameOver>(b.Child(ui_main, "Layout_GameOver"))));
+			("layout_gameover", b.Add<Layout_GameOver>(b.Child(ui_main, "Layout_GameOver"))), ("target_cursor", cursor));
 		b.Add<Window_Log>(b.Child(ui_main, "Window_Log"));
 		b.Add<Window_SkillLog>(b.Child(ui_main, "Window_SkillLog"));
 		var weapon_set = b.Child(ui_main, "Window_WeaponSet");
@@ -255,13 +265,100 @@ public static class TitleScene
 		Prefab<Effect_DamageFont>("Effect/Effect_Damage_Font", false);
 		Prefab<Effect_GetItem>("Effect/Effect_Get_Item", false);
 		Prefab<Effect_TuchMask>("Effect/Effect_TouchMask", false);
-		Prefab<TreasureChest>("Dungeon/FieldObject/treasureChest", true).AddComponent<Animator>();
+		var chest = Prefab<TreasureChest>("Dungeon/FieldObject/treasureChest", true);
+		chest.AddComponent<Animator>();
+		Pick(chest);
 		Prefab<CoinAnimationScript>("Dungeon/FieldObject/coinBag", true).AddComponent<Animator>();
 		foreach (var e in new[] { "fire", "water", "wind", "dark", "light" })
 		{
-			Prefab<MonsterSphere>("Dungeon/FieldObject/monsterSphere_" + e, true).AddComponent<Animator>();
+			var sphere = Prefab<MonsterSphere>("Dungeon/FieldObject/monsterSphere_" + e, true);
+			sphere.AddComponent<Animator>();
+			Pick(sphere);
 		}
+		Dungeon();
 		return refs;
+	}
+
+	// DungeonMap が読むダンジョンの 3D モデル (種類ごとのフォルダに同じ名前で置く)
+	static readonly string[] dungeon_models =
+	{
+		"straight", "bend", "T", "NoPasage", "door", "boss_room", "rock_top01", "rock_top02", "rock_under01", "rock_under02",
+		"rock_under03", "rock_under04", "tree", "tree05", "grass01", "grass02", "grass03", "grass04", "grass05", "grass2",
+		"candlestick", "anubisStatue", "pillar", "pillar_0", "pillar_1", "pillar01", "pillar02", "pillar01_ivy", "pillar02_ivy",
+		"window", "TorchRight", "TorchLeft", "block01", "block02", "sun", "rockframe", "rock01", "rock02", "rock03", "rock04",
+	};
+
+	static void Dungeon()
+	{
+		foreach (var dir in new[] { "Cave", "Forest", "Temple", "Desert", "Tower", "Remains", "River" })
+		{
+			var path = "Dungeon/" + dir + "/";
+			Prefab<ParticleSystem>(path + "mapEffect", false);
+			foreach (var name in dungeon_models)
+			{
+				var model = Model(path + name);
+				if (name == "door")
+				{
+					model.AddComponent<Animator>();
+				}
+			}
+		}
+		// 川の床は水面を子に持つ
+		foreach (var name in new[] { "straight", "bend", "T", "NoPasage" })
+		{
+			Mesh((GameObject)Resources.Load("Dungeon/River/" + name), "River_river");
+		}
+		Model("Dungeon/FieldObject/torch");
+		// タップで拾うもの (InputManager が "_3D" レイヤーの箱に当てて名前で見分ける)
+		for (int i = 0; i < 5; i++)
+		{
+			Pick(Model("Dungeon/FieldObject/crystal" + i));
+			Pick(Model("Dungeon/FieldObject/crystal_big" + i));
+		}
+		Pick(Model("Dungeon/FieldObject/pot"));
+		foreach (var name in new[] { "coinGetEffect_Few", "coinGetEffect_Medium", "coinGetEffect_Many" })
+		{
+			Pick(Prefab<CoinAnimationScript>("Dungeon/FieldObject/" + name, true));
+		}
+		// 硬貨の演出は 1 枚ごとに跳ねる面と光の柱を子に持つ
+		foreach (var name in new[] { "coinGetEffect_Few", "coinGetEffect_Medium", "coinGetEffect_Many", "coinBag" })
+		{
+			var prefab = (GameObject)Resources.Load("Dungeon/FieldObject/" + name);
+			var coins = new GameObject[3];
+			for (int i = 0; i < coins.Length; i++)
+			{
+				coins[i] = new GameObject("coin" + i);
+				coins[i].transform.SetParent(prefab.transform, false);
+				Mesh(coins[i], "coinMesh");
+				new GameObject("lightPillar").transform.SetParent(coins[i].transform, false);
+			}
+			SceneBuilder.Set(prefab.GetComponent<CoinAnimationScript>(), "coins", coins);
+		}
+	}
+
+	// 絵の代わりに色を持つ面 (DungeonMap が sharedMaterial の色を塗る)
+	static GameObject Model(string path)
+	{
+		var go = EngineHost.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
+		Mesh(go, "mesh");
+		EngineHost.RegisterResource(path, go);
+		return go;
+	}
+
+	static void Mesh(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = name };
+	}
+
+	static void Pick(GameObject go)
+	{
+		if (go.GetComponent<BoxCollider>() == null)
+		{
+			go.AddComponent<BoxCollider>();
+		}
+		go.layer = LayerMask.NameToLayer("_3D");
 	}
 
 	// リストの行: 行のコンポーネント、当たり判定、登場の動き
