@@ -10,6 +10,7 @@ public class Layout_Clear : BaseTask
 	// プレイヤーの経験値 (PlayerManager に無いのでここで持つ): 今のレベルで溜めた分
 	private const string KEY_PLAYER_EXP = "DATA_PLAYER_EXP";
 	private const int EXP_PER_LEVEL = 100;		// 次のレベルまで = レベル x 100
+	private const int POINT_PER_LEVEL = 3;		// レベルアップで得る振り分けポイント
 
 	public UILabel label_exp;
 	public UILabel label_gold;
@@ -102,7 +103,7 @@ public class Layout_Clear : BaseTask
 		Singleton<SaveDataManager>.Instance.Save();
 	}
 
-	// レベルが上がったらスタミナを全回復
+	// レベルが上がったらポイントを得てスタミナを全回復
 	private static void AddPlayerExp(int _exp)
 	{
 		Status_Player status = PlayerManager.BaseStatus;
@@ -111,6 +112,7 @@ public class Layout_Clear : BaseTask
 		{
 			exp -= status.level * EXP_PER_LEVEL;
 			status.level++;
+			Layout_Alloc.FreePoint += POINT_PER_LEVEL;
 			SaveDataManager.Stamina = Singleton<PlayerManager>.Instance.CalcCurrentStamina();
 		}
 		PlayerPrefs.SetInt(KEY_PLAYER_EXP, exp);
