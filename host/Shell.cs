@@ -73,24 +73,33 @@ public static class Shell
 			.Where(c => c != null && c.GetType().Name == typeName && (!(c is Behaviour) || ((Behaviour)c).enabled));
 	}
 
-	// NGUI のボタンと同じく、そのハンドラにつながったボタンを押す。ボタンがなければ有効なオブジェクトのハンドラを呼ぶ
+	// NGUI のボタンと同じく、そのハンドラにつながったボタンを押す。ボタンがなければ有効なオブジェクトのハンドラを呼ぶ。
+	// 同じハンドラが並ぶとき (リストの行) は "Type.Method@N" で N 番目 (0 から)
 	public static void Tap(string handler, string arg = null)
 	{
+		int nth = 0;
+		var at = handler.IndexOf('@');
+		if (at >= 0)
+		{
+			nth = int.Parse(handler.Substring(at + 1));
+			handler = handler.Substring(0, at);
+		}
 		var dot = handler.LastIndexOf('.');
 		var type = handler.Substring(0, dot);
 		var method = handler.Substring(dot + 1);
-		foreach (var button in Active("UIButton").Cast<UIButton>())
+		var buttons = Active("UIButton").Cast<UIButton>()
+			.Where(b => b.onClick.Any(d => d.target != null && d.target.GetType().Name == type && d.methodName == method)).ToList();
+		if (arg == null && nth < buttons.Count)
 		{
-			foreach (var d in button.onClick)
+			if (!buttons[nth].isEnabled)
 			{
-				if (d.target != null && d.target.GetType().Name == type && d.methodName == method && arg == null)
-				{
-					EventDelegate.Execute(button.onClick);
-					return;
-				}
+				Console.WriteLine("tap: " + handler + " is disabled");
+				return;
 			}
+			EventDelegate.Execute(buttons[nth].onClick);
+			return;
 		}
-		var target = Active(type).FirstOrDefault();
+		var target = Active(type).ElementAtOrDefault(nth);
 		if (target == null)
 		{
 			Console.WriteLine("tap: no active " + type);
@@ -142,12 +151,26 @@ public static class Shell
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
+	// 透明にしたパネルの下は見えない
+	static bool Shown(Transform t)
+	{
+		for (; t != null; t = t.parent)
+		{
+			var panel = t.GetComponent<UIPanel>();
+			if (panel != null && panel.alpha <= 0.01f)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
 	// 表示中のレイアウト・ダイアログ・ウェブビューと、表示中のラベルの文字
 	public static string Screen()
 	{
 		var sb = new System.Text.StringBuilder();
 		sb.AppendLine("-- screen at " + Time.time.ToString("0.0") + "s, scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-		var live = EngineHost.SceneObjects.Where(o => o.activeInHierarchy).ToList();
+		var live = EngineHost.SceneObjects.Where(o => o.activeInHierarchy && Shown(o.transform)).ToList();
 		foreach (var go in live)
 		{
 			foreach (var c in go.GetComponents<Component>())

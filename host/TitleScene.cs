@@ -40,6 +40,7 @@ public static class TitleScene
 		{ "GachaManager.array_obj_sphere", 4 },
 		{ "MiniGameMain.card_position_anchor", 12 }, { "MiniGameMain.card_position_anchor_2", 12 }, { "MiniGameMain.card_position_anchor_3", 12 },
 		{ "CoinAnimationScript.coins", 3 },
+		{ "AdManager.mNativeHouseAd", 2 }, { "AdManager.mNativeHouseAdEn", 2 },
 	};
 
 	public static void Build()
@@ -75,7 +76,7 @@ public static class TitleScene
 		b.Add<EnemyManager>(enemy, ("obj_root_enemy", b.Child(enemy, "Root_Enemy")), ("obj_root_shadow", b.Child(enemy, "Root_Shadow")));
 		var main_game = b.Child(sys, "MainGameManager");
 		b.Add<MainGameManager>(main_game, ("obj_root_map", b.Child(main_game, "Root_Map")), ("obj_root_dynamic", b.Child(main_game, "Root_Dynamic")));
-		b.Add<AdManager>(b.Child(sys, "AdManager"));
+		var ad_manager = b.Add<AdManager>(b.Child(sys, "AdManager"));
 
 		// UI
 		var ui = b.Root("UI Root");
@@ -88,6 +89,8 @@ public static class TitleScene
 			("obj_touch_block", b.Child(ui, "TouchBlock", false)), ("obj_load_tips", b.Child(ui, "LoadTips", false)));
 
 		Title(b, panel, Home(b, panel));
+		// ネイティブ広告の枠は読み込み画面 (自社広告を出す)
+		SceneBuilder.Set(ad_manager, "mImNativeAdParam", new AdManager.NATIVE_AD_PARAM { mAdObj = panel.GetComponentInChildren<Layout_LoadingAd>(true) });
 		Dialogs(b, panel);
 		b.Done();
 
@@ -170,14 +173,46 @@ public static class TitleScene
 			b.Add<Layout_LegionBranch>(b.Child(root_home, "Layout_LegionBranch", false)),
 			b.Add<Layout_Debug>(b.Child(root_home, "Layout_Debug", false)),
 		};
+		// 闘技場のメニューと対戦相手のリスト、地方支部のリストと応援 (スクロールビューはリストの中)
+		var colosseum_layout = layouts[(int)Scene_Home.Layout.Colosseum].gameObject;
+		var opponent_list = b.Child(colosseum_layout, "Root_OpponentList");
+		var opponent_scroll = b.Child(opponent_list, "ScrollView");
+		var opponent_dummy = b.Child(opponent_scroll, "_dummy");
+		b.Add<Layout_Colosseum>(colosseum_layout, ("obj_root_menu_list", b.Child(colosseum_layout, "Root_MenuList")), ("obj_root_opponent_list", opponent_list),
+			("scroll_view", opponent_scroll), ("sp_dummy", opponent_dummy), ("col_dummy", opponent_dummy));
+		var legion_layout = layouts[(int)Scene_Home.Layout.LegionBranch].gameObject;
+		var legion_list = b.Child(legion_layout, "Layout_List");
+		var legion_scroll = b.Child(legion_list, "ScrollView");
+		var legion_dummy = b.Child(legion_scroll, "_dummy");
+		var legion_cheer = b.Child(legion_layout, "Layout_Cheer", false);
+		b.Add<Layout_LegionBranch>(legion_layout, ("obj_layout_list", legion_list), ("obj_layout_cheer", legion_cheer), ("scroll_view", legion_scroll),
+			("sp_dummy", legion_dummy), ("col_dummy", legion_dummy), ("input_name", b.Child(legion_cheer, "InputName")));
 		var select = b.Child(layouts[(int)Scene_Home.Layout.Item].gameObject, "Layout_Select", false);
 		b.Add<Layout_Select>(select);
-		b.Add<DialogSaleCation>(b.Child(layouts[(int)Scene_Home.Layout.Item].gameObject, "DialogSaleCation", false));
+		SceneBuilder.Set(layouts[(int)Scene_Home.Layout.Item], "dialog_sale",
+			b.Add<DialogSaleCation>(b.Child(layouts[(int)Scene_Home.Layout.Item].gameObject, "DialogSaleCation", false)));
+		// ガチャのレア度の絵 (演出がアトラスから絵の大きさを読む)
+		var gacha_atlas = EngineHost.NewPrefab("Atlas_Gacha").AddComponent<UIAtlas>();
+		foreach (var r in new[] { "gacha_N", "gacha_R", "gacha_HR", "gacha_SR" })
+		{
+			gacha_atlas.spriteList.Add(new UISpriteData { name = r, width = 240, height = 120 });
+		}
+		var gacha_rarity = Sprite(b, layouts[(int)Scene_Home.Layout.Gacha].gameObject, "sp_rarity");
+		gacha_rarity.GetComponent<UISprite>().atlas = gacha_atlas;
+		SceneBuilder.Set(layouts[(int)Scene_Home.Layout.Gacha], "sp_rarity", gacha_rarity);
 
 		var window_item = b.Child(common, "Window_Item");
 		b.Add<Window_Item>(window_item);
 		b.Add<Window_Equip>(b.Child(common, "Window_Equip"));
-		b.Add<Window_PlayerStatus>(b.Child(common, "Window_PlayerStatus"));
+		var player_status = b.Add<Window_PlayerStatus>(b.Child(common, "Window_PlayerStatus"));
+		// ステータス画面: 振り分けのタブと称号のタブ (称号の一覧はスクロールビューの中)
+		var parameter = b.Child(player_status.gameObject, "DialogParameter", false);
+		var alloc_tab = b.Child(parameter, "Alloc");
+		var nickname_tab = b.Child(parameter, "Nickname", false);
+		b.Add<DialogParameter>(parameter, ("obj_alloc", alloc_tab), ("obj_nickname", nickname_tab), ("layout_alloc", b.Child(alloc_tab, "Layout_Alloc")),
+			("scroll_view", b.Child(nickname_tab, "ScrollView")), ("label_current_nickname", b.Child(nickname_tab, "label_current_nickname")),
+			("label_current_text", b.Child(nickname_tab, "label_current_text")));
+		SceneBuilder.Set(player_status, "dialog_parameter", parameter);
 		var menu = b.Child(home, "Menu_Home");
 		var scene_home = b.Add<Scene_Home>(home, ("array_obj_layout", layouts), ("obj_item_window", window_item), ("obj_panel_common", common),
 			("obj_root_home", root_home), ("obj_root_maingame", root_main), ("obj_root_colosseum", root_colosseum), ("obj_menu_home", menu));
@@ -196,12 +231,18 @@ public static class TitleScene
 		b.Add<BoxCollider>(blank);
 		b.Add<TargetCursor>(cursor, ("obj_tex_target", target), ("sp_target", target), ("call_target", target),
 			("obj_sp_blank", blank), ("call_blank", blank));
-		b.Add<UiMainGame>(ui_main, ("layout_clear", b.Add<Layout_Clear>(b.Child(ui_main, "Layout_Clear"))),
+		var layout_clear = b.Add<Layout_Clear>(b.Child(ui_main, "Layout_Clear"));
+		// ボーナス (広告で 2 倍) のダイアログは閉じた状態で置く
+		SceneBuilder.Set(layout_clear, "dialog_bonus", b.Child(layout_clear.gameObject, "dialog_bonus", false));
+		b.Add<UiMainGame>(ui_main, ("layout_clear", layout_clear),
 			("layout_gameover", b.Add<Layout_GameOver>(b.Child(ui_main, "Layout_GameOver"))), ("target_cursor", cursor));
 		b.Add<Window_Log>(b.Child(ui_main, "Window_Log"));
 		b.Add<Window_SkillLog>(b.Child(ui_main, "Window_SkillLog"));
 		var weapon_set = b.Child(ui_main, "Window_WeaponSet");
-		b.Add<Window_WeaponSet>(weapon_set, ("layout_menu", b.Add<Layout_Menu>(b.Child(weapon_set, "Layout_Menu", false))));
+		var layout_menu = b.Add<Layout_Menu>(b.Child(weapon_set, "Layout_Menu", false));
+		var window_weapon = b.Add<Window_WeaponSet>(weapon_set, ("layout_menu", layout_menu));
+		// メニューのリタイアボタン
+		SceneBuilder.Set(layout_menu, "col_retire_button", Button(b, layout_menu.gameObject, "RetireButton", window_weapon, "OnClick_Retire").gameObject);
 		b.Add<Layout_ActionButton>(b.Child(ui_main, "Layout_ActionButton"));
 		b.Add<Layout_LoadingAd>(b.Child(panel, "Layout_LoadingAd", false));
 
@@ -234,10 +275,12 @@ public static class TitleScene
 		SceneBuilder.Set(manager.dialog_collectively_receive, "prefab_cheer_row", cheer_row);
 		var web = manager.dialog_web_view;
 		var views = new UniWebView[4];
+		// 各ウェブビューのページはエディタで入れたもの (DialogWebView.urlList と同じ並び)
+		var urls = (string[])typeof(DialogWebView).GetField("urlList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(web);
 		for (int i = 0; i < views.Length; i++)
 		{
 			var holder = b.Child(b.Child(web.gameObject, "WebRoot" + i), "Holder");
-			views[i] = b.Add<UniWebView>(b.Child(holder, "WebView"));
+			views[i] = b.Add<UniWebView>(b.Child(holder, "WebView"), ("url", urls[i]));
 		}
 		SceneBuilder.Set(web, "webViewList", views);
 	}
@@ -265,6 +308,9 @@ public static class TitleScene
 		Prefab<Effect_DamageFont>("Effect/Effect_Damage_Font", false);
 		Prefab<Effect_GetItem>("Effect/Effect_Get_Item", false);
 		Prefab<Effect_TuchMask>("Effect/Effect_TouchMask", false);
+		// ガチャの演出 (球はレア度順、割れるエフェクト)
+		Prefab<GachaManager>("Home/GachaAnimator_Frend", false);
+		Prefab<GachaManager>("Home/GachaAnimator_Orb", false);
 		var chest = Prefab<TreasureChest>("Dungeon/FieldObject/treasureChest", true);
 		chest.AddComponent<Animator>();
 		Pick(chest);
@@ -276,6 +322,7 @@ public static class TitleScene
 			Pick(sphere);
 		}
 		Dungeon();
+		Minigame();
 		return refs;
 	}
 
@@ -334,6 +381,75 @@ public static class TitleScene
 			}
 			SceneBuilder.Set(prefab.GetComponent<CoinAnimationScript>(), "coins", coins);
 		}
+	}
+
+	// 闘技場のミニゲーム (神経衰弱): 窓の根に Window_Minigame と MiniGameMain。カード、ヘルプとクリアのダイアログは別のプレハブ
+	static void Minigame()
+	{
+		var window = EngineHost.NewPrefab("Window_Minigame");
+		var main_window = window.AddComponent<Window_Minigame>();
+		var main = window.AddComponent<MiniGameMain>();
+		PrefabButton(window, "HelpButton", main, "OpenHelpDialog");
+
+		var card = EngineHost.NewPrefab("Concentration");
+		var concentration = card.AddComponent<Concentration>();
+		SceneBuilder.Set(concentration, "sp_card", card.AddComponent<UISprite>());
+		SceneBuilder.Set(concentration, "button", PrefabButton(card, null, concentration, "OnClickCard"));
+
+		var help = EngineHost.NewPrefab("Window_Minigame_Help");
+		var help_window = help.AddComponent<Window_Minigame>();
+		PrefabButton(help, "CloseButton", help_window, "OnClickClose");
+
+		var clear = EngineHost.NewPrefab("ClearDialog");
+		clear.AddComponent<Window_Minigame>();
+		var clear_dialog = clear.AddComponent<ClearDialog>();
+		SceneBuilder.Set(clear_dialog, "label_turn", PrefabChild(clear, "label_turn").AddComponent<UILabel>());
+		PrefabButton(clear, "CloseButton", clear_dialog, "OnClickClose");
+
+		// 配り先は 3 通りの並び (4x3, 3x4, 6x2)
+		var anchors = new GameObject[3][];
+		int[] columns = { 4, 3, 6 };
+		for (int k = 0; k < anchors.Length; k++)
+		{
+			anchors[k] = new GameObject[12];
+			for (int i = 0; i < anchors[k].Length; i++)
+			{
+				anchors[k][i] = PrefabChild(window, "anchor" + k + "_" + i);
+				anchors[k][i].transform.localPosition = new Vector3((i % columns[k]) * 150f, -(i / columns[k]) * 200f, 0f);
+			}
+		}
+		var start_text = PrefabChild(window, "label_start_text");
+		start_text.AddComponent<UILabel>();
+		start_text.transform.localScale = Vector3.zero;
+		SceneBuilder.Set(main, "card_pref", concentration);
+		SceneBuilder.Set(main, "minigame_main_window", main_window);
+		SceneBuilder.Set(main, "help_dialog", help_window);
+		SceneBuilder.Set(main, "card_stack", PrefabChild(window, "card_stack"));
+		SceneBuilder.Set(main, "clearDialog", clear);
+		SceneBuilder.Set(main, "label_start_text", start_text);
+		SceneBuilder.Set(main, "label_rest_num", PrefabChild(window, "label_rest_num").AddComponent<UILabel>());
+		SceneBuilder.Set(main, "munirinSprite", PrefabChild(window, "munirin").AddComponent<UISprite>());
+		SceneBuilder.Set(main, "card_position_anchor", anchors[0]);
+		SceneBuilder.Set(main, "card_position_anchor_2", anchors[1]);
+		SceneBuilder.Set(main, "card_position_anchor_3", anchors[2]);
+		EngineHost.RegisterResource("Home/Window_Minigame", window);
+	}
+
+	static GameObject PrefabChild(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	// プレハブの中のボタン (name が null ならその物自身)
+	static UIButton PrefabButton(GameObject parent, string name, MonoBehaviour target, string method)
+	{
+		var go = name == null ? parent : PrefabChild(parent, name);
+		go.AddComponent<BoxCollider>();
+		var button = go.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(target, method));
+		return button;
 	}
 
 	// 絵の代わりに色を持つ面 (DungeonMap が sharedMaterial の色を塗る)

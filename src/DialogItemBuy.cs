@@ -141,7 +141,7 @@ public class DialogItemBuy : DialogBase
                                     CommonLib.Singleton<DialogManager>.Instance.CloseFade();
                                     CommonLib.Singleton<AudioManager>.Instance.PlaySe(AudioManager.SE.CoinTap);
                                 }
-                            }).CallSetOrb(SaveDataManager.Orb);
+                            }).CallSetOrb(SaveDataManager.Orb - data.price_buy * cnt);
                         });    
                         break;
                 }

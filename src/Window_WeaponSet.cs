@@ -49,6 +49,20 @@ public class Window_WeaponSet : CommonLib.Singleton<Window_WeaponSet>
 		layout_menu.Open();
 	}
 
+	// メニューのリタイア: クエストを諦めてホームへ (得たものは捨てる)
+	public void OnClick_Retire()
+	{
+		if (!layout_menu.IsOpen)
+		{
+			return;
+		}
+		CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Confirm, StringTable.QUEST_GIVEUP, () => { }, () =>
+		{
+			MainGameManager.Instance.DungeonQuit();
+			Layout_Clear.ReturnHome(MainGameManager.Result.Failure);
+		});
+	}
+
 	// 消費アイテムの一覧 (タップで詳細・使用)
 	public void OnClick_Item()
 	{
