@@ -96,6 +96,9 @@ public static class TitleScene
 
 		// どこからも登録されないマネージャをタスクに登録する (DialogManager は自分で登録する)
 		TaskManager.Add(item_manager);
+		// クエスト中に開いたアイテム・装備のウィンドウは、戻るキーをメニューより先に受け取る (Scene_Home の登録は二重にならない)
+		TaskManager.Add(Window_Item.Instance);
+		TaskManager.Add(Window_Equip.Instance);
 		TaskManager.Add(MainGameManager.Instance);
 		TaskManager.Add(InputManager.Instance);
 		TaskManager.Add(BattleManager.Instance);
@@ -236,6 +239,15 @@ public static class TitleScene
 		SceneBuilder.Set(layout_clear, "dialog_bonus", b.Child(layout_clear.gameObject, "dialog_bonus", false));
 		b.Add<UiMainGame>(ui_main, ("layout_clear", layout_clear),
 			("layout_gameover", b.Add<Layout_GameOver>(b.Child(ui_main, "Layout_GameOver"))), ("target_cursor", cursor));
+		// 敵の名前・HP・属性は敵のルートの下 (戦闘の外では消える)
+		// 必殺技名は root_name の下 (技の後で消える)
+		var root_enemy = b.Child(ui_main, "root_enemy");
+		var deathblow = b.Child(ui_main, "layout_deathblow");
+		var deathblow_name = b.Child(deathblow, "root_name");
+		b.Add<UiMainGame>(ui_main, ("root_enemy", root_enemy), ("label_enemy_name", b.Child(root_enemy, "label_enemy_name")),
+			("slider_enemy_hp", b.Child(root_enemy, "slider_enemy_hp")), ("sp_enemy_element", b.Child(root_enemy, "sp_enemy_element")),
+			("layout_deathblow", b.Add<Layout_Deathblow>(deathblow, ("root_name", deathblow_name), ("label_name", b.Child(deathblow_name, "label_name")),
+				("widget_name", deathblow_name))));
 		b.Add<Window_Log>(b.Child(ui_main, "Window_Log"));
 		b.Add<Window_SkillLog>(b.Child(ui_main, "Window_SkillLog"));
 		var weapon_set = b.Child(ui_main, "Window_WeaponSet");
