@@ -1,0 +1,74 @@
+using System.Linq;
+using Xunit;
+
+// The home's other jobs, played from the home as a returning player.
+public class HomeJobTests
+{
+	static void Home(string name)
+	{
+		Play.AtHome(name);
+		Play.Do("back", "back", "back");
+	}
+
+	[Fact]
+	public void AFriendGachaDrawSpendsFpAndAddsTheItem()
+	{
+		Home("ベイリン");
+		SaveDataManager.Fp = 500;
+		int items = ItemManager.GetArrayItemAtEquip().Count + ItemManager.GetArrayItemAtConsume().Count;
+		Play.Do("tap Scene_Home.OnClickGacha", "tap Layout_Gacha.OnClickFriendSingle", "tap DialogCommonMessage.OnClickPositive", "wait 3",
+			"tap Layout_Gacha.OnClick", "wait 1", "tap Layout_Gacha.OnClick");
+		Assert.Equal(400, SaveDataManager.Fp);
+		Assert.Equal(items + 1, ItemManager.GetArrayItemAtEquip().Count + ItemManager.GetArrayItemAtConsume().Count);
+		Assert.Empty(UnityEngine.EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ShortFpRefusesTheDraw()
+	{
+		Home("ベイラン");
+		SaveDataManager.Fp = 50;
+		Play.Do("tap Scene_Home.OnClickGacha", "tap Layout_Gacha.OnClickFriendSingle");
+		Assert.Contains(StringTable.SHORTAGE_FP.Split('\n')[0], Play.Screen());
+		Assert.Equal(50, SaveDataManager.Fp);
+	}
+
+	[Fact]
+	public void AnOrbPackPurchaseAnswersUnpaidAndGrantsNothing()
+	{
+		Home("ペリノア");
+		int orb = SaveDataManager.Orb;
+		Play.Do("tap Scene_Home.OnClickShop", "tap Layout_Shop.OnClickIAB 0");
+		Assert.Equal(orb, SaveDataManager.Orb);
+		Assert.Contains("DialogCommonMessage", Play.Screen());
+	}
+
+	[Fact]
+	public void ThePresentIsReceivedOnce()
+	{
+		Home("エクター");
+		int orb = SaveDataManager.Orb;
+		Play.Do("tap Scene_Home.OnClickLegionBranch", "tap Layout_LegionBranch.OnClickPresenetTab", "tap Present_Row.OnClick");
+		Assert.Equal(orb + 5, SaveDataManager.Orb);
+		Play.Do("tap DialogCommonMessage.OnClickClose", "tap Scene_Home.OnClickHome", "tap Scene_Home.OnClickLegionBranch", "tap Layout_LegionBranch.OnClickPresenetTab");
+		Assert.DoesNotContain("Present_Row", Play.Screen());
+		Assert.Null(UnityEngine.Object.FindObjectOfType<Present_Row>());
+	}
+
+	[Fact]
+	public void SellingAnItemPaysItsPrice()
+	{
+		Home("ボールス");
+		var guid = ItemManager.Add(2);
+		int price = ItemManager.GetItemData(guid).ItemData.price_sell;
+		int gold = SaveDataManager.Gold;
+		int count = ItemManager.GetArrayItemAtEquip().Count;
+		Play.Do("tap Scene_Home.OnClickItem", "tap Layout_Item.OnClickSale");
+		var row = UnityEngine.Object.FindObjectsOfType<Inventory_Item_Row>().First(r => r.gameObject.activeInHierarchy && r.CurrentGuid == guid);
+		Play.Do("tap Inventory_Item_Row.OnClickRow@" + UnityEngine.Object.FindObjectsOfType<Inventory_Item_Row>().Where(r => r.gameObject.activeInHierarchy).ToList().IndexOf(row),
+			"tap Layout_Item.OnClickSaleExec", "tap DialogSaleCation.OnClickSale");
+		Assert.Equal(count - 1, ItemManager.GetArrayItemAtEquip().Count);
+		Assert.False(ItemManager.CheckGuid(guid));
+		Assert.Equal(gold + price, SaveDataManager.Gold);
+	}
+}
