@@ -11,10 +11,11 @@ public static class Play
 {
 	public static StringWriter Log;
 
-	public static void Start(string scene)
+	// A new player; players that name the same store file share the server.
+	public static void Start(string scene, string store = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Directory.CreateTempSubdirectory("game").FullName);
-		Environment.SetEnvironmentVariable("GAME_STORE", null);
+		Environment.SetEnvironmentVariable("GAME_STORE", store);
 		Restart(scene);
 	}
 
@@ -60,10 +61,10 @@ public static class Play
 	}
 
 	// A player who has registered and played the tutorials starts the app again and is at the home.
-	public static void AtHome(string name, Action<NCMB.NCMBObject> server = null)
+	public static void AtHome(string name, Action<NCMB.NCMBObject> server = null, string store = null, int team = 0)
 	{
-		Start(Scenes.Title);
-		Register(0, name);
+		Start(Scenes.Title, store);
+		Register(team, name);
 		for (int i = 0; i < 10; i++)
 		{
 			SaveDataManager.Instance.SetTutorialData(i, 1);
@@ -77,5 +78,24 @@ public static class Play
 		}
 		Restart(Scenes.Title);
 		Do("tap TitleOpening.SkipButtonDown", "wait 5", "tap Scene_Title.OnClickStart", "wait 3");
+	}
+
+	// That player starts the app again and logs in.
+	public static void Continue(string save_dir, string store)
+	{
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", save_dir);
+		Environment.SetEnvironmentVariable("GAME_STORE", store);
+		Restart(Scenes.Title);
+		Do("tap TitleOpening.SkipButtonDown", "wait 5", "tap Scene_Title.OnClickStart", "wait 3");
+	}
+
+	public static string SaveDir
+	{
+		get { return Environment.GetEnvironmentVariable("GAME_SAVE_DIR"); }
+	}
+
+	public static string NewStore()
+	{
+		return Path.Combine(Directory.CreateTempSubdirectory("store").FullName, "ncmb.json");
 	}
 }

@@ -37,14 +37,12 @@ public class TitleTests
 	[Fact]
 	public void RegistrationRefusesNoTeamAnEmptyNameAndATakenName()
 	{
-		var store = Path_("store.json");
-		Play.Start(Scenes.Title);
-		Environment.SetEnvironmentVariable("GAME_STORE", store);
+		var store = Play.NewStore();
+		Play.Start(Scenes.Title, store);
 		Play.Register(0, "アーサー");
 		Assert.Single(Users("アーサー"));
 
-		Play.Start(Scenes.Title);
-		Environment.SetEnvironmentVariable("GAME_STORE", store);
+		Play.Start(Scenes.Title, store);
 		Play.Do("tap TitleOpening.SkipButtonDown", "wait 5", "tap Scene_Title.OnClickStart", "tap Scene_Title.OnClickRegister");
 		Assert.Contains(StringTable.REGISTER_EMBLEM_NOT_SELECT, Play.Screen());
 		Play.Do("tap DialogCommonMessage.OnClickClose", "tap Scene_Title.OnClickTeam 3", "tap Scene_Title.OnClickRegister");
@@ -55,11 +53,6 @@ public class TitleTests
 		Play.Do("tap DialogCommonMessage.OnClickClose", "tap UIInput.set_value モードレッド", "tap Scene_Title.OnClickRegister", "wait 2");
 		Assert.Single(Users("モードレッド"));
 		Assert.False(Scene_Title.Instance.gameObject.activeSelf);
-	}
-
-	static string Path_(string name)
-	{
-		return System.IO.Path.Combine(System.IO.Directory.CreateTempSubdirectory("store").FullName, name);
 	}
 
 	[Fact]
