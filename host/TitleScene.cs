@@ -38,8 +38,6 @@ public static class TitleScene
 		{ "ColosseumBattle.array_player", 5 }, { "ColosseumBattle.array_rival", 5 },
 		{ "ColosseumSetting.array_piece", 5 }, { "ColosseumAnimeEffect.Effect", 6 },
 		{ "GachaManager.array_obj_sphere", 4 },
-		{ "MiniGameMain.card_position_anchor", 12 }, { "MiniGameMain.card_position_anchor_2", 12 }, { "MiniGameMain.card_position_anchor_3", 12 },
-		{ "CoinAnimationScript.coins", 3 },
 		{ "AdManager.mNativeHouseAd", 2 }, { "AdManager.mNativeHouseAdEn", 2 },
 	};
 
