@@ -22,6 +22,10 @@ public class Inventory_Item_Row : MonoBehaviour
 	// 一覧の持ち主がタップを受ける
 	public System.Action<Inventory_Item_Row> act_click;
 
+	private const int LIST_COLUMN = 4;
+	private const float LIST_OFFSET = 190f;
+	private const float LIST_LEFT = -285f;
+
 	private string guid = string.Empty;
 
 	public string CurrentGuid
@@ -32,6 +36,18 @@ public class Inventory_Item_Row : MonoBehaviour
 	public ExcelData_Item.ItemData CurrentItemData
 	{
 		get { return string.IsNullOrEmpty(guid) ? null : ItemManager.GetItemData(guid).ItemData; }
+	}
+
+	// 一覧 (4 列の格子) の _idx 番目の行を作る。_top は 1 段目の高さ
+	public static Inventory_Item_Row Create(GameObject _parent, int _idx, float _top, string _guid, System.Action<Inventory_Item_Row> _act)
+	{
+		GameObject obj = PrefabManager.CreateInstance(_parent, PrefabManager.LIST_INVENTORY_ROW);
+		obj.transform.SetLocalPosition(LIST_LEFT + LIST_OFFSET * (_idx % LIST_COLUMN), _top - LIST_OFFSET * (_idx / LIST_COLUMN), 0f);
+		Inventory_Item_Row row = obj.GetComponent<Inventory_Item_Row>();
+		row.DoInit();
+		row.act_click = _act;
+		row.SetData(_guid);
+		return row;
 	}
 
 	public void DoInit()

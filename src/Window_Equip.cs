@@ -9,9 +9,7 @@ public class Window_Equip : CommonLib.Singleton<Window_Equip>
 {
 	private const int EQUIP_NUM = 8;
 	private const int WEAPON_NUM = 3;
-	private const int COLUMN_NUM = 4;
-	private const float ROW_OFFSET = 190f;
-	private static readonly Vector3 POS_ROW_START = new Vector3(-285f, 100f, 0f);
+	private const float POS_ROW_TOP = 100f;
 
 	// 枠のボタン (EquipType 順)。アイコンはこの下に作る
 	public UIButton[] array_button_slot;
@@ -141,14 +139,7 @@ public class Window_Equip : CommonLib.Singleton<Window_Equip>
 		}
 		for (int i = 0; i < list.Count; i++)
 		{
-			GameObject obj = PrefabManager.CreateInstance(root_list, PrefabManager.LIST_INVENTORY_ROW);
-			obj.name = "equip_row";
-			obj.transform.SetLocalPosition(POS_ROW_START.x + ROW_OFFSET * (i % COLUMN_NUM), POS_ROW_START.y - ROW_OFFSET * (i / COLUMN_NUM), 0f);
-			Inventory_Item_Row row = obj.GetComponent<Inventory_Item_Row>();
-			row.DoInit();
-			row.act_click = OnClickRow;
-			row.SetData(list[i].guid);
-			list_row.Add(row);
+			list_row.Add(Inventory_Item_Row.Create(root_list, i, POS_ROW_TOP, list[i].guid, OnClickRow));
 		}
 		scroll_view.ResetPosition();
 	}

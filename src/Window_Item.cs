@@ -21,9 +21,7 @@ public class Window_Item : CommonLib.Singleton<Window_Item>
 	}
 
 	// 4 列に並べる
-	private const int COLUMN_NUM = 4;
-	private const float ROW_OFFSET = 190f;
-	private static readonly Vector3 POS_ROW_START = new Vector3(-285f, 300f, 0f);
+	private const float POS_ROW_TOP = 300f;
 
 	public GameObject root_list;
 	public UIScrollView scroll_view;
@@ -205,14 +203,7 @@ public class Window_Item : CommonLib.Singleton<Window_Item>
 		list.Sort(Compare);
 		for (int i = 0; i < list.Count; i++)
 		{
-			GameObject obj = PrefabManager.CreateInstance(root_list, PrefabManager.LIST_INVENTORY_ROW);
-			obj.name = "inventory_row";
-			obj.transform.SetLocalPosition(POS_ROW_START.x + ROW_OFFSET * (i % COLUMN_NUM), POS_ROW_START.y - ROW_OFFSET * (i / COLUMN_NUM), 0f);
-			Inventory_Item_Row row = obj.GetComponent<Inventory_Item_Row>();
-			row.DoInit();
-			row.act_click = OnClickRow;
-			row.SetData(list[i].guid);
-			list_row.Add(row);
+			list_row.Add(Inventory_Item_Row.Create(root_list, i, POS_ROW_TOP, list[i].guid, OnClickRow));
 		}
 
 		for (int i = 0; i < array_sp_tab.Length; i++)
