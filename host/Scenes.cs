@@ -1,6 +1,7 @@
 // The scenes of the build settings, as the editor would hold them (index order is the build index).
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public static class Scenes
 {
@@ -8,6 +9,7 @@ public static class Scenes
 	public const string LocalHTML = "LocalHTML";
 
 	public const string Title = "Title";
+	public const string NetworkTest = "NetworkTest";
 
 	// 起動時のシーン (ビルド番号 0)
 	public const string Default = Title;
@@ -24,6 +26,7 @@ public static class Scenes
 		EngineHost.RegisterScene(Title, 0, TitleScene.Build);
 		EngineHost.RegisterScene(WebViewTop, 1, BuildWebViewTop);
 		EngineHost.RegisterScene(LocalHTML, 2, BuildLocalHTML);
+		EngineHost.RegisterScene(NetworkTest, 3, BuildNetworkTest);
 	}
 
 	// ウェブビューのデモ: カウントダウンの後でウェブビューを出す
@@ -63,5 +66,28 @@ public static class Scenes
 			("htmlText", "<html><body><p>Hello from text</p></body></html>"));
 		b.Add<Navigator>(b.Root("Navigator"));
 		b.Done();
+	}
+
+	// 通信テストの画面: ボタンごとにサーバーの呼び出し、結果はログへ
+	static void BuildNetworkTest()
+	{
+		SceneBuilder.Counts = new System.Collections.Generic.Dictionary<string, int> { { "DialogCommonMessage.array_root", 5 }, { "DialogWebView.webViewList", 4 } };
+		SceneBuilder.Refs = new System.Collections.Generic.Dictionary<string, Object>();
+		var b = new SceneBuilder();
+		var sys = b.Root("System");
+		b.Add<SaveDataManager>(b.Child(sys, "SaveDataManager"));
+		b.Add<PlayerManager>(b.Child(sys, "PlayerManager"));
+		b.Add<ItemManager>(b.Child(sys, "ItemManager"));
+		b.Add<NiftyNetwork>(b.Child(sys, "NiftyNetwork"));
+		b.Add<AudioManager>(b.Child(sys, "AudioManager"));
+		b.Add<AdManager>(b.Child(sys, "AdManager"));
+		var ui = b.Root("UI Root");
+		b.Add<UIRoot>(ui);
+		b.Add<ScreenManager>(ui);
+		var panel = b.Child(ui, "Panel");
+		b.Add<NetworkTest>(b.Child(panel, "NetworkTest"));
+		TitleScene.Dialogs(b, panel);
+		b.Done();
+		TaskManager.Add(ItemManager.Instance);
 	}
 }

@@ -265,7 +265,7 @@ public static class TitleScene
 	}
 
 	// ダイアログ (閉じた状態で置く)
-	static void Dialogs(SceneBuilder b, GameObject panel)
+	public static void Dialogs(SceneBuilder b, GameObject panel)
 	{
 		var root = b.Child(panel, "Dialogs");
 		var manager = b.Add<DialogManager>(root);

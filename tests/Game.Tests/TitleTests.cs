@@ -78,4 +78,16 @@ public class TitleTests
 		Assert.Equal(AudioManager.BGM.Home, AudioManager.Instance.CurrentBgm);
 		Assert.Contains("DialogNavigator", screen);
 	}
+
+	[Fact]
+	public void TheNetworkTestPanelSignsUpAndLogsEachReply()
+	{
+		Play.Start(Scenes.NetworkTest);
+		Play.Do("tap NetworkTest.ClickSignUp", "wait 2", "tap NetworkTest.ClickPresentGetList", "wait 2");
+		Assert.Single(Users("ななし"));
+		var log = Play.Log.ToString();
+		Assert.Equal(2, log.Split("成功").Length - 1);
+		Assert.Contains("Present:\n20000", log.Replace("\r", ""));
+		Assert.Empty(EngineHost.Errors);
+	}
 }
