@@ -10,6 +10,7 @@ public static class Scenes
 
 	public const string Title = "Title";
 	public const string NetworkTest = "NetworkTest";
+	public const string EffectTest = "EffectTest";
 
 	// 起動時のシーン (ビルド番号 0)
 	public const string Default = Title;
@@ -27,6 +28,7 @@ public static class Scenes
 		EngineHost.RegisterScene(WebViewTop, 1, BuildWebViewTop);
 		EngineHost.RegisterScene(LocalHTML, 2, BuildLocalHTML);
 		EngineHost.RegisterScene(NetworkTest, 3, BuildNetworkTest);
+		EngineHost.RegisterScene(EffectTest, 4, BuildEffectTest);
 	}
 
 	// ウェブビューのデモ: カウントダウンの後でウェブビューを出す
@@ -89,5 +91,23 @@ public static class Scenes
 		TitleScene.Dialogs(b, panel);
 		b.Done();
 		TaskManager.Add(ItemManager.Instance);
+	}
+
+	// エフェクトの確認: 上キーで選んだエフェクトを出し、左右キーで選ぶ
+	static void BuildEffectTest()
+	{
+		var effects = new GameObject[3];
+		for (int i = 0; i < effects.Length; i++)
+		{
+			effects[i] = EngineHost.NewPrefab("Effect" + i);
+			effects[i].AddComponent<ParticleSystem>();
+		}
+		var b = new SceneBuilder();
+		var cam = b.Root("Main Camera");
+		cam.tag = "MainCamera";
+		b.Add<Camera>(cam);
+		b.Add<EffectTestManager>(b.Root("EffectTestManager"), ("effectPref", effects));
+		b.Add<EffectTester>(b.Root("EffectTester"));
+		b.Done();
 	}
 }

@@ -49,6 +49,9 @@ public static class Shell
 		case "back":
 			EngineHost.PressKey(KeyCode.Escape);
 			break;
+		case "key":
+			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]));
+			break;
 		case "tap":
 			Tap(parts[1], parts.Length > 2 ? parts[2] : null);
 			break;

@@ -80,4 +80,13 @@ public class WebViewDemoTests
 		UniClipboard.SetText("ダンジョン 42");
 		Assert.Equal("ダンジョン 42", UniClipboard.GetText());
 	}
+
+	[Fact]
+	public void TheEffectTestSpawnsTheChosenEffectAndTheArrowsWrapAround()
+	{
+		Play.Start(Scenes.EffectTest);
+		Play.Do("key UpArrow", "key RightArrow", "key UpArrow", "key LeftArrow", "key LeftArrow", "key UpArrow");
+		var spawned = EngineHost.SceneObjects.Select(o => o.name).Where(n => n.EndsWith("(Clone)")).ToList();
+		Assert.Equal(new[] { "Effect0(Clone)", "Effect1(Clone)", "Effect2(Clone)" }, spawned);
+	}
 }
