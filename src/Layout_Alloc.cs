@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class Layout_Alloc : MonoBehaviour
 {
-	private const string KEY_FREE_POINT = "DATA_PLAYER_FREE_POINT";
 	// 1 ポイントで上がる量 (Hp, Mp, Atk, Def, Mat, Mdf, Spd)
 	public static readonly int[] ALLOC_UNIT = { 10, 5, 1, 1, 1, 1, 1 };
 	public const int STATUS_NUM = 7;
@@ -26,16 +25,9 @@ public class Layout_Alloc : MonoBehaviour
 
 	private bool is_button_init;
 
-	// 振り分けられる残りのポイント (レベルアップで増える)
-	public static int FreePoint
-	{
-		get { return PlayerPrefs.GetInt(KEY_FREE_POINT, 0); }
-		set { PlayerPrefs.SetInt(KEY_FREE_POINT, value); }
-	}
-
 	public int RemainPoint
 	{
-		get { return FreePoint - GetAddTotal(); }
+		get { return PlayerManager.FreePoint - GetAddTotal(); }
 	}
 
 	// 割り当てた後の値 (Window_Parameter の表示用)
@@ -93,7 +85,7 @@ public class Layout_Alloc : MonoBehaviour
 		{
 			SetValue(status, i, GetAllocValue(status, i));
 		}
-		FreePoint -= total;
+		PlayerManager.FreePoint -= total;
 		PlayerManager.CalcEquipStatus(false);
 		CommonLib.Singleton<SaveDataManager>.Instance.Save();
 

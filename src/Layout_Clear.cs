@@ -7,11 +7,6 @@ using CommonLib;
 /// </summary>
 public class Layout_Clear : BaseTask
 {
-	// プレイヤーの経験値 (PlayerManager に無いのでここで持つ): 今のレベルで溜めた分
-	private const string KEY_PLAYER_EXP = "DATA_PLAYER_EXP";
-	private const int EXP_PER_LEVEL = 100;		// 次のレベルまで = レベル x 100
-	private const int POINT_PER_LEVEL = 3;		// レベルアップで得る振り分けポイント
-
 	public UILabel label_exp;
 	public UILabel label_gold;
 	public UILabel label_item;
@@ -99,23 +94,8 @@ public class Layout_Clear : BaseTask
 			}
 		}
 		AchievementManager.AddAchievementData(AchievementManager.Type.QuestClear, 1);
-		AddPlayerExp(MainGameManager.CurrentExp);
+		PlayerManager.AddExp(MainGameManager.CurrentExp);
 		Singleton<SaveDataManager>.Instance.Save();
-	}
-
-	// レベルが上がったらポイントを得てスタミナを全回復
-	private static void AddPlayerExp(int _exp)
-	{
-		Status_Player status = PlayerManager.BaseStatus;
-		int exp = PlayerPrefs.GetInt(KEY_PLAYER_EXP, 0) + _exp;
-		while (exp >= status.level * EXP_PER_LEVEL)
-		{
-			exp -= status.level * EXP_PER_LEVEL;
-			status.level++;
-			Layout_Alloc.FreePoint += POINT_PER_LEVEL;
-			SaveDataManager.Stamina = Singleton<PlayerManager>.Instance.CalcCurrentStamina();
-		}
-		PlayerPrefs.SetInt(KEY_PLAYER_EXP, exp);
 	}
 
 	/// <summary>

@@ -36,7 +36,12 @@ public class PlayerManager : Singleton<PlayerManager>
 
 	private const string KEY_STATUS = "DATA_PLAYER_STATUS";
 	private const string KEY_EQUIP = "DATA_PLAYER_EQUIP";
+	private const string KEY_EXP = "DATA_PLAYER_EXP";
+	private const string KEY_FREE_POINT = "DATA_PLAYER_FREE_POINT";
+	private const int EXP_PER_LEVEL = 100;		// 次のレベルまで = レベル x 100
+	private const int POINT_PER_LEVEL = 3;		// レベルアップで得る振り分けポイント
 	internal static readonly string[] SaveKeys = { KEY_STATUS, KEY_EQUIP };
+	internal static readonly string[] SaveIntKeys = { KEY_EXP, KEY_FREE_POINT };
 
 	private static Status_Player base_status;
 	private static Status_Player equip_status;
@@ -172,6 +177,27 @@ public class PlayerManager : Singleton<PlayerManager>
 		_to.mat += _add.mat;
 		_to.mdf += _add.mdf;
 		_to.spd += _add.spd;
+	}
+
+	// 振り分けられる残りのポイント (レベルアップで増える)
+	public static int FreePoint
+	{
+		get { return PlayerPrefs.GetInt(KEY_FREE_POINT, 0); }
+		set { PlayerPrefs.SetInt(KEY_FREE_POINT, value); }
+	}
+
+	// 経験値を足す。レベルが上がったらポイントを得てスタミナを全回復
+	public static void AddExp(int _exp)
+	{
+		int exp = PlayerPrefs.GetInt(KEY_EXP, 0) + _exp;
+		while (exp >= BaseStatus.level * EXP_PER_LEVEL)
+		{
+			exp -= BaseStatus.level * EXP_PER_LEVEL;
+			BaseStatus.level++;
+			FreePoint += POINT_PER_LEVEL;
+			SaveDataManager.Stamina = instance.CalcCurrentStamina();
+		}
+		PlayerPrefs.SetInt(KEY_EXP, exp);
 	}
 
 	// スタミナの最大値

@@ -262,6 +262,7 @@ public class SaveDataManager : Singleton<SaveDataManager>
 			KEY_COLOSSEUM_STAMINA, KEY_COLOSSEUM_WIN, KEY_COLOSSEUM_LOSE, KEY_LOCAL_WIN, KEY_LOCAL_LOSE,
 			KEY_NO_ADS, KEY_QUEST_RETRY_ADS, KEY_NICKNAME_ID, KEY_NICKNAME_CNT, KEY_TEAM_CODE, KEY_MISSION_DAILY_ALL,
 		};
+		keys.AddRange(PlayerManager.SaveIntKeys);
 		for (int i = 0; i < TUTORIAL_NUM; i++) keys.Add(KEY_TUTORIAL + i);
 		foreach (string name in QuestSheetNames()) keys.Add(KEY_QUEST + name);
 		List<string> str_keys = new List<string>

@@ -24,7 +24,7 @@ public class Window_Parameter : MonoBehaviour
 		label_name.text = PlayerManager.Name;
 		label_nickname.text = DatabaseManager.NickName.GetDataAtId(SaveDataManager.NicknameId).name;
 		label_level.text = StringTable.PARAM_LEVEL + status.level;
-		label_point.text = StringTable.STATUS_ALLOC_FREE_POINT + (_alloc != null ? _alloc.RemainPoint : Layout_Alloc.FreePoint);
+		label_point.text = StringTable.STATUS_ALLOC_FREE_POINT + (_alloc != null ? _alloc.RemainPoint : PlayerManager.FreePoint);
 
 		for (int i = 0; i < Layout_Alloc.STATUS_NUM; i++)
 		{

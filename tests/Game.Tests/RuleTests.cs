@@ -65,4 +65,19 @@ public class RuleTests
 		Assert.Equal(3, BattleCalc.PoisonDamageCalc(300));
 		Assert.Equal(1, BattleCalc.PoisonDamageCalc(50));
 	}
+
+	[Fact]
+	public void ALevelUpGrantsPointsAndRefillsStaminaAndTheSaveExportKeepsThem()
+	{
+		Play.Start(Scenes.Title);
+		SaveDataManager.Stamina = 1;
+		PlayerManager.AddExp(99);
+		Assert.Equal(1, PlayerManager.BaseStatus.level);
+		PlayerManager.AddExp(1 + 200);
+		Assert.Equal(3, PlayerManager.BaseStatus.level);
+		Assert.Equal(6, PlayerManager.FreePoint);
+		Assert.Equal(PlayerManager.Instance.CalcCurrentStamina(), SaveDataManager.Stamina);
+		var export = SaveDataManager.Instance.GetOutputString();
+		Assert.Contains("DATA_PLAYER_FREE_POINT\ti\t6", export);
+	}
 }
