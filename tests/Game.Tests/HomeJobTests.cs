@@ -15,11 +15,11 @@ public class HomeJobTests
 	{
 		Home("ベイリン");
 		SaveDataManager.Fp = 500;
-		int items = ItemManager.GetArrayItemAtEquip().Count + ItemManager.GetArrayItemAtConsume().Count;
+		int items = ItemManager.GetAllItemData().Count;
 		Play.Do("tap Scene_Home.OnClickGacha", "tap Layout_Gacha.OnClickFriendSingle", "tap DialogCommonMessage.OnClickPositive", "wait 3",
 			"tap Layout_Gacha.OnClick", "wait 1", "tap Layout_Gacha.OnClick");
 		Assert.Equal(400, SaveDataManager.Fp);
-		Assert.Equal(items + 1, ItemManager.GetArrayItemAtEquip().Count + ItemManager.GetArrayItemAtConsume().Count);
+		Assert.Equal(items + 1, ItemManager.GetAllItemData().Count);
 		Assert.Empty(UnityEngine.EngineHost.Errors);
 	}
 
