@@ -76,13 +76,7 @@ public static class Scenes
 		SceneBuilder.Counts = new System.Collections.Generic.Dictionary<string, int> { { "DialogCommonMessage.array_root", 5 }, { "DialogWebView.webViewList", 4 } };
 		SceneBuilder.Refs = new System.Collections.Generic.Dictionary<string, Object>();
 		var b = new SceneBuilder();
-		var sys = b.Root("System");
-		b.Add<SaveDataManager>(b.Child(sys, "SaveDataManager"));
-		b.Add<PlayerManager>(b.Child(sys, "PlayerManager"));
-		b.Add<ItemManager>(b.Child(sys, "ItemManager"));
-		b.Add<NiftyNetwork>(b.Child(sys, "NiftyNetwork"));
-		b.Add<AudioManager>(b.Child(sys, "AudioManager"));
-		b.Add<AdManager>(b.Child(sys, "AdManager"));
+		TitleScene.Managers(b);
 		var ui = b.Root("UI Root");
 		b.Add<UIRoot>(ui);
 		b.Add<ScreenManager>(ui);

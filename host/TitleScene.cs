@@ -59,12 +59,7 @@ public static class TitleScene
 		b.Root("Light_Directional");
 
 		// 常駐するマネージャ
-		var sys = b.Root("System");
-		b.Add<SaveDataManager>(b.Child(sys, "SaveDataManager"));
-		b.Add<PlayerManager>(b.Child(sys, "PlayerManager"));
-		var item_manager = b.Add<ItemManager>(b.Child(sys, "ItemManager"));
-		b.Add<NiftyNetwork>(b.Child(sys, "NiftyNetwork"));
-		b.Add<AudioManager>(b.Child(sys, "AudioManager"));
+		var sys = Managers(b);
 		b.Add<ColosseumAudio>(b.Child(sys, "ColosseumAudio"));
 		b.Add<InputManager>(b.Child(sys, "InputManager"));
 		b.Add<SkillManager>(b.Child(sys, "SkillManager"));
@@ -74,7 +69,7 @@ public static class TitleScene
 		b.Add<EnemyManager>(enemy, ("obj_root_enemy", b.Child(enemy, "Root_Enemy")), ("obj_root_shadow", b.Child(enemy, "Root_Shadow")));
 		var main_game = b.Child(sys, "MainGameManager");
 		b.Add<MainGameManager>(main_game, ("obj_root_map", b.Child(main_game, "Root_Map")), ("obj_root_dynamic", b.Child(main_game, "Root_Dynamic")));
-		var ad_manager = b.Add<AdManager>(b.Child(sys, "AdManager"));
+		var ad_manager = sys.GetComponentInChildren<AdManager>(true);
 
 		// UI
 		var ui = b.Root("UI Root");
@@ -93,7 +88,7 @@ public static class TitleScene
 		b.Done();
 
 		// どこからも登録されないマネージャをタスクに登録する (DialogManager は自分で登録する)
-		TaskManager.Add(item_manager);
+		TaskManager.Add(ItemManager.Instance);
 		// クエスト中に開いたアイテム・装備のウィンドウは、戻るキーをメニューより先に受け取る (Scene_Home の登録は二重にならない)
 		TaskManager.Add(Window_Item.Instance);
 		TaskManager.Add(Window_Equip.Instance);
@@ -102,6 +97,19 @@ public static class TitleScene
 		TaskManager.Add(BattleManager.Instance);
 		TaskManager.Add(EnemyManager.Instance);
 		TaskManager.Add(PlayerManager.Instance);
+	}
+
+	// セーブ・プレイヤー・所持品・通信・音・広告のマネージャ (通信テストの画面も使う)
+	public static GameObject Managers(SceneBuilder b)
+	{
+		var sys = b.Root("System");
+		b.Add<SaveDataManager>(b.Child(sys, "SaveDataManager"));
+		b.Add<PlayerManager>(b.Child(sys, "PlayerManager"));
+		b.Add<ItemManager>(b.Child(sys, "ItemManager"));
+		b.Add<NiftyNetwork>(b.Child(sys, "NiftyNetwork"));
+		b.Add<AudioManager>(b.Child(sys, "AudioManager"));
+		b.Add<AdManager>(b.Child(sys, "AdManager"));
+		return sys;
 	}
 
 	static GameObject Sprite(SceneBuilder b, GameObject parent, string name, bool active = true)
