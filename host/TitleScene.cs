@@ -69,7 +69,6 @@ public static class TitleScene
 		b.Add<EnemyManager>(enemy, ("obj_root_enemy", b.Child(enemy, "Root_Enemy")), ("obj_root_shadow", b.Child(enemy, "Root_Shadow")));
 		var main_game = b.Child(sys, "MainGameManager");
 		b.Add<MainGameManager>(main_game, ("obj_root_map", b.Child(main_game, "Root_Map")), ("obj_root_dynamic", b.Child(main_game, "Root_Dynamic")));
-		var ad_manager = sys.GetComponentInChildren<AdManager>(true);
 
 		// UI
 		var ui = b.Root("UI Root");
@@ -82,8 +81,6 @@ public static class TitleScene
 			("obj_touch_block", b.Child(ui, "TouchBlock", false)), ("obj_load_tips", b.Child(ui, "LoadTips", false)));
 
 		Title(b, panel, Home(b, panel));
-		// ネイティブ広告の枠は読み込み画面 (自社広告を出す)
-		SceneBuilder.Set(ad_manager, "mImNativeAdParam", new AdManager.NATIVE_AD_PARAM { mAdObj = panel.GetComponentInChildren<Layout_LoadingAd>(true) });
 		Dialogs(b, panel);
 		b.Done();
 
@@ -108,7 +105,9 @@ public static class TitleScene
 		b.Add<ItemManager>(b.Child(sys, "ItemManager"));
 		b.Add<NiftyNetwork>(b.Child(sys, "NiftyNetwork"));
 		b.Add<AudioManager>(b.Child(sys, "AudioManager"));
-		b.Add<AdManager>(b.Child(sys, "AdManager"));
+		// 広告は根に置く (自分を DontDestroyOnLoad で残す)。ネイティブ広告の枠の読み込み画面 (自社広告を出す) はその下で共に残る
+		var ad = b.Root("AdManager");
+		b.Add<AdManager>(ad, ("mImNativeAdParam", new AdManager.NATIVE_AD_PARAM { mAdObj = b.Add<Layout_LoadingAd>(b.Child(ad, "Layout_LoadingAd", false)) }));
 		return sys;
 	}
 
@@ -262,7 +261,6 @@ public static class TitleScene
 		// メニューのリタイアボタン
 		SceneBuilder.Set(layout_menu, "col_retire_button", Button(b, layout_menu.gameObject, "RetireButton", window_weapon, "OnClick_Retire").gameObject);
 		b.Add<Layout_ActionButton>(b.Child(ui_main, "Layout_ActionButton"));
-		b.Add<Layout_LoadingAd>(b.Child(panel, "Layout_LoadingAd", false));
 
 		// 闘技場
 		var colosseum = b.Child(root_colosseum, "Colosseum");

@@ -65,7 +65,13 @@ namespace UnityEngine
 			{
 				return;
 			}
-			go.transform.root.gameObject.dontDestroy = true;
+			// Unity と同じく根だけが残る (子なら警告して何もしない)
+			if (!(go.transform.parent is null))
+			{
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+				return;
+			}
+			go.dontDestroy = true;
 		}
 
 		// ---- 検索 ----

@@ -12,7 +12,7 @@ public class QuestTests
 
 	// Plays the dungeon as a player would until the clear screen: pages the navigator, taps what lies on
 	// the floor, walks and attacks, and retries after a game over.
-	static void PlayToTheClear()
+	internal static void PlayToTheClear()
 	{
 		for (int i = 0; i < 300 && !Shown<Layout_Clear>(); i++)
 		{

@@ -1,0 +1,39 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The Unity player's part: scene reloads, quitting, and the dungeon's own buttons, played from the host's start.
+public class PlayerPartTests
+{
+	const string QUEST = "tap Scene_Home.OnClickQuest|tap Quest_Dungeon_Row.OnClickSelf|tap Quest_Area_Row.OnClickSelf|wait 2|tap Quest_Friend_Row.OnClickSelf|tap Layout_Quest.OnClickQuestStart|wait 5|tap Layout_LoadingAd.OnClickClose|wait 2";
+
+	[Fact]
+	public void BackToTheTitleKeepsOneOfEachManagerAFailedReceiptIsNotPaidTwiceAndTheNextQuestClears()
+	{
+		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "1");
+		Play.AtHome("ユーサー");
+		Play.Do("back", "back", "back");
+		int orb = SaveDataManager.Orb;
+		Play.Do("tap Scene_Home.OnClickLegionBranch", "tap Layout_LegionBranch.OnClickPresenetTab");
+		// 受け取りの間だけ店が読めない
+		var store = Path.Combine(Play.SaveDir, "ncmb.json");
+		var text = File.ReadAllText(store);
+		File.WriteAllText(store, "{");
+		Play.Do("tap Present_Row.OnClick");
+		File.WriteAllText(store, text);
+		Play.Do("tap DialogNetworkConnect.Title", "wait 3", "tap TitleOpening.SkipButtonDown", "wait 5", "tap Scene_Title.OnClickStart", "wait 3");
+		Assert.Single(Object.FindObjectsOfType<SaveDataManager>(true));
+		Assert.Single(Object.FindObjectsOfType<NiftyNetwork>(true));
+		Assert.Single(Object.FindObjectsOfType<AdManager>(true));
+		Assert.Equal(orb, SaveDataManager.Orb);
+		Play.Do("back", "back", "back", "tap Scene_Home.OnClickLegionBranch", "tap Layout_LegionBranch.OnClickPresenetTab", "tap Present_Row.OnClick",
+			"tap DialogCommonMessage.OnClickClose", "tap Scene_Home.OnClickHome");
+		Assert.Equal(orb + 5, SaveDataManager.Orb);
+		Play.Do(QUEST.Split('|'));
+		Assert.Equal(Scene_Home.Root.MainGame, Scene_Home.Instance.CurrentRoot);
+		QuestTests.PlayToTheClear();
+		Assert.Empty(EngineHost.Errors);
+		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
+	}
+}
