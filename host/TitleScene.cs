@@ -468,11 +468,11 @@ public static class TitleScene
 		return button;
 	}
 
-	// 絵の代わりに色を持つ面 (DungeonMap が sharedMaterial の色を塗る)
+	// 絵の代わりに色を持つ面 (DungeonMap が sharedMaterial の色を塗る)。面はモデルの根に付く
 	static GameObject Model(string path)
 	{
 		var go = EngineHost.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
-		Mesh(go, "mesh");
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = go.name };
 		EngineHost.RegisterResource(path, go);
 		return go;
 	}

@@ -137,9 +137,10 @@ namespace UnityEngine
 		public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
 
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-		public Component GetComponentInChildren(Type type, bool includeInactive) => InChildren(type, includeInactive).FirstOrDefault();
+		// 自分は有効・無効によらず探す (Unity と同じ。無効な子は includeInactive のときだけ)
+		public Component GetComponentInChildren(Type type, bool includeInactive) => GetComponent(type) ?? InChildren(type, includeInactive).FirstOrDefault();
 
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();

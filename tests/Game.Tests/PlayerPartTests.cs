@@ -36,4 +36,23 @@ public class PlayerPartTests
 		Assert.Empty(EngineHost.Errors);
 		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
 	}
+
+	[Fact]
+	public void ATempleDungeonPlaysToItsClear()
+	{
+		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "1");
+		Play.AtHome("ベルセルク");
+		// 月影の神殿 (6 つ目) まで開いている
+		for (int i = 0; i < 5; i++)
+		{
+			var sheet = DatabaseManager.DungeonArea.cell_list[i];
+			SaveDataManager.Instance.SetQuestData(sheet.list_name, sheet.list_dungeon_area_data.Count - 1);
+		}
+		Play.Do("back", "back", "back");
+		Play.Do(QUEST.Replace("Quest_Dungeon_Row.OnClickSelf", "Quest_Dungeon_Row.OnClickSelf@5").Split('|'));
+		Assert.Equal(Scene_Home.Root.MainGame, Scene_Home.Instance.CurrentRoot);
+		QuestTests.PlayToTheClear();
+		Assert.Empty(EngineHost.Errors);
+		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
+	}
 }
