@@ -42,6 +42,10 @@ public static class Shell
 		switch (parts[0])
 		{
 		case "quit":
+			// プレイヤーと同じく一時停止してから終わる (PlayerPrefs は終わるときに書く)
+			EngineHost.SendToAll("OnApplicationPause", true);
+			EngineHost.SendToAll("OnApplicationQuit");
+			PlayerPrefs.Save();
 			return false;
 		case "wait":
 			EngineHost.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));

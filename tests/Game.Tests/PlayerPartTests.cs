@@ -55,4 +55,32 @@ public class PlayerPartTests
 		Assert.Empty(EngineHost.Errors);
 		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
 	}
+
+	static string Row(string guid)
+	{
+		var rows = Object.FindObjectsOfType<Inventory_Item_Row>().Where(r => r.gameObject.activeInHierarchy).ToList();
+		return "tap Inventory_Item_Row.OnClickRow@" + rows.FindIndex(r => r.CurrentGuid == guid);
+	}
+
+	[Fact]
+	public void AStrengthenedItemKeepsItsLevelAndSpentMaterialAfterQuitAndRestart()
+	{
+		Play.AtHome("ガラハッド");
+		Play.Do("back", "back", "back");
+		var item = ItemManager.Add(2);
+		var material = ItemManager.Add(2);
+		SaveDataManager.Gold = 10000;
+		SaveDataManager.Instance.Save();
+		Play.Do("tap Scene_Home.OnClickItem", "tap Layout_Item.OnClickStrength");
+		Play.Do(Row(item));
+		Play.Do(Row(material), "tap Layout_Item.OnClickStrengthStart", "wait 3");
+		int level = ItemManager.GetItemData(item).level;
+		int gold = SaveDataManager.Gold;
+		Assert.True(level > 1 && gold < 10000);
+		Play.Do("quit");
+		Play.Continue(Play.SaveDir, null);
+		Assert.Equal(level, ItemManager.GetItemData(item).level);
+		Assert.False(ItemManager.CheckGuid(material));
+		Assert.Equal(gold, SaveDataManager.Gold);
+	}
 }
