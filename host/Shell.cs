@@ -138,6 +138,11 @@ public static class Shell
 		{
 			return GameObject.Find(arg);
 		}
+		if (t == typeof(Transform))
+		{
+			var go = GameObject.Find(arg);
+			return go != null ? go.transform : null;
+		}
 		return System.Convert.ChangeType(arg, t, System.Globalization.CultureInfo.InvariantCulture);
 	}
 

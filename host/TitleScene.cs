@@ -29,7 +29,6 @@ public static class TitleScene
 		{ "Layout_LegionBranch.array_sp_tab", 4 }, { "Layout_LegionBranch.array_label_tab", 4 },
 		{ "Layout_Gacha.array_obj_root", 3 }, { "Layout_Gacha.array_item", 11 },
 		{ "Layout_Shop.array_button_iab", 5 },
-		{ "Layout_Menu.array_obj_root", 3 },
 		{ "Layout_Select.array_label_up", 5 },
 		{ "Item_Detail.array_label_skill_name", 3 }, { "Item_Detail.array_label_skill_text", 3 },
 		{ "Quest_Friend_Row.array_weapon_item", 3 }, { "Quest_Friend_Row.array_label_lv", 3 }, { "Quest_Friend_Row.array_friend_obj", 2 },
@@ -257,6 +256,11 @@ public static class TitleScene
 		b.Add<Window_SkillLog>(b.Child(ui_main, "Window_SkillLog"));
 		var weapon_set = b.Child(ui_main, "Window_WeaponSet");
 		var layout_menu = b.Add<Layout_Menu>(b.Child(weapon_set, "Layout_Menu", false));
+		// 取得アイテムのページはスクロールビューのグリッドの下に "0", "1", "2" の名で並ぶ (中央に来たページの名が番号)
+		var menu_scroll = b.Child(layout_menu.gameObject, "ScrollView");
+		var menu_grid = b.Child(menu_scroll, "Grid");
+		b.Add<Layout_Menu>(layout_menu.gameObject, ("scroll_view", menu_scroll), ("onCenter", menu_grid),
+			("array_obj_root", new[] { b.Child(menu_grid, "0"), b.Child(menu_grid, "1"), b.Child(menu_grid, "2") }));
 		var window_weapon = b.Add<Window_WeaponSet>(weapon_set, ("layout_menu", layout_menu));
 		// メニューのリタイアボタン
 		SceneBuilder.Set(layout_menu, "col_retire_button", Button(b, layout_menu.gameObject, "RetireButton", window_weapon, "OnClick_Retire").gameObject);

@@ -83,4 +83,19 @@ public class PlayerPartTests
 		Assert.False(ItemManager.CheckGuid(material));
 		Assert.Equal(gold, SaveDataManager.Gold);
 	}
+
+	[Fact]
+	public void TheDungeonMenuPagesSwipe()
+	{
+		Play.AtHome("パロミデス");
+		Play.Do("back", "back", "back");
+		Play.Do(QUEST.Split('|'));
+		MainGameManager.ListCurrentItem.AddRange(Enumerable.Repeat(2, 10));
+		Play.Do("tap Window_WeaponSet.OnClick_Menu", "tap UICenterOnChild.CenterOn Grid/1");
+		var menu = Object.FindObjectOfType<Layout_Menu>();
+		Assert.True(menu.sp_arrow_left.enabled && !menu.sp_arrow_right.enabled);
+		Play.Do("tap UICenterOnChild.CenterOn Grid/0");
+		Assert.True(!menu.sp_arrow_left.enabled && menu.sp_arrow_right.enabled);
+		Assert.Empty(EngineHost.Errors);
+	}
 }
