@@ -141,7 +141,7 @@ public static class TitleScene
 		var start = Button(b, anim_obj, "StartButton", title, "OnClickStart").gameObject;
 		b.Add<UIWidget>(start);
 		SceneBuilder.Set(anim, "buttonObject", start);
-		b.Add<UITexture>(b.Child(anim_obj, "Logo"));
+		SceneBuilder.Set(anim, "logoTexture", b.Add<UITexture>(b.Child(anim_obj, "Logo")));
 		var story = EngineHost.NewPrefab("StoryLabel");
 		story.AddComponent<UILabel>();
 		b.Add<TitleOpening>(b.Child(root, "TitleOpening"), ("titleAnim", anim), ("storyLabel", story), ("textSpeed", 60f),
