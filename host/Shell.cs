@@ -94,6 +94,19 @@ public static class Shell
 		var dot = handler.LastIndexOf('.');
 		var type = handler.Substring(0, dot);
 		var method = handler.Substring(dot + 1);
+		// ダンジョンの行動ボタンは ColMessage の当たり判定 (act が呼ぶメソッドの名で選ぶ): 隠れたもの・判定の切れたものは押せない
+		var cols = UnityEngine.Object.FindObjectsOfType<ColMessage>(true).Where(c => c.act != null && c.act.Method.Name == method).ToList();
+		if (arg == null && cols.Count > 0)
+		{
+			var col = cols.Where(c => c.gameObject.activeInHierarchy).ElementAtOrDefault(nth);
+			if (col == null || !col.GetComponent<Collider>().enabled)
+			{
+				Console.WriteLine("tap: " + handler + " is " + (col == null ? "hidden" : "disabled"));
+				return;
+			}
+			col.gameObject.SendMessage("OnClick");
+			return;
+		}
 		var buttons = Active("UIButton").Cast<UIButton>()
 			.Where(b => b.onClick.Any(d => d.target != null && d.target.GetType().Name == type && d.methodName == method)).ToList();
 		if (arg == null && nth < buttons.Count)

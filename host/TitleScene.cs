@@ -264,7 +264,17 @@ public static class TitleScene
 		var window_weapon = b.Add<Window_WeaponSet>(weapon_set, ("layout_menu", layout_menu));
 		// メニューのリタイアボタン
 		SceneBuilder.Set(layout_menu, "col_retire_button", Button(b, layout_menu.gameObject, "RetireButton", window_weapon, "OnClick_Retire").gameObject);
-		b.Add<Layout_ActionButton>(b.Child(ui_main, "Layout_ActionButton"));
+		// 行動ボタン: 前進と攻撃は一つの当たり判定 (灰色のときは切れる)、左右は曲がれるときだけ出る。押すと ColMessage が行動を呼ぶ
+		var action = b.Child(ui_main, "Layout_ActionButton");
+		var col_center = b.Child(action, "col_center");
+		var move_left = b.Child(action, "root_move_left");
+		var move_right = b.Child(action, "root_move_right");
+		var col_left = b.Child(move_left, "col_move_left");
+		var col_right = b.Child(move_right, "col_move_right");
+		b.Add<UiMainGame>(ui_main, ("col_center_button", col_center), ("root_move_left", move_left), ("root_move_right", move_right),
+			("col_move_left", col_left), ("col_move_right", col_right));
+		b.Add<Layout_ActionButton>(action, ("array_col_center", new[] { b.Add<ColMessage>(col_center) }),
+			("array_col_left", new[] { b.Add<ColMessage>(col_left) }), ("array_col_right", new[] { b.Add<ColMessage>(col_right) }));
 
 		// 闘技場
 		var colosseum = b.Child(root_colosseum, "Colosseum");

@@ -98,4 +98,29 @@ public class PlayerPartTests
 		Assert.True(!menu.sp_arrow_left.enabled && menu.sp_arrow_right.enabled);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	[Fact]
+	public void TheGreyedCentreButtonDoesNotWalkPastAJunction()
+	{
+		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "1");
+		Play.AtHome("ディナダン");
+		Play.Do("back", "back", "back", "tap Scene_Home.OnClickQuest", "tap Layout_Quest.OnClickDungeonTypeSwitch");
+		// 探索エリアには T 字路がある
+		var rows = Object.FindObjectsOfType<Quest_Dungeon_Row>().Where(r => r.gameObject.activeInHierarchy).ToList();
+		int row = rows.FindIndex(r => r.label_dungeon.text == "探索の洞窟");
+		Play.Do(QUEST.Replace("tap Scene_Home.OnClickQuest|", "").Replace("OnClickSelf|tap Quest_Area", "OnClickSelf@" + row + "|tap Quest_Area").Split('|'));
+		var ui = UiMainGame.Instance;
+		for (int i = 0; i < 10 && !ui.root_move_left.activeInHierarchy; i++)
+		{
+			Play.Do("tap UiMainGame.OnClickActionCenter");
+		}
+		Assert.False(ui.col_center_button.enabled);
+		Play.Do("tap UiMainGame.OnClickActionCenter");
+		Assert.True(ui.root_move_left.activeInHierarchy);
+		Assert.Contains("OnClickActionCenter is disabled", Play.Log.ToString());
+		Play.Do("tap UiMainGame.OnClickActionLeft");
+		Assert.False(ui.root_move_left.activeInHierarchy);
+		Assert.Empty(EngineHost.Errors);
+		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
+	}
 }
