@@ -423,6 +423,7 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 					CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Shortage_Currency, StringTable.SHORTAGE_DP, ()=>{}, ()=>{CommonLib.Singleton<Scene_Home>.Instance.OnClickShop();}, null);
 				}else{
 					SaveDataManager.Orb -= 100;
+					CommonLib.Singleton<DialogManager>.Instance.StartConnect(new NiftyNetwork.CallBackData(_data=>{})).CallSetOrb(SaveDataManager.Orb);
 					// The server is told the amount restored, which is the ceiling minus current
 					// stamina, before the local value changes.
 					CommonLib.Singleton<NiftyNetwork>.Instance.StaminaHealed(CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina() - SaveDataManager.Stamina, true);
