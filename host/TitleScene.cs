@@ -209,6 +209,12 @@ public static class TitleScene
 		var gacha_rarity = Sprite(b, layouts[(int)Scene_Home.Layout.Gacha].gameObject, "sp_rarity");
 		gacha_rarity.GetComponent<UISprite>().atlas = gacha_atlas;
 		SceneBuilder.Set(layouts[(int)Scene_Home.Layout.Gacha], "sp_rarity", gacha_rarity);
+		// ガチャのメニューと連続ガチャのボタン (2 回分に満たないと当たり判定が切れる)
+		var gacha = layouts[(int)Scene_Home.Layout.Gacha];
+		var gacha_menu = b.Child(gacha.gameObject, "root_menu");
+		b.Add<Layout_Gacha>(gacha.gameObject, ("root_menu", gacha_menu),
+			("col_multi_fp", Button(b, gacha_menu, "MultiFp", gacha, "OnClickFriendMulti").gameObject),
+			("col_multi_orb", Button(b, gacha_menu, "MultiOrb", gacha, "OnClickCurrencyMulti").gameObject));
 
 		var window_item = b.Child(common, "Window_Item");
 		b.Add<Window_Item>(window_item);

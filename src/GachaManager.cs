@@ -5,7 +5,8 @@ using CommonLib;
 /// <summary>
 /// ガチャ演出 (Resources "Home/GachaAnimator_Frend" / "Home/GachaAnimator_Orb" の根). 抽選は Layout_Gacha が済ませている.
 /// 球が出る → Layout_Gacha を WAIT_SPHERE に → orbSwipe で投げる → 割れたら StartSphireBreakAnim
-/// → アイテムのタップ (itemTap) で次の球へ. Skip は出る途中・投げた途中を飛ばす.
+/// → アイテムのタップ (itemTap) で次の球が飛んで割れる (タップ待ちは最初の球だけ: Layout_Gacha は WAIT_SPHERE で
+/// 割った数を 0 に戻す). Skip は出る途中・飛ぶ途中を飛ばす.
 /// </summary>
 public class GachaManager : MonoBehaviour
 {
@@ -72,7 +73,7 @@ public class GachaManager : MonoBehaviour
 		}
 	}
 
-	/// <summary>アイテム表示のタップ後: 残りがあれば次の球.</summary>
+	/// <summary>アイテム表示のタップ後: 残りがあれば次の球を投げる.</summary>
 	public void itemTap()
 	{
 		if (phase != Phase.Break)
@@ -82,7 +83,9 @@ public class GachaManager : MonoBehaviour
 		cnt_current++;
 		if (cnt_current < cnt_max)
 		{
-			SceneIn();
+			ShowSphere();
+			phase = Phase.Throw;
+			co_wait = StartCoroutine(WaitAfter(THROW_TIME, Break));
 		}
 		else
 		{
@@ -93,12 +96,18 @@ public class GachaManager : MonoBehaviour
 	private void SceneIn()
 	{
 		phase = Phase.SceneIn;
+		ShowSphere();
+		StopWait();
+		co_wait = StartCoroutine(WaitAfter(SCENE_IN_TIME, SphereReady));
+	}
+
+	// 今の球 (レア度の球) だけを出す
+	private void ShowSphere()
+	{
 		for (int i = 0; i < array_obj_sphere.Length; ++i)
 		{
 			array_obj_sphere[i].SetActive(i == array_grade[cnt_current]);
 		}
-		StopWait();
-		co_wait = StartCoroutine(WaitAfter(SCENE_IN_TIME, SphereReady));
 	}
 
 	private void SphereReady()

@@ -24,6 +24,34 @@ public class HomeJobTests
 	}
 
 	[Fact]
+	public void TenDrawsShowEachItemInTurnThenTheListThenTheMenu()
+	{
+		Home("ガウェイン");
+		SaveDataManager.Fp = 1000;
+		SaveDataManager.Orb = 3000;
+		var gacha = Layout_Gacha.Instance;
+		Play.Do("tap Scene_Home.OnClickGacha");
+		foreach (var draw in new[] { "OnClickFriendMulti", "OnClickCurrencyMulti" })
+		{
+			int before = ItemManager.GetAllItemData().Count;
+			Play.Do("tap Layout_Gacha." + draw, "tap DialogCommonMessage.OnClickPositive", "wait 3", "tap Layout_Gacha.OnClick");
+			var shown = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < 10; i++)
+			{
+				Play.Do("wait 1");
+				shown.Add(gacha.label_equip.text);
+				Play.Do("tap Layout_Gacha.OnClick");
+			}
+			Assert.Equal(ItemManager.GetAllItemData().Skip(before).Select(d => d.ItemData.name), shown);
+			Assert.True(gacha.array_obj_root[(int)Layout_Gacha.Root.ITEM_LIST].activeSelf);
+			Play.Do("tap Layout_Gacha.OnClickItemListClose");
+			Assert.True(gacha.root_menu.activeSelf && gacha.array_obj_root[(int)Layout_Gacha.Root.FRIEND].activeSelf);
+		}
+		Assert.Equal(0, SaveDataManager.Fp + SaveDataManager.Orb);
+		Assert.Empty(UnityEngine.EngineHost.Errors);
+	}
+
+	[Fact]
 	public void ShortFpRefusesTheDraw()
 	{
 		Home("ベイラン");
