@@ -294,6 +294,9 @@ public static class TitleScene
 			var go = b.Child(root, types[i].Name, false);
 			SceneBuilder.Set(manager, fields[i], go.AddComponent(types[i]));
 		}
+		// 購入ボタン (足りないと当たり判定が切れる)
+		var item_buy = manager.dialog_item_buy;
+		SceneBuilder.Set(item_buy, "col_button_buy", Button(b, item_buy.gameObject, "BuyButton", item_buy, "OnClickBuy").gameObject);
 		var cheer_row = Row<CheerResultRow>();
 		SceneBuilder.Set(manager.dialog_cheer_result, "prefab_cheer_row", cheer_row);
 		SceneBuilder.Set(manager.dialog_collectively_receive, "prefab_cheer_row", cheer_row);
@@ -322,6 +325,7 @@ public static class TitleScene
 			{ "Layout_LegionBranch.prefab_present", Row<Present_Row>() },
 			{ "Layout_Bar.prefab_row", Row<OtherPlayer_List_Row>() },
 			{ "DialogParameter.prefab_row", Row<DialogParameterNicknameRow>() },
+			{ "Layout_Shop.prefab_row", Row<Shop_ItemList_Row>() },
 		};
 		Prefab<Inventory_Item_Row>("Prefab/Inventory_Item_Row", true);
 		Prefab<ItemUnit>("Prefab/ItemUnit", true);

@@ -72,6 +72,36 @@ public class HomeJobTests
 	}
 
 	[Fact]
+	public void TheShopListsItsItemsAndSellsThemForGoldAndOrb()
+	{
+		Home("ガレス");
+		SaveDataManager.Gold = 600;
+		SaveDataManager.Orb = 100;
+		int items = ItemManager.GetAllItemData().Count;
+		Play.Do("tap Scene_Home.OnClickShop");
+		var names = UnityEngine.Object.FindObjectsOfType<Shop_ItemList_Row>().Where(r => r.gameObject.activeInHierarchy)
+			.OrderByDescending(r => r.transform.localPosition.y).Select(r => r.label_name.text).ToList();
+		Assert.Equal(new[] { 19, 0, 7, 12, 18 }, new[] { names.Count, names.IndexOf("ブロンズソード"), names.IndexOf("木の盾"), names.IndexOf("回復薬"), names.IndexOf("コロシアムチケット") });
+		Play.Do("tap Shop_ItemList_Row.OnClickBuy@0", "tap DialogItemBuy.OnClickBuy", "tap DialogCommonMessage.OnClickPositive",
+			"tap Shop_ItemList_Row.OnClickBuy@18", "tap DialogItemBuy.OnClickBuy", "tap DialogCommonMessage.OnClickPositive");
+		Assert.Equal(new[] { "ブロンズソード", "コロシアムチケット" }, ItemManager.GetAllItemData().Skip(items).Select(d => d.ItemData.name));
+		object orb = null;
+		var q = new NCMB.NCMBQuery<NCMB.NCMBObject>("UserData");
+		q.WhereEqualTo(NiftyNetwork.FIELD_USER_NAME, "ガレス");
+		q.FindAsync((list, e) => orb = list[0][NiftyNetwork.FIELD_ORB]);
+		Assert.Equal(new object[] { 100, 70, 70L }, new object[] { SaveDataManager.Gold, SaveDataManager.Orb, orb });
+		Play.Do("tap Shop_ItemList_Row.OnClickBuy@0", "tap DialogItemBuy.OnClickBuy");
+		Assert.Contains(StringTable.SHORTAGE_JW, Play.Screen());
+		Assert.Equal(100, SaveDataManager.Gold);
+		SaveDataManager.ItemEquipSlotMax = 1;
+		Play.Do("tap DialogItemBuy.OnClickClose", "tap Shop_ItemList_Row.OnClickBuy@18");
+		Assert.Contains(StringTable.SHOTAGE_ITEM_EQUIP_SLOT.Split('\n')[0], Play.Screen());
+		Play.Do("tap DialogCommonMessage.OnClickClose", "tap Shop_ItemList_Row.OnClickDetail@3");
+		Assert.Contains(Play.Screen().Split('\n'), l => l.Contains("item_detail/label_name") && l.Contains("ハンドアクス"));
+		Assert.Empty(UnityEngine.EngineHost.Errors);
+	}
+
+	[Fact]
 	public void ThePresentIsReceivedOnce()
 	{
 		Home("エクター");
