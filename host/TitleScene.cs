@@ -207,6 +207,12 @@ public static class TitleScene
 		var gacha_rarity = Sprite(b, layouts[(int)Scene_Home.Layout.Gacha].gameObject, "sp_rarity");
 		gacha_rarity.GetComponent<UISprite>().atlas = gacha_atlas;
 		SceneBuilder.Set(layouts[(int)Scene_Home.Layout.Gacha], "sp_rarity", gacha_rarity);
+		// ガチャのメニューと連続ガチャのボタン (2 回分に満たないと当たり判定が切れる)
+		var gacha = layouts[(int)Scene_Home.Layout.Gacha];
+		var gacha_menu = b.Child(gacha.gameObject, "root_menu");
+		b.Add<Layout_Gacha>(gacha.gameObject, ("root_menu", gacha_menu),
+			("col_multi_fp", Button(b, gacha_menu, "MultiFp", gacha, "OnClickFriendMulti").gameObject),
+			("col_multi_orb", Button(b, gacha_menu, "MultiOrb", gacha, "OnClickCurrencyMulti").gameObject));
 
 		var window_item = b.Child(common, "Window_Item");
 		b.Add<Window_Item>(window_item);
@@ -300,6 +306,9 @@ public static class TitleScene
 			var go = b.Child(root, types[i].Name, false);
 			SceneBuilder.Set(manager, fields[i], go.AddComponent(types[i]));
 		}
+		// 購入ボタン (足りないと当たり判定が切れる)
+		var item_buy = manager.dialog_item_buy;
+		SceneBuilder.Set(item_buy, "col_button_buy", Button(b, item_buy.gameObject, "BuyButton", item_buy, "OnClickBuy").gameObject);
 		var cheer_row = Row<CheerResultRow>();
 		SceneBuilder.Set(manager.dialog_cheer_result, "prefab_cheer_row", cheer_row);
 		SceneBuilder.Set(manager.dialog_collectively_receive, "prefab_cheer_row", cheer_row);
@@ -328,6 +337,7 @@ public static class TitleScene
 			{ "Layout_LegionBranch.prefab_present", Row<Present_Row>() },
 			{ "Layout_Bar.prefab_row", Row<OtherPlayer_List_Row>() },
 			{ "DialogParameter.prefab_row", Row<DialogParameterNicknameRow>() },
+			{ "Layout_Shop.prefab_row", Row<Shop_ItemList_Row>() },
 		};
 		Prefab<Inventory_Item_Row>("Prefab/Inventory_Item_Row", true);
 		Prefab<ItemUnit>("Prefab/ItemUnit", true);

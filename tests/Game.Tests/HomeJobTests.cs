@@ -24,6 +24,34 @@ public class HomeJobTests
 	}
 
 	[Fact]
+	public void TenDrawsShowEachItemInTurnThenTheListThenTheMenu()
+	{
+		Home("ガウェイン");
+		SaveDataManager.Fp = 1000;
+		SaveDataManager.Orb = 3000;
+		var gacha = Layout_Gacha.Instance;
+		Play.Do("tap Scene_Home.OnClickGacha");
+		foreach (var draw in new[] { "OnClickFriendMulti", "OnClickCurrencyMulti" })
+		{
+			int before = ItemManager.GetAllItemData().Count;
+			Play.Do("tap Layout_Gacha." + draw, "tap DialogCommonMessage.OnClickPositive", "wait 3", "tap Layout_Gacha.OnClick");
+			var shown = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < 10; i++)
+			{
+				Play.Do("wait 1");
+				shown.Add(gacha.label_equip.text);
+				Play.Do("tap Layout_Gacha.OnClick");
+			}
+			Assert.Equal(ItemManager.GetAllItemData().Skip(before).Select(d => d.ItemData.name), shown);
+			Assert.True(gacha.array_obj_root[(int)Layout_Gacha.Root.ITEM_LIST].activeSelf);
+			Play.Do("tap Layout_Gacha.OnClickItemListClose");
+			Assert.True(gacha.root_menu.activeSelf && gacha.array_obj_root[(int)Layout_Gacha.Root.FRIEND].activeSelf);
+		}
+		Assert.Equal(0, SaveDataManager.Fp + SaveDataManager.Orb);
+		Assert.Empty(UnityEngine.EngineHost.Errors);
+	}
+
+	[Fact]
 	public void ShortFpRefusesTheDraw()
 	{
 		Home("ベイラン");
@@ -41,6 +69,36 @@ public class HomeJobTests
 		Play.Do("tap Scene_Home.OnClickShop", "tap Layout_Shop.OnClickIAB 0");
 		Assert.Equal(orb, SaveDataManager.Orb);
 		Assert.Contains("DialogCommonMessage", Play.Screen());
+	}
+
+	[Fact]
+	public void TheShopListsItsItemsAndSellsThemForGoldAndOrb()
+	{
+		Home("ガレス");
+		SaveDataManager.Gold = 600;
+		SaveDataManager.Orb = 100;
+		int items = ItemManager.GetAllItemData().Count;
+		Play.Do("tap Scene_Home.OnClickShop");
+		var names = UnityEngine.Object.FindObjectsOfType<Shop_ItemList_Row>().Where(r => r.gameObject.activeInHierarchy)
+			.OrderByDescending(r => r.transform.localPosition.y).Select(r => r.label_name.text).ToList();
+		Assert.Equal(new[] { 19, 0, 7, 12, 18 }, new[] { names.Count, names.IndexOf("ブロンズソード"), names.IndexOf("木の盾"), names.IndexOf("回復薬"), names.IndexOf("コロシアムチケット") });
+		Play.Do("tap Shop_ItemList_Row.OnClickBuy@0", "tap DialogItemBuy.OnClickBuy", "tap DialogCommonMessage.OnClickPositive",
+			"tap Shop_ItemList_Row.OnClickBuy@18", "tap DialogItemBuy.OnClickBuy", "tap DialogCommonMessage.OnClickPositive");
+		Assert.Equal(new[] { "ブロンズソード", "コロシアムチケット" }, ItemManager.GetAllItemData().Skip(items).Select(d => d.ItemData.name));
+		object orb = null;
+		var q = new NCMB.NCMBQuery<NCMB.NCMBObject>("UserData");
+		q.WhereEqualTo(NiftyNetwork.FIELD_USER_NAME, "ガレス");
+		q.FindAsync((list, e) => orb = list[0][NiftyNetwork.FIELD_ORB]);
+		Assert.Equal(new object[] { 100, 70, 70L }, new object[] { SaveDataManager.Gold, SaveDataManager.Orb, orb });
+		Play.Do("tap Shop_ItemList_Row.OnClickBuy@0", "tap DialogItemBuy.OnClickBuy");
+		Assert.Contains(StringTable.SHORTAGE_JW, Play.Screen());
+		Assert.Equal(100, SaveDataManager.Gold);
+		SaveDataManager.ItemEquipSlotMax = 1;
+		Play.Do("tap DialogItemBuy.OnClickClose", "tap Shop_ItemList_Row.OnClickBuy@18");
+		Assert.Contains(StringTable.SHOTAGE_ITEM_EQUIP_SLOT.Split('\n')[0], Play.Screen());
+		Play.Do("tap DialogCommonMessage.OnClickClose", "tap Shop_ItemList_Row.OnClickDetail@3");
+		Assert.Contains(Play.Screen().Split('\n'), l => l.Contains("item_detail/label_name") && l.Contains("ハンドアクス"));
+		Assert.Empty(UnityEngine.EngineHost.Errors);
 	}
 
 	[Fact]
