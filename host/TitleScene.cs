@@ -158,6 +158,13 @@ public static class TitleScene
 		var input = b.Add<UIInput>(b.Child(reg, "InputName"));
 		SceneBuilder.Set(title, "input_name", input);
 		Button(b, reg, "OK", title, "OnClickRegister");
+
+		// 引き継ぎ: スタートの横のボタンと ID の入力画面
+		Button(b, anim_obj, "TakeOverButton", title, "OnClickTakeOver");
+		var take_over = b.Child(root, "TakeOver", false);
+		SceneBuilder.Set(title, "obj_take_over", take_over);
+		SceneBuilder.Set(title, "input_take_over", b.Add<UIInput>(b.Child(take_over, "InputId")));
+		Button(b, take_over, "OK", title, "OnClickTakeOverOk");
 	}
 
 	// ホーム: レイアウト、ウィンドウ、メインゲームと闘技場のルート
@@ -209,6 +216,13 @@ public static class TitleScene
 		var gacha_rarity = Sprite(b, layouts[(int)Scene_Home.Layout.Gacha].gameObject, "sp_rarity");
 		gacha_rarity.GetComponent<UISprite>().atlas = gacha_atlas;
 		SceneBuilder.Set(layouts[(int)Scene_Home.Layout.Gacha], "sp_rarity", gacha_rarity);
+		// その他の引き継ぎ画面: ID、ON/OFF、切り替えとコピーのボタン
+		var etc = layouts[(int)Scene_Home.Layout.Etc];
+		var etc_take_over = b.Child(etc.gameObject, "TakeOver", false);
+		b.Add<Layout_Etc>(etc.gameObject, ("obj_take_over", etc_take_over), ("label_take_over_id", b.Child(etc_take_over, "label_take_over_id")),
+			("label_take_over_flg", b.Child(etc_take_over, "label_take_over_flg")));
+		Button(b, etc_take_over, "SwitchButton", etc, "OnClickTakeOverSwitch");
+		Button(b, etc_take_over, "CopyButton", etc, "OnClickTakeOverCopy");
 
 		var window_item = b.Child(common, "Window_Item");
 		b.Add<Window_Item>(window_item);

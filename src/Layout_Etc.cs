@@ -19,10 +19,20 @@ public class Layout_Etc : Singleton<Layout_Etc>
 	[SerializeField]
 	private MotionTweenManager motionTweenManager;						// モーションTweenマネージャー.
 
+	[SerializeField]
+	private GameObject obj_take_over;									// 引き継ぎ画面.
+
+	[SerializeField]
+	private UILabel label_take_over_id;									// 引き継ぎID.
+
+	[SerializeField]
+	private UILabel label_take_over_flg;								// 引き継ぎの ON/OFF.
+
 	/// <summary>開く.</summary>
 	public void Open()
 	{
 		motionTweenManager.StartMotion();
+		obj_take_over.SetActive(false);
 
 		// 戻るボタンの設定.
 		Scene_Home.Instance.SetBackButton(true, () =>
@@ -100,6 +110,32 @@ public class Layout_Etc : Singleton<Layout_Etc>
 		                                         () =>
 		{
 		});
+	}
+
+	/// <summary>引き継ぎボタンイベント</summary>
+	public void OnClickTakeOver()
+	{
+		obj_take_over.SetActive(true);
+		SetTakeOver(NiftyNetwork.Instance.GetTakeOverId(), NiftyNetwork.Instance.GetTakeOverFlg());
+	}
+
+	/// <summary>引き継ぎの ON/OFF ボタンイベント (切り替えるたびに新しいIDになる)</summary>
+	public void OnClickTakeOverSwitch()
+	{
+		DialogManager.Instance.StartConnect(_data => SetTakeOver(_data.takeOver.takeOverId, _data.takeOver.enable))
+			.CallSetTakeOver(!NiftyNetwork.Instance.GetTakeOverFlg());
+	}
+
+	/// <summary>引き継ぎIDのコピーボタンイベント</summary>
+	public void OnClickTakeOverCopy()
+	{
+		UniClipboard.SetText(label_take_over_id.text);
+	}
+
+	private void SetTakeOver(string _id, bool _flg)
+	{
+		label_take_over_id.text = _id;
+		label_take_over_flg.text = _flg ? "ON" : "OFF";
 	}
 
 	/// <summary>

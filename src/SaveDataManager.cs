@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using CommonLib;
 
@@ -285,6 +286,20 @@ public class SaveDataManager : Singleton<SaveDataManager>
 			if (PlayerPrefs.HasKey(key)) sb.Append(key).Append("\ts\t").Append(PlayerPrefs.GetString(key).Replace("\\", "\\\\").Replace("\n", "\\n")).Append('\n');
 		}
 		return sb.ToString();
+	}
+
+	/// <summary>
+	/// 引き継ぎ用: GetOutputString の文字列から値を読んで保存する (読み直しはタイトルから)
+	/// </summary>
+	public void SetInputString(string _str)
+	{
+		foreach (string line in _str.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] s = line.Split(new[] { '\t' }, 3);
+			if (s[1] == "i") SetInt(s[0], int.Parse(s[2], CultureInfo.InvariantCulture));
+			else SetString(s[0], Regex.Replace(s[2], @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value));
+		}
+		PlayerPrefs.Save();
 	}
 
 	#region PlayerPrefs

@@ -13,6 +13,7 @@ public class Scene_Title : Singleton<Scene_Title>
 	const int FP_GREET = 10;			// あいさつ 1 件
 	const int FP_TOGETHER = 10;			// 同行 1 回
 	const int FP_CHEER = 100;			// 応援 1 件 (+ コロシアムチケット 1 枚)
+	const int TAKE_OVER_ID_LENGTH = 12;
 
 	public GameObject obj_home;			// Scene_Home のオブジェクト (最初は非アクティブ)
 	public GameObject obj_register;		// 登録画面 (最初は非アクティブ)
@@ -20,6 +21,8 @@ public class Scene_Title : Singleton<Scene_Title>
 	public UILabel label_team_name;		// 選んだ軍団の名前
 	public UILabel label_team_info;		// 選んだ軍団の説明
 	public UIInput input_name;
+	public GameObject obj_take_over;	// 引き継ぎ画面 (最初は非アクティブ)
+	public UIInput input_take_over;
 
 	int select_team = -1;
 	bool is_connect;
@@ -43,8 +46,9 @@ public class Scene_Title : Singleton<Scene_Title>
 	public override bool DoBack()
 	{
 		if (is_connect) return true;
-		if (!obj_register.activeSelf) return false;
+		if (!obj_register.activeSelf && !obj_take_over.activeSelf) return false;
 		obj_register.SetActive(false);
+		obj_take_over.SetActive(false);
 		return true;
 	}
 
@@ -92,6 +96,39 @@ public class Scene_Title : Singleton<Scene_Title>
 		{
 			Connect(true, name, select_team);
 		}
+	}
+
+	// 引き継ぎ: ID の入力画面
+	public void OnClickTakeOver()
+	{
+		if (is_connect || obj_register.activeSelf) return;
+		obj_take_over.SetActive(true);
+	}
+
+	// 引き継ぎ画面の OK: 見つかればセーブを読み、スタートから前の端末のプレイヤーでログインする
+	public void OnClickTakeOverOk()
+	{
+		string id = input_take_over.value ?? string.Empty;
+		if (id.Length != TAKE_OVER_ID_LENGTH)
+		{
+			OpenMessage(StringTable.TAKE_OVER_ID_SHORTAGE);
+			return;
+		}
+		Singleton<DialogManager>.Instance.StartConnect(_data =>
+		{
+			// 見つからない・OFF なら error (見つかった時は続く引継ぎ設定が count などを消している)
+			if (!_data.takeOver.error)
+			{
+				Singleton<SaveDataManager>.Instance.SetInputString(_data.takeOver.data);
+				// 読み込んだセーブでタイトルからやり直す
+				Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close, StringTable.TAKE_OVER_SUCCESS,
+					() => { UnityEngine.SceneManagement.SceneManager.LoadScene("Title"); }, null, null);
+			}
+			else
+			{
+				OpenMessage(_data.takeOver.count == 0 ? StringTable.TAKE_OVER_ID_NOT_MATCH : StringTable.TAKE_OVER_OFF);
+			}
+		}).CallTakeOver(id);
 	}
 	#endregion
 
