@@ -23,6 +23,7 @@ public class Layout_Bar : Singleton<Layout_Bar>
 	public UIScrollView scroll_view;
 	public UISprite[] array_sp_tab;
 	public UILabel[] array_label_tab;
+	public UIInput input_name;				// 名前でフレンド申請
 
 	private List<NiftyNetwork.ReturnData.UserData> list_user = new List<NiftyNetwork.ReturnData.UserData>();
 
@@ -53,6 +54,21 @@ public class Layout_Bar : Singleton<Layout_Bar>
 	public void OnClickApproval()
 	{
 		Load(RootType.Approval);
+	}
+
+	// 名前で申請する
+	public void OnClickRequestInput()
+	{
+		Singleton<DialogManager>.Instance.ChainSet(true);
+		Singleton<DialogManager>.Instance.StartConnect(_data =>
+		{
+			Singleton<DialogManager>.Instance.ChainSet(false);
+			string message = StringTable.FRIEND_REQUEST_SEND.Replace("<name>", input_name.value);
+			if (_data.friendData.errorNotFound)			message = StringTable.CHEER_ERROR_NOTFOUND;
+			else if (_data.friendData.errorMyFull)		message = StringTable.FRIEND_FULL_MY;
+			else if (_data.friendData.errorFriendFull)	message = StringTable.FRIEND_FULL_OPPONENT;
+			Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close, message, () => { });
+		}).CallFriendRequestInput(input_name.value);
 	}
 
 	// 挨拶した (_index はフレンドタブの行)

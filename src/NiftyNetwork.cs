@@ -1885,7 +1885,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			//該当するプレイヤーがいない
 			if (receiveList.Count == 0)
 			{
-				AccessFailed();
+				returnData.friendData.errorNotFound = true;
+				AccessSuccess();
 				return;
 			}
 
@@ -4470,6 +4471,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			public string[] friendIdList;
 			public bool errorMyFull;
 			public bool errorFriendFull;
+			public bool errorNotFound;
 
 			public void Init()
 			{
@@ -4485,6 +4487,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			{
 				errorMyFull = false;
 				errorFriendFull = false;
+				errorNotFound = false;
 			}
 		}
 

@@ -66,4 +66,22 @@ public class TwoPlayerTests
 		Assert.Contains("[DialogGreetingResult]", Play.Screen());
 		Assert.Empty(UnityEngine.EngineHost.Errors);
 	}
+
+	[Fact]
+	public void AFriendRequestByNameReachesThatPlayerAndAnUnknownNameIsTold()
+	{
+		var store = Play.NewStore();
+		Home("トリスタン", store);
+		var tristan = Play.SaveDir;
+		Home("ラモラック", store);
+		Play.Do("tap Scene_Home.OnClickBar", "wait 2", "tap UIInput.set_value ガウェイン", "tap Layout_Bar.OnClickRequestInput", "wait 2");
+		Assert.Contains(StringTable.CHEER_ERROR_NOTFOUND.Replace("\n", " / "), Play.Screen());
+		Play.Do("tap DialogCommonMessage.OnClickClose", "tap UIInput.set_value トリスタン", "tap Layout_Bar.OnClickRequestInput", "wait 2");
+		Assert.Contains("トリスタンに", Play.Screen());
+
+		Play.Continue(tristan, store);
+		Play.Do("back", "back", "back", "tap Scene_Home.OnClickBar", "wait 2", "tap Layout_Bar.OnClickApproval", "wait 2");
+		Assert.Contains("label_name: ラモラック", Play.Screen());
+		Assert.Empty(UnityEngine.EngineHost.Errors);
+	}
 }
