@@ -1931,7 +1931,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 							return;
 						}
 
-						requestList[0].AddUniqueToList(FIELD_FRIEND_REQUEST_LIST, idCheck(argData.friendRequest.userId));
+						requestList[0].AddUniqueToList(FIELD_FRIEND_REQUEST_LIST, idCheck(Convert.ToString(receiveList[0][FIELD_USER_ID])));
 						friendDataNum = CheckFriendDataNum(requestList);
 						requestList[0][FIELD_FRIEND_DATA_NUM] = friendDataNum;
 						requestList[0].SaveAsync((NCMBException e4) =>

@@ -78,6 +78,8 @@ public class TwoPlayerTests
 		Assert.Contains(StringTable.CHEER_ERROR_NOTFOUND.Replace("\n", " / "), Play.Screen());
 		Play.Do("tap DialogCommonMessage.OnClickClose", "tap UIInput.set_value トリスタン", "tap Layout_Bar.OnClickRequestInput", "wait 2");
 		Assert.Contains("トリスタンに", Play.Screen());
+		Play.Do("tap DialogCommonMessage.OnClickClose", "tap Layout_Bar.OnClickApplying", "wait 2");
+		Assert.Contains("label_name: トリスタン", Play.Screen());
 
 		Play.Continue(tristan, store);
 		Play.Do("back", "back", "back", "tap Scene_Home.OnClickBar", "wait 2", "tap Layout_Bar.OnClickApproval", "wait 2");
