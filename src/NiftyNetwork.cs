@@ -1885,7 +1885,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			//該当するプレイヤーがいない
 			if (receiveList.Count == 0)
 			{
-				AccessFailed();
+				returnData.friendData.errorNotFound = true;
+				AccessSuccess();
 				return;
 			}
 
@@ -1930,7 +1931,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 							return;
 						}
 
-						requestList[0].AddUniqueToList(FIELD_FRIEND_REQUEST_LIST, idCheck(argData.friendRequest.userId));
+						requestList[0].AddUniqueToList(FIELD_FRIEND_REQUEST_LIST, idCheck(Convert.ToString(receiveList[0][FIELD_USER_ID])));
 						friendDataNum = CheckFriendDataNum(requestList);
 						requestList[0][FIELD_FRIEND_DATA_NUM] = friendDataNum;
 						requestList[0].SaveAsync((NCMBException e4) =>
@@ -4470,6 +4471,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			public string[] friendIdList;
 			public bool errorMyFull;
 			public bool errorFriendFull;
+			public bool errorNotFound;
 
 			public void Init()
 			{
@@ -4485,6 +4487,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			{
 				errorMyFull = false;
 				errorFriendFull = false;
+				errorNotFound = false;
 			}
 		}
 
