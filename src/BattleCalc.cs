@@ -48,6 +48,9 @@ public static class BattleCalc
 		// 安心・ピンチ補正スキル
 		dmg *= 1f + SkillManager.instance.ComplacentPercentUp(_is_friend);
 
+		// ターゲットカーソルの倍率 (フレンドはフレンドの倍率)
+		dmg *= _is_friend ? UiMainGame.Instance.target_cursor.GetFriendCursorCenter() : UiMainGame.Instance.target_cursor.GetCursorCenter();
+
 		// 属性: 有利なら属性スキルが上乗せ
 		if (weapon != null)
 		{

@@ -513,7 +513,7 @@ public class BattleManager : Singleton<BattleManager> {
             var effect_time = 0.2f;
 
             // 攻撃回数追加のスキルの有無を含める
-            var attack_max = SkillManager.Instance.MaxAttackPlus(weapon_data.hit);
+            var attack_max = SkillManager.Instance.MaxAttackPlus(weapon_data.hit, true);
        
             // The chance of an extra friend hit is based on the player's equipped speed, not the
             // friend's stats.
@@ -547,7 +547,7 @@ public class BattleManager : Singleton<BattleManager> {
 
 
             // 攻撃時のスキルディスプレイ通達
-            SkillManager.Instance.SkillDisplay(ExcelData_Skill.LogDisplayTiming.Attack);
+            SkillManager.Instance.SkillDisplayFriend(ExcelData_Skill.LogDisplayTiming.Attack);
 
 
             // 攻撃力増加をその時にしか計算しないスキルへの対応

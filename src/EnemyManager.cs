@@ -333,6 +333,7 @@ public class EnemyManager : Singleton<EnemyManager> {
     public void SetRecovery( int _add_hp )
     {
         //回復
+        isRecovery = true;  // 自己回復は戦闘に1度
         hp_current = Mathf.Clamp(hp_current + _add_hp, 0, hp_max);
 
         AudioManager.Instance.PlaySe(AudioManager.SE.Heal);

@@ -2,8 +2,8 @@ using UnityEngine;
 using CommonLib;
 
 /// <summary>
-/// クエストクリア: 得た経験値・ゴールド・アイテムを出し、ボーナス (広告で 2 倍) を勧め、
-/// 次へで持ち帰ってホームへ戻る
+/// クエストクリア: 得た経験値・ゴールド・アイテムを出して持ち帰り (クリアの記録と同時)、
+/// ボーナス (広告で 2 倍) を勧め、次へでボーナスの分を足してホームへ戻る
 /// </summary>
 public class Layout_Clear : BaseTask
 {
@@ -15,6 +15,9 @@ public class Layout_Clear : BaseTask
 	public DialogQuestExtraBonus dialog_bonus;
 
 	private bool is_bonus_init;
+	private int level;		// 持ち帰る前のレベル
+	private int gold;		// 持ち帰ったゴールドと経験値
+	private int exp;
 
 	public void SetData(int _exp, int _gold)
 	{
@@ -24,6 +27,8 @@ public class Layout_Clear : BaseTask
 		obj_button_bonus.SetActive(true);
 		col_next.enabled = true;
 		is_bonus_init = false;
+		level = PlayerManager.BaseStatus.level;
+		Commit();
 	}
 
 	// ボーナスを両方受け取ったらボタンを消す
@@ -67,8 +72,7 @@ public class Layout_Clear : BaseTask
 	public void OnClickNext()
 	{
 		col_next.enabled = false;
-		int level = PlayerManager.BaseStatus.level;
-		Commit();
+		CommitBonus();
 		if (PlayerManager.BaseStatus.level > level)
 		{
 			DialogManager.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close,
@@ -84,7 +88,9 @@ public class Layout_Clear : BaseTask
 	// 得たものを持ち帰る
 	private void Commit()
 	{
-		SaveDataManager.Gold += MainGameManager.CurrentGold;
+		gold = MainGameManager.CurrentGold;
+		exp = MainGameManager.CurrentExp;
+		SaveDataManager.Gold += gold;
 		foreach (int id in MainGameManager.ListCurrentItem)
 		{
 			ItemManager.Add(id);
@@ -94,7 +100,15 @@ public class Layout_Clear : BaseTask
 			}
 		}
 		AchievementManager.AddAchievementData(AchievementManager.Type.QuestClear, 1);
-		PlayerManager.AddExp(MainGameManager.CurrentExp);
+		PlayerManager.AddExp(exp);
+		Singleton<SaveDataManager>.Instance.Save();
+	}
+
+	// ボーナスで増えた分を持ち帰る
+	private void CommitBonus()
+	{
+		SaveDataManager.Gold += MainGameManager.CurrentGold - gold;
+		PlayerManager.AddExp(MainGameManager.CurrentExp - exp);
 		Singleton<SaveDataManager>.Instance.Save();
 	}
 

@@ -113,7 +113,7 @@ public class Layout_Item : CommonLib.Singleton<Layout_Item>
 	// Layout_Select の強化開始ボタン
 	public void OnClickStrengthStart()
 	{
-		if (!Select.IsStartStrength())
+		if (!Select.IsStartStrength() || Select.IsBaseItemMaxLevel())
 		{
 			return;
 		}

@@ -1238,11 +1238,11 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             {
                 continue;
             }
-            // The last two digits give a flag value of 2^(n-1). For example, 103 gives 4 and 107
-            // gives 64, so StatusAilment must use those bit values. Only the lowest-id ailment
-            // skill is returned, because of the break and the id sort.
+            // The last two digits give a flag value of 2^(n-1), for example 103 gives 4; 107 is
+            // poison (16). Only the lowest-id ailment skill is returned, because of the break and
+            // the id sort.
             skill_id %= 100;
-            val = (BattleManager.StatusAilment)(int)Mathf.Pow(2, skill_id - 1);
+            val = skill_id == 7 ? BattleManager.StatusAilment.Poison : (BattleManager.StatusAilment)(int)Mathf.Pow(2, skill_id - 1);
             break;
         }
 
@@ -1603,12 +1603,19 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
     /// <summary>
     /// 最大攻撃回数が増加
     /// </summary>
-    public int MaxAttackPlus(int _base_hitcount)
+    public int MaxAttackPlus(int _base_hitcount, bool _isFriend = false)
     {
         int maxHitCounLog = 0;
-        CheckSkillDataList();
+        if (_isFriend)
+        {
+            CheckSkillDataListFriend();
+        }
+        else
+        {
+            CheckSkillDataList();
+        }
 
-        foreach (var skill in skillDataList)
+        foreach (var skill in _isFriend ? skillDataListFriend : skillDataList)
         {
             //分類
             if (GetSkilltype(skill.skillData.id) != SkillType.MaxHitCntPlus)

@@ -200,6 +200,10 @@ public class Window_Item : CommonLib.Singleton<Window_Item>
 		list_row.Clear();
 
 		List<Item._Data> list = current_type == ListType.EQUIP ? ItemManager.GetArrayItemAtEquip() : ItemManager.GetArrayItemAtConsume();
+		if (current_type == ListType.CONSUME && current_mode == Mode.HOME)
+		{
+			list.AddRange(ItemManager.GetArrayItem(ExcelData_Item.Category.CARD));	// ホームではカードもアイテムのタブに
+		}
 		list.Sort(Compare);
 		for (int i = 0; i < list.Count; i++)
 		{
