@@ -71,4 +71,26 @@ public class HomeJobTests
 		Assert.False(ItemManager.CheckGuid(guid));
 		Assert.Equal(gold + price, SaveDataManager.Gold);
 	}
+
+	static string TapRow(string guid)
+	{
+		var rows = UnityEngine.Object.FindObjectsOfType<Inventory_Item_Row>().Where(r => r.gameObject.activeInHierarchy).ToList();
+		return "tap Inventory_Item_Row.OnClickRow@" + rows.IndexOf(rows.First(r => r.CurrentGuid == guid));
+	}
+
+	[Fact]
+	public void StrengtheningAtTheLevelCapIsRefusedAndTakesNothing()
+	{
+		Home("ガウェイン");
+		var base_guid = ItemManager.Add(2);
+		ItemManager.GetItemData(base_guid).AddExp(int.MaxValue / 2);
+		var material = ItemManager.Add(2);
+		SaveDataManager.Gold = 100000;
+		Play.Do("tap Scene_Home.OnClickItem", "tap Layout_Item.OnClickStrength");
+		Play.Do(TapRow(base_guid));
+		Play.Do(TapRow(material), "tap Layout_Item.OnClickStrengthStart");
+		Assert.Contains(StringTable.LAYOUT_ITEM_CATION_BASE_MAX.Split('\n')[0], Play.Screen());
+		Assert.Equal(100000, SaveDataManager.Gold);
+		Assert.True(ItemManager.CheckGuid(material));
+	}
 }

@@ -80,4 +80,12 @@ public class RuleTests
 		var export = SaveDataManager.Instance.GetOutputString();
 		Assert.Contains("DATA_PLAYER_FREE_POINT\ti\t6", export);
 	}
+
+	[Fact]
+	public void APoisonSkillWeaponAddsPoison()
+	{
+		Play.Start(Scenes.Title);
+		PlayerManager.SetEquip(PlayerManager.EquipType.Weapon_Slot_1, ItemManager.Add(18), true);
+		Assert.Equal(BattleManager.StatusAilment.Poison, SkillManager.Instance.GetAddAilment());
+	}
 }
