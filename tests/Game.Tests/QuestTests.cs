@@ -58,4 +58,90 @@ public class QuestTests
 		Assert.Empty(EngineHost.Errors);
 		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
 	}
+
+	// A returning player starts the first normal quest with a helper (seeded, so two runs play alike).
+	static void StartAQuest(string name)
+	{
+		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "1");
+		Play.AtHome(name);
+		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
+		Play.Do("back", "back", "back", "tap Scene_Home.OnClickQuest", "tap Quest_Dungeon_Row.OnClickSelf", "tap Quest_Area_Row.OnClickSelf", "wait 2",
+			"tap Quest_Friend_Row.OnClickSelf", "tap Layout_Quest.OnClickQuestStart", "wait 5", "tap Layout_LoadingAd.OnClickClose", "wait 2");
+	}
+
+	// Walks on as in PlayToTheClear until the first battle waits for the player's attack.
+	static void PlayToTheBattle()
+	{
+		for (int i = 0; i < 100 && !BattleManager.IsPlayerTurn; i++)
+		{
+			if (Shown<DialogNavigator>())
+			{
+				Play.Do("tap DialogNavigator.OnClickClose");
+			}
+			else
+			{
+				Play.Do("tap UiMainGame.OnClickActionCenter");
+			}
+		}
+		Assert.True(BattleManager.IsPlayerTurn);
+	}
+
+	// The attack with the target cursor at that point of its field (the centre is 0, 425).
+	static int AttackAt(float x, float y)
+	{
+		int hp = EnemyManager.Instance.Hp_Current;
+		UiMainGame.Instance.target_cursor.obj_tex_target.transform.localPosition = new Vector3(x, y, 0f);
+		Play.Do("tap UiMainGame.OnClickActionCenter");
+		return hp - EnemyManager.Instance.Hp_Current;
+	}
+
+	[Fact]
+	public void TheHitRisesWithTheTargetCursorsMultiplier()
+	{
+		StartAQuest("ガラハッド");
+		PlayToTheBattle();
+		int edge = AttackAt(425f, 850f);
+		StartAQuest("ガラハッド");
+		PlayToTheBattle();
+		int centre = AttackAt(0f, 425f);
+		Assert.True(centre > edge * 1.5f, edge + " at the edge, " + centre + " at the centre");
+	}
+
+	[Fact]
+	public void AnEnemyHealsItselfOnceABattle()
+	{
+		StartAQuest("ラモラック");
+		PlayToTheBattle();
+		var enemy = EnemyManager.Instance;
+		EnemyManager.Data.act_type = ExcelData_Enemy.ActionType.SELF_RECOVERY;
+		EnemyManager.Data.def = 100000;
+		int heals = 0;
+		for (int turn = 0; turn < 3 && BattleManager.IsPlayerTurn; turn++)
+		{
+			enemy.SetDamage(enemy.Hp_Current - 10);
+			Play.Do("wait 1");
+			if (AttackAt(0f, 425f) < 0)
+			{
+				heals++;
+			}
+		}
+		Assert.Equal(1, heals);
+	}
+
+	[Fact]
+	public void QuittingOnTheClearScreenKeepsTheRewards()
+	{
+		StartAQuest("ユーウェイン");
+		int gold = SaveDataManager.Gold;
+		int items = ItemManager.GetAllItemData().Count;
+		PlayToTheClear();
+		gold += MainGameManager.CurrentGold;
+		items += MainGameManager.ListCurrentItem.Count;
+		int exp = MainGameManager.CurrentExp;
+		Play.Continue(Play.SaveDir, null);
+		Assert.Equal(gold, SaveDataManager.Gold);
+		Assert.Equal(items, ItemManager.GetAllItemData().Count);
+		Assert.True(exp > 0);
+		Assert.Equal(exp, PlayerPrefs.GetInt("DATA_PLAYER_EXP", 0));
+	}
 }
