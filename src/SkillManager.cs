@@ -1242,7 +1242,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             // poison (16). Only the lowest-id ailment skill is returned, because of the break and
             // the id sort.
             skill_id %= 100;
-            val = skill_id == 7 ? BattleManager.StatusAilment.Poison : (BattleManager.StatusAilment)(int)Mathf.Pow(2, skill_id - 1);
+            val = skill.skillData.id == (int)Skill.Add_StatusAilment_Poison ? BattleManager.StatusAilment.Poison : (BattleManager.StatusAilment)(int)Mathf.Pow(2, skill_id - 1);
             break;
         }
 
