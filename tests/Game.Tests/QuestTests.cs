@@ -59,7 +59,7 @@ public class QuestTests
 		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
 	}
 
-	// A returning player starts the first normal quest with a helper (seeded, so two runs play alike).
+	// A returning player starts the first normal quest (seeded, so two runs play alike).
 	static void StartAQuest(string name)
 	{
 		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "1");
@@ -114,7 +114,7 @@ public class QuestTests
 		PlayToTheBattle();
 		var enemy = EnemyManager.Instance;
 		EnemyManager.Data.act_type = ExcelData_Enemy.ActionType.SELF_RECOVERY;
-		EnemyManager.Data.def = 100000;
+		EnemyManager.Data.def = 100000;	// the hits take 1; each turn starts below half
 		int heals = 0;
 		for (int turn = 0; turn < 3 && BattleManager.IsPlayerTurn; turn++)
 		{
