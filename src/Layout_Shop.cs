@@ -41,21 +41,18 @@ public class Layout_Shop : CommonLib.Singleton<Layout_Shop>
 
 	public void Open ()
 	{
-		// 상품 목록 (무기, 장비, 아이템 순으로 한 번만 만든다)
+		// 상품 목록 (한 번만 만든다. 시트 순서가 무기, 장비, 아이템 = BuyCategory 순서)
 		if (!is_buy_list) {
 			is_buy_list = true;
 			ExcelData_Item _db = DatabaseManager.Item;
 			int n = 0;
-			foreach (BuyCategory _buy in Enum.GetValues (typeof(BuyCategory))) {
-				for (int s = 0; s < (int)ExcelData_Item.Category.CARD; s++) {
-					for (int i = 0; i < _db.GetItemCntInSheet (s); i++) {
-						ExcelData_Item.ItemData _data = _db.GetItemDataAtIdx (s, i);
-						BuyCategory _category = (_data.category == ExcelData_Item.Category.WEAPON) ? BuyCategory.Weapon : (_data.category == ExcelData_Item.Category.CONSUME) ? BuyCategory.Item : BuyCategory.Equip;
-						if (_data.add_to_shop > 0 && _category == _buy) {
-							GameObject row_obj = NGUITools.AddChild (root_buy_list, prefab_row);
-							row_obj.transform.SetLocalPosition (0f, LIST_ROW_START_Y + n++ * LIST_ROW_OFFSET, 0f);
-							row_obj.GetComponent<Shop_ItemList_Row> ().SetData (_data);
-						}
+			for (int s = 0; s < (int)ExcelData_Item.Category.CARD; s++) {
+				for (int i = 0; i < _db.GetItemCntInSheet (s); i++) {
+					ExcelData_Item.ItemData _data = _db.GetItemDataAtIdx (s, i);
+					if (_data.add_to_shop > 0) {
+						GameObject row_obj = NGUITools.AddChild (root_buy_list, prefab_row);
+						row_obj.transform.SetLocalPosition (0f, LIST_ROW_START_Y + n++ * LIST_ROW_OFFSET, 0f);
+						row_obj.GetComponent<Shop_ItemList_Row> ().SetData (_data);
 					}
 				}
 			}
