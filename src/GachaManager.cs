@@ -52,9 +52,7 @@ public class GachaManager : MonoBehaviour
 		{
 			return;
 		}
-		phase = Phase.Throw;
-		StopWait();
-		co_wait = StartCoroutine(WaitAfter(THROW_TIME, Break));
+		Throw();
 	}
 
 	/// <summary>飛ばす: 出る途中ならタップ待ちへ、投げた途中なら割る.</summary>
@@ -84,8 +82,7 @@ public class GachaManager : MonoBehaviour
 		if (cnt_current < cnt_max)
 		{
 			ShowSphere();
-			phase = Phase.Throw;
-			co_wait = StartCoroutine(WaitAfter(THROW_TIME, Break));
+			Throw();
 		}
 		else
 		{
@@ -108,6 +105,13 @@ public class GachaManager : MonoBehaviour
 		{
 			array_obj_sphere[i].SetActive(i == array_grade[cnt_current]);
 		}
+	}
+
+	private void Throw()
+	{
+		phase = Phase.Throw;
+		StopWait();
+		co_wait = StartCoroutine(WaitAfter(THROW_TIME, Break));
 	}
 
 	private void SphereReady()
