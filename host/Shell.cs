@@ -75,7 +75,7 @@ public static class Shell
 
 	static IEnumerable<Component> Active(string typeName)
 	{
-		return EngineHost.SceneObjects.Where(o => o.activeInHierarchy)
+		return EngineHost.SceneObjects.Where(o => o.activeInHierarchy && Shown(o.transform))
 			.SelectMany(o => o.GetComponents<Component>())
 			.Where(c => c != null && c.GetType().Name == typeName && (!(c is Behaviour) || ((Behaviour)c).enabled));
 	}
@@ -176,13 +176,13 @@ public static class Shell
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// 透明にしたパネルの下は見えない
+	// 透明にしたパネル・ウィジェットの下は見えない (NGUI の透明度は親から掛かる)
 	static bool Shown(Transform t)
 	{
 		for (; t != null; t = t.parent)
 		{
-			var panel = t.GetComponent<UIPanel>();
-			if (panel != null && panel.alpha <= 0.01f)
+			var rect = t.GetComponent<UIRect>();
+			if (rect != null && rect.alpha <= 0.01f)
 			{
 				return false;
 			}

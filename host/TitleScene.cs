@@ -24,7 +24,6 @@ public static class TitleScene
 		{ "Layout_Alloc.array_label_add", 7 }, { "Layout_Alloc.array_button_add", 7 }, { "Layout_Alloc.array_button_sub", 7 },
 		{ "Layout_BattlePlayerStatus.array_sp_aliment", 5 },
 		{ "EnemyDataInfo.array_sp_aliment", 5 }, { "EnemyDataInfo.array_sp_debuff", 5 },
-		{ "Window_SkillLog.array_root_widget", 3 }, { "Window_SkillLog.array_sp_frame", 3 }, { "Window_SkillLog.array_log", 3 },
 		{ "Layout_Bar.array_sp_tab", 4 }, { "Layout_Bar.array_label_tab", 4 },
 		{ "Layout_LegionBranch.array_sp_tab", 4 }, { "Layout_LegionBranch.array_label_tab", 4 },
 		{ "Layout_Gacha.array_obj_root", 3 }, { "Layout_Gacha.array_item", 11 },
@@ -37,7 +36,6 @@ public static class TitleScene
 		{ "ColosseumBattle.array_player", 5 }, { "ColosseumBattle.array_rival", 5 },
 		{ "ColosseumSetting.array_piece", 5 }, { "ColosseumAnimeEffect.Effect", 6 },
 		{ "GachaManager.array_obj_sphere", 4 },
-		{ "AdManager.mNativeHouseAd", 2 }, { "AdManager.mNativeHouseAdEn", 2 },
 	};
 
 	public static void Build()
@@ -101,12 +99,16 @@ public static class TitleScene
 		var sys = b.Root("System");
 		b.Add<SaveDataManager>(b.Child(sys, "SaveDataManager"));
 		b.Add<PlayerManager>(b.Child(sys, "PlayerManager"));
-		b.Add<ItemManager>(b.Child(sys, "ItemManager"));
+		// 所持品の詳細 (暗幕と詳細の窓) はパネルの下。パネルの透明度で開け閉めする
+		var item = b.Child(sys, "ItemManager");
+		var item_panel = b.Child(item, "root_panel");
+		b.Add<ItemManager>(item, ("root_panel", item_panel), ("sp_fade", Sprite(b, item_panel, "sp_fade")), ("item_detail", b.Child(item_panel, "item_detail")));
 		b.Add<NiftyNetwork>(b.Child(sys, "NiftyNetwork"));
 		b.Add<AudioManager>(b.Child(sys, "AudioManager"));
 		// 広告は根に置く (自分を DontDestroyOnLoad で残す)。ネイティブ広告の枠の読み込み画面 (自社広告を出す) はその下で共に残る
 		var ad = b.Root("AdManager");
-		b.Add<AdManager>(ad, ("mImNativeAdParam", new AdManager.NATIVE_AD_PARAM { mAdObj = b.Add<Layout_LoadingAd>(b.Child(ad, "Layout_LoadingAd", false)) }));
+		b.Add<AdManager>(ad, ("mImNativeAdParam", new AdManager.NATIVE_AD_PARAM { mAdObj = b.Add<Layout_LoadingAd>(b.Child(ad, "Layout_LoadingAd", false)) }),
+			("mNativeHouseAd", new[] { new Texture2D(), new Texture2D() }), ("mNativeHouseAdEn", new[] { new Texture2D(), new Texture2D() }));
 		return sys;
 	}
 
@@ -273,7 +275,19 @@ public static class TitleScene
 			("layout_deathblow", b.Add<Layout_Deathblow>(deathblow, ("root_name", deathblow_name), ("label_name", b.Child(deathblow_name, "label_name")),
 				("widget_name", deathblow_name))));
 		b.Add<Window_Log>(b.Child(ui_main, "Window_Log"));
-		b.Add<Window_SkillLog>(b.Child(ui_main, "Window_SkillLog"));
+		// スキルログの行は一つの物: その上の UIWidget と SkillLogUnit (消えると空き)、下に文字と枠
+		var skill_log = b.Child(ui_main, "Window_SkillLog");
+		var log_rows = new UIWidget[3];
+		var log_frames = new UISprite[3];
+		var log_units = new SkillLogUnit[3];
+		for (int i = 0; i < log_rows.Length; i++)
+		{
+			var row = b.Child(skill_log, "Log" + i);
+			log_rows[i] = b.Add<UIWidget>(row);
+			log_units[i] = b.Add<SkillLogUnit>(row, ("label", b.Child(row, "label")));
+			log_frames[i] = b.Add<UISprite>(b.Child(row, "sp_frame"));
+		}
+		b.Add<Window_SkillLog>(skill_log, ("array_root_widget", log_rows), ("array_sp_frame", log_frames), ("array_log", log_units));
 		var weapon_set = b.Child(ui_main, "Window_WeaponSet");
 		var layout_menu = b.Add<Layout_Menu>(b.Child(weapon_set, "Layout_Menu", false));
 		// 取得アイテムのページはスクロールビューのグリッドの下に "0", "1", "2" の名で並ぶ (中央に来たページの名が番号)

@@ -60,11 +60,15 @@ public class QuestTests
 	}
 
 	// A returning player starts the first normal quest (seeded, so two runs play alike).
-	static void StartAQuest(string name)
+	static void StartAQuest(string name, int weapon = 0)
 	{
 		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "1");
 		Play.AtHome(name);
 		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
+		if (weapon > 0)
+		{
+			PlayerManager.SetEquip(PlayerManager.EquipType.Weapon_Slot_1, ItemManager.Add(weapon), true);
+		}
 		Play.Do("back", "back", "back", "tap Scene_Home.OnClickQuest", "tap Quest_Dungeon_Row.OnClickSelf", "tap Quest_Area_Row.OnClickSelf", "wait 2",
 			"tap Quest_Friend_Row.OnClickSelf", "tap Layout_Quest.OnClickQuestStart", "wait 5", "tap Layout_LoadingAd.OnClickClose", "wait 2");
 	}
@@ -143,5 +147,31 @@ public class QuestTests
 		Assert.Equal(items, ItemManager.GetAllItemData().Count);
 		Assert.True(exp > 0);
 		Assert.Equal(exp, PlayerPrefs.GetInt("DATA_PLAYER_EXP", 0));
+	}
+
+	// Counts the skill log's rows as they come in (a row's widget goes from clear to shown).
+	class SkillLogRows : MonoBehaviour
+	{
+		public int shown;
+		readonly float[] last = new float[3];
+
+		void Update()
+		{
+			var rows = Window_SkillLog.Instance.array_root_widget;
+			for (int i = 0; i < rows.Length; i++)
+			{
+				shown += rows[i].alpha == 1f && last[i] == 0f ? 1 : 0;
+				last[i] = rows[i].alpha;
+			}
+		}
+	}
+
+	[Fact]
+	public void EverySkillOfAQuestGetsARowInTheSkillLog()
+	{
+		StartAQuest("ベディヴィア", 10);	// シルバースピア: 連撃・小 at every attack
+		var rows = new GameObject("SkillLogRows").AddComponent<SkillLogRows>();
+		PlayToTheClear();
+		Assert.True(rows.shown > 3, rows.shown + " rows shown");
 	}
 }
