@@ -1182,7 +1182,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 
 			//プラットフォームで更新バージョン検索
 			int platformVersion = 0;
-			platformVersion = returnData.serverData.android;
+			platformVersion = (platform == PLATFORM_KIND.iOS) ? returnData.serverData.ios : returnData.serverData.android;
 
 			//ステータスが0以外はサーバー止まってる
 			if (returnData.serverData.status != 0)
@@ -1231,7 +1231,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 				if (partyTimeList.Count > 0)
 				{
 					bool flg = false;
-					for (int i = 0; i < partyTimeList.Count; i++)
+					for (int i = partyTimeList.Count - 1; i >= 0; i--)
 					{
 						if (partyTimeList[i] < clockTime.AddHours(-2))
 						{
@@ -1251,7 +1251,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 				if (colosseumTimeList.Count > 0)
 				{
 					bool flg = false;
-					for (int i = 0; i < colosseumTimeList.Count; i++)
+					for (int i = colosseumTimeList.Count - 1; i >= 0; i--)
 					{
 						if (colosseumTimeList[i] < clockTime.AddMinutes(-1))
 						{
@@ -1271,7 +1271,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 				if (greetTimeList.Count > 0)
 				{
 					bool flg = false;
-					for (int i = 0; i < greetTimeList.Count; i++)
+					for (int i = greetTimeList.Count - 1; i >= 0; i--)
 					{
 						if (greetTimeList[i].Year != clockTime.Year ||
 							greetTimeList[i].Month != clockTime.Month ||
@@ -1332,6 +1332,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			{
 				returnData.signUp.Init();
 				returnData.signUp.overLap = true;
+				AccessSuspend();
 				AccessSuccess();
 				return;
 			}
@@ -2504,7 +2505,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 								userData.weapon = Convert.ToString(moreList[i][FIELD_WEAPON]);
 								userData.status = Convert.ToString(moreList[i][FIELD_STATUS]);
 								userData.loginTime = Convert.ToDateTime(moreList[i][FIELD_LOGIN_TIME]);
-								userData.sortData = Math.Abs(userData.level - argData.findParty.level);
+								userData.sortData = Math.Abs(userData.level - PlayerManager.BaseStatus.level);
 								candidateList.Add(userData);
 							}
 
@@ -2541,7 +2542,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 										userData.colosseumLose = Convert.ToInt32(lessList[i][FIELD_COLOSSEUM_LOSE]);
 										userData.colosseumData = Convert.ToString(lessList[i][FIELD_COLOSSEUM_DATA]);
 										userData.loginTime = Convert.ToDateTime(lessList[i][FIELD_LOGIN_TIME]);
-										userData.sortData = Math.Abs(userData.level - argData.findParty.level);
+										userData.sortData = Math.Abs(userData.level - PlayerManager.BaseStatus.level);
 										candidateList.Add(userData);
 									}
 								}
