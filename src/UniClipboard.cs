@@ -4,12 +4,12 @@ public class UniClipboard {
 
 	static IBoard _board = null;
 	/// <summary>
-	/// Created on first use and reused afterwards; this getter only ever creates an AndroidBoard.
+	/// Created on first use and reused afterwards: an AndroidBoard on Android, else an EditorBoard.
 	/// </summary>
 	static IBoard board{
 		get{
 			if(_board == null){
-				_board = new AndroidBoard();
+				_board = (Application.platform == RuntimePlatform.Android) ? (IBoard)new AndroidBoard() : new EditorBoard();
 			}
 			return _board;
 		}
