@@ -24,15 +24,18 @@ public class LocalHTMLSceneManager : MonoBehaviour {
   }
 
   /// <summary>
-  /// An existing "WebView" object is reused, but every call adds another UniWebView component to
-  /// it.
+  /// An existing "WebView" object and its UniWebView component are reused, so each call loads into
+  /// the same web view.
   /// </summary>
   private UniWebView CreateWebView() {
     GameObject webViewGameObject = GameObject.Find("WebView");
     if (webViewGameObject == null) {
       webViewGameObject = new GameObject("WebView");
     }
-    UniWebView webView = webViewGameObject.AddComponent<UniWebView>();
+    UniWebView webView = webViewGameObject.GetComponent<UniWebView>();
+    if (webView == null) {
+      webView = webViewGameObject.AddComponent<UniWebView>();
+    }
     webView.toolBarShow = true;
 
     return webView;

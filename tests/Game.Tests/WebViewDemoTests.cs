@@ -45,10 +45,11 @@ public class WebViewDemoTests
 		Assert.True(views[0].IsShown);
 		Assert.Contains("Local page", views[0].LoadedHtml);
 		Shell.Tap("LocalHTMLSceneManager.LoadFromText");
-		views = GameObject.Find("WebView").GetComponents<UniWebView>();
-		Assert.Equal(2, views.Length);
-		Assert.True(views[1].IsShown);
-		Assert.Equal(manager.htmlText, views[1].LoadedHtml);
+		Shell.Tap("LocalHTMLSceneManager.LoadFromFile");
+		Shell.Tap("LocalHTMLSceneManager.LoadFromText");
+		var view = Assert.Single(GameObject.Find("WebView").GetComponents<UniWebView>());
+		Assert.True(view.IsShown);
+		Assert.Equal(manager.htmlText, view.LoadedHtml);
 		Assert.Contains("[web view] WebView shown url=file:///android_asset/index.html", Shell.Screen());
 	}
 
