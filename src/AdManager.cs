@@ -371,6 +371,7 @@ public class AdManager : MonoBehaviour
             // adArray[0], so an empty array throws here.
             mImNativeAdParam.mImAdCallBack = (IMobileNativeAdObject[] adArray) =>
             {
+                mImNativeAdParam.mIsRequest = false;
                 // エラー処理
                 mImNativeAdParam.mAdData = adArray[0];
 
@@ -828,7 +829,7 @@ public class AdManager : MonoBehaviour
         if (mImNativeAdParam.mIsRequest == false)
         {
             IMobileSdkAdsUnityPlugin.getNativeAdData(mImAdIdList.NATIVE_ID, mImNativeAdParam.mImAdCallBack);
-            mImNativeAdParam.mIsRequest = false;
+            mImNativeAdParam.mIsRequest = true;
         }
     }
 
@@ -854,6 +855,10 @@ public class AdManager : MonoBehaviour
         {
             Debug.Log("Retry Request : mImAdIdList.NATIVE_ID");
             IMobileSdkAdsUnityPlugin.getNativeAdData(mImAdIdList.NATIVE_ID, mImNativeAdParam.mImAdCallBack);
+        }
+        else if (value.IndexOf(mImAdIdList.NATIVE_ID) >= 0)
+        {
+            mImNativeAdParam.mIsRequest = false;
         }
     }
 
@@ -1403,12 +1408,13 @@ public class AdManager : MonoBehaviour
             return;
         }
 
-        // This waits on mTaojoyRewardPointRequestWait, which only HandleSpendCurrencyResponse
-        // resets, so mTapjoyCallMethod is replaced only while no request is pending.
+        // This waits on mTaojoyRewardPointRequestWait, which the balance and spend responses
+        // reset, so mTapjoyCallMethod is replaced only while no request is pending.
         if (!mTaojoyRewardPointRequestWait)
         {
             mTapjoyCallMethod = _method;
             Tapjoy.GetCurrencyBalance();
+            mTaojoyRewardPointRequestWait = true;
         }
     }
 
@@ -1544,6 +1550,7 @@ public class AdManager : MonoBehaviour
         else
         {
             mTapjoyGetPointReady = true;
+            mTaojoyRewardPointRequestWait = false;
         }
     }
 
@@ -1551,6 +1558,7 @@ public class AdManager : MonoBehaviour
     {
         Debug.Log("C#: HandleGetCurrencyBalanceResponseFailure: " + error);
         mTapjoyGetPointReady = true;
+        mTaojoyRewardPointRequestWait = false;
     }
 
     public void HandleSpendCurrencyResponse(string currencyName, int balance)
@@ -1565,6 +1573,7 @@ public class AdManager : MonoBehaviour
     {
         Debug.Log("C#: HandleSpendCurrencyResponseFailure: " + error);
         mTapjoyGetPointReady = true;
+        mTaojoyRewardPointRequestWait = false;
     }
 
     public void HandleEarnedCurrency(string currencyName, int amount)
