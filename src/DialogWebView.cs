@@ -142,6 +142,7 @@ public class DialogWebView : DialogBase
 			Debug.Log("時間内に読み込めなかった");
 			OnClickClose();
 			CancelInvoke("Open");
+			return;
 		}
 		if (loadFlgList[(int)openType]) {
 			webViewList[(int)openType].Show();

@@ -68,7 +68,7 @@ public class NativeAdTextScroll : MonoBehaviour
         // テキストが画面外に行ったら
         if (TextPosition.x - mPosXDef <= -mText.width)
         {
-            mText.transform.localPosition = new Vector3(mText.width, 0, mText.transform.localPosition.z);
+            mText.transform.localPosition = new Vector3(mPosXDef, 0, mText.transform.localPosition.z);
         }
     }
 }
