@@ -325,7 +325,9 @@ public class DialogNavigator : DialogBase
 				break;
 		}
 		this.current_text = this.current_data.text.Replace("<player>", PlayerManager.Name);
-		// label_message was already filled above. TextWriter clears it and retypes the text.
+		// label_message was already filled above. TextWriter clears it and retypes the text; the
+		// previous page's writer is stopped first so it cannot type over the new page.
+		base.StopAllCoroutines();
 		base.StartCoroutine(this.TextWriter(this.current_text));
 	}
 
@@ -339,7 +341,7 @@ public class DialogNavigator : DialogBase
 		// through to the full close below.
 		if (!this.current_data.is_end)
 		{
-			this.current_data = DatabaseManager.Navigator.GetNavigatorDataAtSceneIdx(this.current_data.scene, this.current_data.id);
+			ExcelData_Navigator.NavigatorData next_data = DatabaseManager.Navigator.GetNavigatorDataAtSceneIdx(this.current_data.scene, this.current_data.id);
 			iTween.ScaleTo(this.obj_message_window, iTween.Hash(new object[]
 			{
 				"x",
@@ -351,8 +353,9 @@ public class DialogNavigator : DialogBase
 				"easetype",
 				iTween.EaseType.easeInBack
 			}));
-			if (this.current_data != null)
+			if (next_data != null)
 			{
+				this.current_data = next_data;
 				this.is_wait = true;
 				// The next page opens without the slide, once the window has shrunk. Input stays
 				// locked for two dialog durations, through shrink and reopen.
@@ -367,6 +370,9 @@ public class DialogNavigator : DialogBase
 				return;
 			}
 		}
+		// Input stays locked until the next Open, so a second close during the close animation is
+		// ignored.
+		this.is_wait = true;
 		TweenAlpha component = TweenAlpha.Begin(this.sp_fade.gameObject, WindowDefine.COMMON_DIALOG_SPPED, 0.0f);
 		component.ignoreTimeScale = false;
 		TweenPosition component2 = TweenPosition.Begin(this.obj_navigator.gameObject, WindowDefine.COMMON_DIALOG_SPPED, new Vector3(this.out_x, this.obj_navigator.transform.localPosition.y, 0.0f));
@@ -429,9 +435,8 @@ public class DialogNavigator : DialogBase
 			string txt = text.Substring(len, 1);
 			if (txt == "[")
 			{
-				// Strict comparisons mean a tag ending exactly at the end of the text is typed
-				// character by character instead of being appended whole.
-				if (len + 3 < text.Length)
+				// A tag ending exactly at the end of the text is still appended whole.
+				if (len + 3 <= text.Length)
 				{
 					txt = text.Substring(len, 3);
 					if (txt == "[-]")
@@ -439,7 +444,7 @@ public class DialogNavigator : DialogBase
 						sb.Append(txt);
 						len += 3;
 					}
-					else if (len + 8 < text.Length)
+					else if (len + 8 <= text.Length)
 					{
 						txt = text.Substring(len, 8);
 						if (r.IsMatch(txt))

@@ -93,9 +93,9 @@ public class DialogParameter : DialogBase
 					// 達成している場合
 					if (AchievementManager.IsNicknameAchieve(_id) == true) {
 						label_current_nickname.text = StringTable.DIALOG_NICKNAME_CAPTION.Replace("<nickname>", nickname_data.name);
-						// The enter button is greyed when the caption already matches the chosen
-						// name, and stays greyed for unachieved nicknames.
-						if (SystemCalc.CheckMatch(label_current_nickname.text, nickname_data.name) == true) {
+						// The enter button is greyed when the chosen nickname is the one already
+						// saved, and stays greyed for unachieved nicknames.
+						if (_id == SaveDataManager.NicknameId) {
 							widget_enter_button_nickname.alpha	= 0.5f;
 							col_enter_button_nickname.enabled	= false;
 						}

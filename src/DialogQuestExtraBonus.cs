@@ -83,7 +83,7 @@ public class DialogQuestExtraBonus : DialogBase
 	}
 
 	/// <summary>
-	/// Set once the delayed close runs so that repeated close taps do not queue another close.
+	/// Set on the first close tap so that repeated close taps do not queue another close.
 	/// </summary>
 	private bool is_close = false;
 
@@ -92,6 +92,7 @@ public class DialogQuestExtraBonus : DialogBase
 		if (is_close == true) {
 			return;
 		}
+		is_close = true;
 		TaskManager.WaitAfterExec(
 			WindowDefine.COMMON_DIALOG_SPPED,
 			() => {
@@ -99,7 +100,6 @@ public class DialogQuestExtraBonus : DialogBase
 					&& col_exp.enabled == false) {
 					Singleton<UiMainGame>.Instance.HideClearLayout();
 				}
-				is_close = true;
 				act_close();
 			});
 	}

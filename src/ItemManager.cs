@@ -381,6 +381,8 @@ public class ItemManager : CommonLib.Singleton<ItemManager>
 
                     add_data.guid = guid;
                     add_data.item_id = data.id;
+                    // Each starting item takes the next entry_idx, as Add gives it.
+                    add_data.entry_idx = item_list.list.Count;
 
                     item_list.list.Add(add_data);
 

@@ -246,6 +246,11 @@ public class Item_Detail : MonoBehaviour
 							this.array_label_skill_text[i].text = StringTable.ITEM_DETAIL_SKILL_STRENGTH_NONE;
 							this.array_label_skill_text[i].color = Color.gray;
 						}
+						else
+						{
+							this.array_label_skill_text[i].text = dataAtId.text;
+							this.array_label_skill_text[i].color = Color.white;
+						}
 						break;
 					case Item_Detail.SkillType.Monster:
 						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_MONSTER.Replace("<skill>", dataAtId.name);

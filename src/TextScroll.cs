@@ -22,8 +22,9 @@ public class TextScroll : MonoBehaviour {
         {
             is_omit = _is_omit;
 
+            bool is_cut = label.text.Length > DISP_TEXT_LENGTH;
             label.text = label.text.Substring(0, label.text.Length < DISP_TEXT_LENGTH ? label.text.Length : DISP_TEXT_LENGTH);
-            if(label.text.Length >= DISP_TEXT_LENGTH)
+            if(is_cut)
             {
                 label.text += "…";
             }

@@ -151,4 +151,28 @@ public class HomeJobTests
 		Assert.Equal(100000, SaveDataManager.Gold);
 		Assert.True(ItemManager.CheckGuid(material));
 	}
+
+	[Fact]
+	public void TheShopDetailShowsItsOwnStrengthSkillAfterAnOwnedItemsDetail()
+	{
+		Home("ユーウェイン");
+		var guid = ItemManager.Add(3);
+		Play.Do("tap Scene_Home.OnClickItem");
+		Play.Do(TapRow(guid));
+		var text = ItemManager.Instance.item_detail.array_label_skill_text[(int)Item_Detail.SkillType.Strength];
+		Assert.Equal(StringTable.ITEM_DETAIL_SKILL_STRENGTH_NONE, text.text);
+		Play.Do("back", "tap Scene_Home.OnClickShop", "tap Shop_ItemList_Row.OnClickDetail@0");
+		Assert.Equal(DatabaseManager.Skill.GetDataAtId(0).text, text.text);
+		Assert.Equal(UnityEngine.Color.white, text.color);
+	}
+
+	[Fact]
+	public void TheSavedNicknameLeavesTheEnterButtonGreyed()
+	{
+		Home("ラモラック");
+		Play.Do("tap Window_PlayerStatus.OnClickParameter", "tap DialogParameter.OnClickNickname", "tap DialogParameterNicknameRow.OnClick@0");
+		var dialog = Window_PlayerStatus.Instance.dialog_parameter;
+		Assert.Equal(StringTable.DIALOG_NICKNAME_CAPTION.Replace("<nickname>", DatabaseManager.NickName.GetDataAtId(SaveDataManager.NicknameId).name), dialog.label_current_nickname.text);
+		Assert.False(dialog.col_enter_button_nickname.enabled);
+	}
 }

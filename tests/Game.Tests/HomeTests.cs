@@ -65,4 +65,36 @@ public class HomeTests
 		Assert.Equal(0, SaveDataManager.temp_greeting_cnt + SaveDataManager.temp_togerther_cnt + SaveDataManager.temp_cheer_cnt);
 		Assert.Equal(SaveDataManager.ColosseumWinCnt, SaveDataManager.LocalWinCnt);
 	}
+
+	[Fact]
+	public void QuickTapsPageTheNavigatorCleanlyAndCloseItOnce()
+	{
+		Play.AtHome("ガラハッド");
+		CloseNavigator();
+		var navi = DialogManager.Instance.dialog_navigator;
+		// The home tutorial (three pages), paged as soon as each page takes a tap
+		SaveDataManager.Instance.SetTutorialData((int)Tutorial.HOME, 0);
+		MainGameManager.QuestResult = MainGameManager.Result.Success;
+		Shell.Tap("Scene_Home.OnClickHome");
+		float t = Time.time;
+		Play.Until(t + 0.27f);
+		Shell.Tap("DialogNavigator.OnClickClose");
+		Play.Until(t + 0.82f);
+		Shell.Tap("DialogNavigator.OnClickClose");
+		Play.Do("wait 3");
+		Assert.Equal(DatabaseManager.Navigator.GetNavigatorDataAtId(93).text, navi.label_message.text);
+		CloseNavigator();
+		// A second back while the navigator closes, then the navigator button: the new one stays
+		Play.Do("tap Scene_Home.OnClickNavigator");
+		t = Time.time;
+		EngineHost.PressKey(KeyCode.Escape);
+		Play.Until(t + 0.2f);
+		EngineHost.PressKey(KeyCode.Escape);
+		Play.Until(t + 0.3f);
+		Assert.False(navi.gameObject.activeSelf);
+		Shell.Tap("Scene_Home.OnClickNavigator");
+		Play.Do("wait 1");
+		Assert.True(navi.gameObject.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
 }

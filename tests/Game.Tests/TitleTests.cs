@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NCMB;
 using UnityEngine;
 using Xunit;
@@ -89,5 +90,15 @@ public class TitleTests
 		Assert.Equal(2, log.Split("成功").Length - 1);
 		Assert.Contains("Present:\n20000", log.Replace("\r", ""));
 		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheStartingItemsTakeEntryOrderOneAfterAnother()
+	{
+		Play.Start(Scenes.Title);
+		Play.Do("tap TitleOpening.SkipButtonDown", "wait 5", "tap Scene_Title.OnClickStart");
+		var items = ItemManager.GetAllItemData();
+		Assert.True(items.Count > 1);
+		Assert.Equal(Enumerable.Range(0, items.Count), items.Select(d => d.entry_idx));
 	}
 }
