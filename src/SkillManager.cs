@@ -1080,10 +1080,10 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             //オフセットが元々ある割合みたいだから見る場所を伸ばしてそれから算出する
             for (int i = 1; i < val.Length; i++)
             {
-                // For each drop-rate skill, slots 1..3 get the base share scaled and truncated.
-                // This adds up across skills, because val[i] is +=. For example, tier 1 (1.5) adds
-                // 30, 22 and 7 to slots 1..3.
-                int tmp = (int)(base_rn_per[i] * addpow_rn_per);
+                // For each drop-rate skill, slots 1..3 gain the base share scaled and truncated,
+                // less the base share, and slot 0 loses the sum. This adds up across skills. For
+                // example, tier 1 (1.5) adds 10, 7 and 2 to slots 1..3 and takes 19 from slot 0.
+                int tmp = (int)(base_rn_per[i] * addpow_rn_per) - base_rn_per[i];
 
                 val[i] += tmp;
 
@@ -1092,7 +1092,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
 
             //元々の1個目を計算して終わり
 
-            val[0] = 100 - tmp_add_rn_val - base_rn_per[0];
+            val[0] -= tmp_add_rn_val;
         }
 
         return val;
@@ -1737,7 +1737,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
     public float SpecialGageUp()
     {
         // Gauge bonuses add up across copies onto a base of 1.
-        float[] _val = new float[] { 0.1F, 0.2F, 5.30F };
+        float[] _val = new float[] { 0.1F, 0.2F, 0.30F };
 
         float newVal = 1;
         CheckSkillDataList();
@@ -2055,7 +2055,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
 
         float judge_per = 0.1f;//発動判定値
         float reduce_per = 1; //最終ダメージ計算
-        float[] per = new float[] { 0.1f, 0.7f, 0.5f }; //最終ダメージ決定用
+        float[] per = new float[] { 0.9f, 0.7f, 0.5f }; //最終ダメージ決定用
 
         CheckSkillDataListFriend();
         SkillData maxSkill = null;
@@ -2076,8 +2076,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             switch ((SkillManager.Skill)skill.skillData.id)
             {
                 case SkillManager.Skill.FriendGuard_1:
-                    // The lowest damage factor present is kept. per is not ordered by tier, so
-                    // tier 1 (0.1) beats tier 2 (0.7) and tier 3 (0.5).
+                    // The lowest damage factor present is kept, so the highest tier wins.
                     reduce_per = reduce_per > per[0] ? per[0] : reduce_per;
                     break;
                 case SkillManager.Skill.FriendGuard_2:

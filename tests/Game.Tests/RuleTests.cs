@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 // Rules of the player's state that the jobs rest on.
@@ -87,5 +88,20 @@ public class RuleTests
 		Play.Start(Scenes.Title);
 		PlayerManager.SetEquip(PlayerManager.EquipType.Weapon_Slot_1, ItemManager.Add(18), true);
 		Assert.Equal(BattleManager.StatusAilment.Poison, SkillManager.Instance.GetAddAilment());
+	}
+
+	[Fact]
+	public void EachGoldRateSphereMovesNineteenOfTheHundredCoinDropsToTheLargerCoins()
+	{
+		Play.Start(Scenes.Title);
+		var table = new[] { 60, 20, 15, 5 };	// MainGameManager's coin drop weights
+		for (int n = 1; n <= 2; n++)
+		{
+			var guid = ItemManager.Add(1);
+			ItemManager.GetItemData(guid).enchant_id = 9021;	// ゴブリン: 金運・小
+			PlayerManager.SetEquip(PlayerManager.EquipType.Weapon_Slot_1 + n - 1, guid, true);
+			var rate = SkillManager.Instance.GetGoldRate();
+			Assert.Equal(new[] { 60 - 19 * n, 20 + 10 * n, 15 + 7 * n, 5 + 2 * n }, table.Select((w, i) => w + rate[i]));
+		}
 	}
 }
