@@ -230,9 +230,9 @@ public class EnemyBehaviorManager : Singleton<EnemyBehaviorManager>
                 
 				var isMystery = IsMysteryStep(); 
 
-                // Note the inversion: the gauge drain runs only when the roll is 0.40 or higher,
-                // about 60% of the time. A roll below 0.40 falls through to a normal attack.
-                if (!isMystery)
+                // The gauge drain runs when the roll is below 0.40, about 40% of the time. A roll
+                // of 0.40 or higher falls through to a normal attack.
+                if (isMystery)
 				{
 					StartCoroutine(_SpecialGageDown());
 					return;

@@ -109,9 +109,9 @@ public class TargetCursor : MonoBehaviour {
 		rotate_lerp = 1f;
 
 		if (Random.Range(0, 2) == 0)
-			vec_move.x = -vec_move.x;
+			x = -x;
 		if (Random.Range(0, 2) == 0)
-			vec_move.y = -vec_move.y;
+			y = -y;
 
 		SetTargetColor();
         //--移動--

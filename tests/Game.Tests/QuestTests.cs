@@ -174,4 +174,56 @@ public class QuestTests
 		PlayToTheClear();
 		Assert.True(rows.shown > 3, rows.shown + " rows shown");
 	}
+
+	[Fact]
+	public void EachRoundTheTargetCursorSetsOffEitherWay()
+	{
+		StartAQuest("ガウェイン");
+		PlayToTheBattle();
+		var cursor = UiMainGame.Instance.target_cursor.obj_tex_target.transform;
+		int left = 0, down = 0;
+		for (int round = 0; round < 20; round++)
+		{
+			UiMainGame.Instance.target_cursor.Set();
+			var from = cursor.localPosition;
+			EngineHost.Step();
+			left += cursor.localPosition.x < from.x ? 1 : 0;
+			down += cursor.localPosition.y < from.y ? 1 : 0;
+		}
+		Assert.True(left > 4 && down > 4, left + " left, " + down + " down");
+	}
+
+	// Notes the enemy's roll each time its gauge-down dance comes into the log.
+	class DanceRolls : MonoBehaviour
+	{
+		public System.Collections.Generic.List<float> rolls = new System.Collections.Generic.List<float>();
+		string last = "";
+
+		void Update()
+		{
+			string text = Window_Log.Instance.label_log.text;
+			if (text != last && text.EndsWith(StringTable.BATTLE_ENEMY_MYSTERY_DANCE.Replace("<enemy>", EnemyManager.Data.name)))
+			{
+				rolls.Add(EnemyManager.Instance.Ran_Percent);
+			}
+			last = text;
+		}
+	}
+
+	[Fact]
+	public void AnEnemyDancesTheGaugeDownOnItsFortyPercentRoll()
+	{
+		StartAQuest("ガレス");
+		PlayToTheBattle();
+		EnemyManager.Data.act_type = ExcelData_Enemy.ActionType.SPECIAL_DOWN;
+		EnemyManager.Data.def = 100000;	// the hits take 1
+		var dances = new GameObject("DanceRolls").AddComponent<DanceRolls>();
+		for (int turn = 0; turn < 8 && BattleManager.IsPlayerTurn; turn++)
+		{
+			PlayerManager.Instance.SetRecovery(1000, 0);
+			AttackAt(0f, 425f);
+		}
+		Assert.NotEmpty(dances.rolls);
+		Assert.All(dances.rolls, roll => Assert.True(roll < EnemyBehaviorManager.MYSTERY_STEP_PER, roll.ToString()));
+	}
 }
