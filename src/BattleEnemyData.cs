@@ -119,9 +119,8 @@ public class BattleEnemyData
         //ボス敵なら補正をかける
         if (isBoss)
         {
-            // The cast truncates 3.8 to 3, so bosses get triple health: at level 1 that is 100 * 3
-            // = 300.
-            hp *= (int)mag_boss;
+            // Bosses get 3.8 times the health, truncated: at level 1 that is 100 * 3.8 = 380.
+            hp = (int)(hp * mag_boss);
         }
 
         // hp_per is a percentage of the level-based health: 300 with hp_per 150 gives 450.

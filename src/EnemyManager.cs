@@ -487,14 +487,14 @@ public class EnemyManager : Singleton<EnemyManager> {
         // ailment at once.
         status_ailment &= ~_cure_ailment;
 
-        // The loop stops one short of the array length, so the last ailment slot is never zeroed
-        // here; each other index i maps to flag 2^i (i=0 -> 1, i=2 -> 4).
+        // Each index i maps to flag 2^i (i=0 -> 1, i=2 -> 4), whose count sits in the slot
+        // GetStatusAilmentIndex gives (slot 0 is None).
         for (int i = 0; i < instance.ailment_cnt.Length - 1; i++)
         {
             BattleManager.StatusAilment s = (BattleManager.StatusAilment)(int)(Mathf.Pow(2, i));
             if ((_cure_ailment & s) == s)
             {
-                ailment_cnt[i] = 0;
+                ailment_cnt[BattleManager.GetStatusAilmentIndex(s)] = 0;
             }
         }
 

@@ -783,6 +783,7 @@ public class UiMainGame : CommonLib.Singleton<UiMainGame> {
 			}
 		}
 
+		Color color_frame_old = color_frame_def;
 		//HPがレッドならHP用の色.
 		if(PlayerManager.IsDangerHpValue) {
 			// Low HP takes priority over ailments for the frame and log colours.
@@ -807,9 +808,9 @@ public class UiMainGame : CommonLib.Singleton<UiMainGame> {
 		}
 
 		for(int i = 0; i < array_sp_menu_frame.Length; i++) {
-			// Only frames that are exactly white count as enabled. Every other frame, including a
-			// danger or ailment colour set earlier, gets the new disabled colour.
-			array_sp_menu_frame[i].color = array_sp_menu_frame[i].color == Color.white ? color_frame_def : color_frame_disable;
+			// Frames in the previous enabled colour count as enabled. Every other frame gets the
+			// new disabled colour.
+			array_sp_menu_frame[i].color = array_sp_menu_frame[i].color == color_frame_old ? color_frame_def : color_frame_disable;
 		}
 
 		//特技ゲージも変更する.
