@@ -417,7 +417,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 				gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - (float)num * this.LIST_OFFSET, 0f);
 				component.SetData(this.present_data.present[i].message, this.present_data.present[i].code, this.present_data.present[i].number, this.present_data.present[i].date);
 				num++;
-				gameObject.GetComponent<MotionTween>().StartMotion((float)i * MotionTween.LIST_INTERVAL_TIME);
+				gameObject.GetComponent<MotionTween>().StartMotion((float)num * MotionTween.LIST_INTERVAL_TIME);
 			}
 		}
 		float num2 = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * (float)num) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * (float)num - this.DUMMY_SIZE_HEIGHT)));
@@ -553,7 +553,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 						}
 						SaveDataManager.MissionData.AddNormalMission(missionData.id);
 						list_noraml_mission_id.Add(missionData.id);
-						k = 0;
+						k = -1;
 						num++;
 					}
 				}
@@ -595,6 +595,14 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 		}
 		if (num > 0)
 		{
+			for (int num3 = 0; num3 < list_noraml_mission_id.Count; num3++)
+			{
+				SaveDataManager.MissionData.SubNormalMission(list_noraml_mission_id[num3]);
+			}
+			for (int num4 = 0; num4 < list_daily_mission_id.Count; num4++)
+			{
+				SaveDataManager.MissionData.SubDailyMission(list_daily_mission_id[num4]);
+			}
 			if (SaveDataManager.ItemEquipSlotCurrent > SaveDataManager.ItemEquipSlotMax)
 			{
 				Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Slot_Select, StringTable.SHOTAGE_ITEM_EQUIP_SLOT, delegate
@@ -624,14 +632,6 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 				List<string> list_str = new List<string>();
 				if (orb > 0)
 				{
-					for (int num3 = 0; num3 < list_noraml_mission_id.Count; num3++)
-					{
-						SaveDataManager.MissionData.SubNormalMission(list_noraml_mission_id[num3]);
-					}
-					for (int num4 = 0; num4 < list_daily_mission_id.Count; num4++)
-					{
-						SaveDataManager.MissionData.SubDailyMission(list_daily_mission_id[num4]);
-					}
 					Singleton<DialogManager>.Instance.ChainSet(true);
 					Singleton<DialogManager>.Instance.StartConnect(delegate(NiftyNetwork.ReturnData _data)
 					{

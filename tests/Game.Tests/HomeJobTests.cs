@@ -114,6 +114,19 @@ public class HomeJobTests
 	}
 
 	[Fact]
+	public void CollectAllRefusedForFullSlotsKeepsTheMissionsForLater()
+	{
+		Home("ラーンスロット");
+		int orb = SaveDataManager.Orb;
+		SaveDataManager.ItemEquipSlotMax = 1;
+		Play.Do("tap Scene_Home.OnClickLegionBranch", "tap Layout_LegionBranch.OnClickCollectivelyReceive");
+		Assert.Contains(StringTable.SHOTAGE_ITEM_EQUIP_SLOT.Split('\n')[0], Play.Screen());
+		SaveDataManager.ItemEquipSlotMax = 100;
+		Play.Do("tap DialogCommonMessage.OnClickClose", "tap Layout_LegionBranch.OnClickCollectivelyReceive", "wait 2");
+		Assert.Equal(orb + 5 + 10, SaveDataManager.Orb);	// the present and the first login's mission
+	}
+
+	[Fact]
 	public void SellingAnItemPaysItsPrice()
 	{
 		Home("ボールス");
