@@ -427,7 +427,7 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 					// The server is told the amount restored, which is the ceiling minus current
 					// stamina, before the local value changes.
 					CommonLib.Singleton<NiftyNetwork>.Instance.StaminaHealed(CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina() - SaveDataManager.Stamina, true);
-					SaveDataManager.Stamina += (CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina());
+					SaveDataManager.Stamina = (CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina());
 					CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage(DialogCommonMessage.Type.Simple_Close, StringTable.RECOVERY_STAMINA,()=>{},null, null);
 				}
 			}, null);
@@ -532,9 +532,9 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 
 			
 			//ダミーの調整
-			float dummy_height = DUMMY_SIZE_HEIGHT > Mathf.Abs(LIST_OFFSET_Y) * cnt ? 
+			float dummy_height = DUMMY_SIZE_HEIGHT > Mathf.Abs(LIST_OFFSET_FRIEND_Y) * cnt ? 
 				DUMMY_SIZE_HEIGHT : 
-				(DUMMY_SIZE_HEIGHT + ((Mathf.Abs(LIST_OFFSET_Y) * cnt) - DUMMY_SIZE_HEIGHT));
+				(DUMMY_SIZE_HEIGHT + ((Mathf.Abs(LIST_OFFSET_FRIEND_Y) * cnt) - DUMMY_SIZE_HEIGHT));
 
 			sp_dummy.SetRect(0,0,DUMMY_SIZE_WIDTH,dummy_height);
 			sp_dummy.transform.SetLocalPositionX(-50f);

@@ -193,7 +193,7 @@ public class Layout_Shop : CommonLib.Singleton<Layout_Shop>
 				CommonLib.Singleton<DialogManager>.Instance.StartConnect (new NiftyNetwork.CallBackData (_data => {})).CallSetOrb (SaveDataManager.Orb);
 
 				CommonLib.Singleton<NiftyNetwork>.Instance.StaminaHealed(CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina () - SaveDataManager.Stamina ,true);
-				SaveDataManager.Stamina += CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina ();
+				SaveDataManager.Stamina = CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina ();
 
 				CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage (DialogCommonMessage.Type.Simple_Close, StringTable.RECOVERY_STAMINA, () => {});
 			});

@@ -72,6 +72,17 @@ public class HomeJobTests
 	}
 
 	[Fact]
+	public void TheShopsStaminaRefillFillsUpToTheMaximum()
+	{
+		Home("ケイ");
+		SaveDataManager.Stamina = 1;
+		SaveDataManager.Orb = 300;
+		Play.Do("tap Scene_Home.OnClickShop", "tap Layout_Shop.OnClickStamina", "tap DialogCommonMessage.OnClickPositive");
+		Assert.Equal(200, SaveDataManager.Orb);
+		Assert.Equal(CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina(), SaveDataManager.Stamina);
+	}
+
+	[Fact]
 	public void TheShopListsItsItemsAndSellsThemForGoldAndOrb()
 	{
 		Home("ガレス");

@@ -59,6 +59,19 @@ public class QuestTests
 		System.Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", null);
 	}
 
+	[Fact]
+	public void TheOrbStaminaRefillFillsUpToTheMaximum()
+	{
+		Play.AtHome("トリスタン");
+		Play.Do("back", "back", "back");
+		CommonLib.Singleton<SaveDataManager>.Instance.SetQuestData(DatabaseManager.DungeonArea.cell_list[0].list_name, 0);
+		SaveDataManager.Stamina = 1;	// the second area takes 2
+		SaveDataManager.Orb = 300;
+		Play.Do("tap Scene_Home.OnClickQuest", "tap Quest_Dungeon_Row.OnClickSelf", "tap Quest_Area_Row.OnClickSelf@1", "tap DialogCommonMessage.OnClickPositive");
+		Assert.Equal(200, SaveDataManager.Orb);
+		Assert.Equal(CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina(), SaveDataManager.Stamina);
+	}
+
 	// A returning player starts the first normal quest (seeded, so two runs play alike).
 	static void StartAQuest(string name, int weapon = 0)
 	{
