@@ -114,6 +114,7 @@ public class Quest_Friend_Row : MonoBehaviour
         {
             this.array_weapon_item[i].SetData(string.Empty);
             this.array_weapon_item[i].SetWeaponBlank();
+            this.array_label_lv[i].text = string.Empty;
         }
 
         // Non-empty weapon entries are packed into the leading slots, so an empty entry does not
@@ -152,40 +153,21 @@ public class Quest_Friend_Row : MonoBehaviour
     }
 
     /// <summary>
-    /// Each weapon button reads its own position in the raw weapon array, not the packed display
-    /// slot.
+    /// Each weapon button opens the weapon shown in its own display slot; a blank slot opens nothing.
     /// </summary>
     public void OnClickWeapon1()
     {
-        string[] info = this.array_weapon_data[0].Split('/');
-        Item._Data item_data  = new Item._Data();
-        item_data.item_id     = int.Parse(info[NetworkDataDefine.WEAPON_DATA_ID]);
-        item_data.level       = int.Parse(info[NetworkDataDefine.WEAPON_DATA_LEVEL]);
-        item_data.enchant_id  = int.Parse(info[NetworkDataDefine.WEAPON_DATA_ENCHANT_ID]);
-
-        ItemManager.OpenDetail(item_data);
+        this.array_weapon_item[0].OnClickUnit();
     }
 
     public void OnClickWeapon2()
     {
-        string[] info = this.array_weapon_data[1].Split('/');
-        Item._Data item_data  = new Item._Data();
-        item_data.item_id     = int.Parse(info[NetworkDataDefine.WEAPON_DATA_ID]);
-        item_data.level       = int.Parse(info[NetworkDataDefine.WEAPON_DATA_LEVEL]);
-        item_data.enchant_id  = int.Parse(info[NetworkDataDefine.WEAPON_DATA_ENCHANT_ID]);
-
-        ItemManager.OpenDetail(item_data);
+        this.array_weapon_item[1].OnClickUnit();
     }
 
     public void OnClickWeapon3()
     {
-        string[] info = this.array_weapon_data[2].Split('/');
-        Item._Data item_data  = new Item._Data();
-        item_data.item_id     = int.Parse(info[NetworkDataDefine.WEAPON_DATA_ID]);
-        item_data.level       = int.Parse(info[NetworkDataDefine.WEAPON_DATA_LEVEL]);
-        item_data.enchant_id  = int.Parse(info[NetworkDataDefine.WEAPON_DATA_ENCHANT_ID]);
-
-        ItemManager.OpenDetail(item_data);
+        this.array_weapon_item[2].OnClickUnit();
     }
 
     /// <summary>

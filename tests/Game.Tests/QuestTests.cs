@@ -72,6 +72,20 @@ public class QuestTests
 		Assert.Equal(CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina(), SaveDataManager.Stamina);
 	}
 
+	[Fact]
+	public void AHelpersWeaponSlotOpensTheWeaponItShows()
+	{
+		var store = Play.NewStore();
+		Play.AtHome("ガヘリス", store: store);
+		var q = new NCMB.NCMBQuery<NCMB.NCMBObject>("UserData");
+		q.WhereEqualTo(NiftyNetwork.FIELD_USER_NAME, "ガヘリス");
+		q.FindAsync((list, e) => { list[0][NiftyNetwork.FIELD_WEAPON] = "1/1/-1::25/3/-1"; list[0].SaveAsync(); });	// nothing in the second slot
+		Play.AtHome("アグラヴェイン", store: store);
+		Play.Do("back", "back", "back", "tap Scene_Home.OnClickQuest", "tap Quest_Dungeon_Row.OnClickSelf", "tap Quest_Area_Row.OnClickSelf", "wait 2",
+			"tap Quest_Friend_Row.OnClickWeapon2");
+		Assert.Contains(Play.Screen().Split('\n'), l => l.Contains("item_detail/label_name") && l.Contains("見習いの魔導書"));
+	}
+
 	// A returning player starts the first normal quest (seeded, so two runs play alike).
 	static void StartAQuest(string name, int weapon = 0)
 	{
