@@ -72,6 +72,17 @@ public class HomeJobTests
 	}
 
 	[Fact]
+	public void TheShopsStaminaRefillFillsUpToTheMaximum()
+	{
+		Home("ケイ");
+		SaveDataManager.Stamina = 1;
+		SaveDataManager.Orb = 300;
+		Play.Do("tap Scene_Home.OnClickShop", "tap Layout_Shop.OnClickStamina", "tap DialogCommonMessage.OnClickPositive");
+		Assert.Equal(200, SaveDataManager.Orb);
+		Assert.Equal(CommonLib.Singleton<PlayerManager>.Instance.CalcCurrentStamina(), SaveDataManager.Stamina);
+	}
+
+	[Fact]
 	public void TheShopListsItsItemsAndSellsThemForGoldAndOrb()
 	{
 		Home("ガレス");
@@ -111,6 +122,19 @@ public class HomeJobTests
 		Play.Do("tap DialogCommonMessage.OnClickClose", "tap Scene_Home.OnClickHome", "tap Scene_Home.OnClickLegionBranch", "tap Layout_LegionBranch.OnClickPresenetTab");
 		Assert.DoesNotContain("Present_Row", Play.Screen());
 		Assert.Null(UnityEngine.Object.FindObjectOfType<Present_Row>());
+	}
+
+	[Fact]
+	public void CollectAllRefusedForFullSlotsKeepsTheMissionsForLater()
+	{
+		Home("ラーンスロット");
+		int orb = SaveDataManager.Orb;
+		SaveDataManager.ItemEquipSlotMax = 1;
+		Play.Do("tap Scene_Home.OnClickLegionBranch", "tap Layout_LegionBranch.OnClickCollectivelyReceive");
+		Assert.Contains(StringTable.SHOTAGE_ITEM_EQUIP_SLOT.Split('\n')[0], Play.Screen());
+		SaveDataManager.ItemEquipSlotMax = 100;
+		Play.Do("tap DialogCommonMessage.OnClickClose", "tap Layout_LegionBranch.OnClickCollectivelyReceive", "wait 2");
+		Assert.Equal(orb + 5 + 10, SaveDataManager.Orb);	// the present and the first login's mission
 	}
 
 	[Fact]
