@@ -617,11 +617,11 @@ public class DungeonMap : BaseTask
 						// entry for every position up to the warning.
 						new_enemy_info.enemyId = current_area_data.list_enemy[i].id;		// これ暗黙知
 						new_enemy_info.enemyLv = current_area_data.list_enemy[i].lv;	    // これ暗黙しち
-
-						// 作成したエネミー情報をディクショナリに登録
-						enemyInfoList[i] = new_enemy_info;
 					}
 
+					// 作成したエネミー情報をディクショナリに登録
+					// Every slot gets one, as in the other area types; the boss's drop reads its own.
+					enemyInfoList[i] = new_enemy_info;
 					break;
 				}
 
@@ -1216,9 +1216,9 @@ public class DungeonMap : BaseTask
 					obs_pos1 = new Vector3(negative_flag ? -res_obs.LocalPos().x : res_obs.LocalPos().x, res_obs.LocalPos().y, UnityEngine.Random.Range(-OFFSET_MODEL/2, OFFSET_MODEL/2));		// 配置位置
 					break;
 				}
-				// The enemy check is given the world position while the obstacle check is given
-				// the local offset. After OBS_TRY_MAX failed tries the rock is skipped.
-				while( ( IsHitCheckEnemy(_pos + obs_pos1, CHECK_ENEMY_RAD) ||  IsHitCheckObs(obs_pos1, CHECK_OBS_RAD)) && obs_try < OBS_TRY_MAX)
+				// Both checks are given the world position. After OBS_TRY_MAX failed tries the rock
+				// is skipped.
+				while( ( IsHitCheckEnemy(_pos + obs_pos1, CHECK_ENEMY_RAD) ||  IsHitCheckObs(_pos + obs_pos1, CHECK_OBS_RAD)) && obs_try < OBS_TRY_MAX)
 				{
 					switch (rand_size)
 					{
@@ -1435,7 +1435,7 @@ public class DungeonMap : BaseTask
 				candlesticks1.SetActive(false);
 				// 燭台に火を入れる処理
 				TaskManager.WaitAfterExec(0.0f, ()=>{ candlesticks1.SetActive(true); });
-				candlesticks1.GetComponentInChildren<MeshRenderer>().sharedMaterial.color = ColorTable.Map_Temple_Color[element_idx];
+				candlesticks1.GetComponentInChildren<MeshRenderer>(true).sharedMaterial.color = ColorTable.Map_Temple_Color[element_idx];
 
 
 				GameObject candlesticks2 = (GameObject)Instantiate(
@@ -1447,7 +1447,7 @@ public class DungeonMap : BaseTask
 				candlesticks2.SetActive(false);
 				// 燭台に火を入れる処理
 				TaskManager.WaitAfterExec(0.0f, ()=>{ candlesticks2.SetActive(true); });
-				candlesticks2.GetComponentInChildren<MeshRenderer>().sharedMaterial.color = ColorTable.Map_Temple_Color[element_idx];
+				candlesticks2.GetComponentInChildren<MeshRenderer>(true).sharedMaterial.color = ColorTable.Map_Temple_Color[element_idx];
 
 
 
@@ -1777,7 +1777,7 @@ public class DungeonMap : BaseTask
 		tree2.GetComponentInChildren<MeshRenderer>().sharedMaterial.color = ColorTable.Map_Remain_Tree_Color[element_idx];
 
 		//柱の左右配置
-		GameObject res_pillar1 = (GameObject)Resources.Load(res_path+"pillar0"+UnityEngine.Random.Range(1,3) +(UnityEngine.Random.Range(0,1)==1 ? "_ivy" : string.Empty ));
+		GameObject res_pillar1 = (GameObject)Resources.Load(res_path+"pillar0"+UnityEngine.Random.Range(1,3) +(UnityEngine.Random.Range(0,2)==1 ? "_ivy" : string.Empty ));
 		GameObject pillar1_left = (GameObject)Instantiate(
 			res_pillar1,
 			Vector3.zero,
@@ -1786,7 +1786,7 @@ public class DungeonMap : BaseTask
 		pillar1_left.transform.SetLocalPosition(new Vector3(15f, 0f, 25f));
 		pillar1_left.GetComponentInChildren<MeshRenderer>().sharedMaterial.color = ColorTable.Map_Remain_Color[element_idx];
 
-		GameObject res_pillar2 = (GameObject)Resources.Load(res_path+"pillar0"+UnityEngine.Random.Range(1,3) + (UnityEngine.Random.Range(0,1)==1 ? "_ivy" : string.Empty ));
+		GameObject res_pillar2 = (GameObject)Resources.Load(res_path+"pillar0"+UnityEngine.Random.Range(1,3) + (UnityEngine.Random.Range(0,2)==1 ? "_ivy" : string.Empty ));
 		GameObject pillar1_right = (GameObject)Instantiate(
 			res_pillar2,
 			Vector3.zero,
@@ -2073,7 +2073,7 @@ public class DungeonMap : BaseTask
 
 				MeshRenderer[] obj1_mesh_list = door1.GetComponentsInChildren<MeshRenderer>();
 				foreach(MeshRenderer mesh in obj1_mesh_list){
-					mesh.sharedMaterial.color = ColorTable.Map_Desert_Color[element_idx];
+					mesh.sharedMaterial.color = ColorTable.Map_River_Color[element_idx];
 				}
 
 
