@@ -2,6 +2,7 @@ using CommonLib;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using static ExcelData_Enemy;
 using static ExcelData_Skill;
 using static ExcelData_DungeonArea;
@@ -747,16 +748,15 @@ public partial class MainGameManager : Singleton<MainGameManager>
 			current_gold += drop_gold1;
 			Window_Log.Add (StringTable.DUNGEON_FIELD_JW.Replace("<price>",drop_gold1.ToString()),false);
 			break;
-		// "Many" uses rate index 1 (0.8) and "Medium" uses index 2 (2.0), while SetDrop maps
-		// prefab index 1 to Medium and 2 to Many. The names and rates do not line up the same way
-		// in both places.
+		// "Medium" uses rate index 1 (0.8) and "Many" uses index 2 (2.0), as SetDrop maps prefab
+		// index 1 to Medium and 2 to Many.
 		case "coinGetEffect_Many":
-			int drop_gold2 = (int)(enemy_data.jewel * DROP_JW_RATE[1]);
+			int drop_gold2 = (int)(enemy_data.jewel * DROP_JW_RATE[2]);
 			current_gold += drop_gold2;
 			Window_Log.Add (StringTable.DUNGEON_FIELD_JW.Replace("<price>",drop_gold2.ToString()),false);
 			break;
 		case "coinGetEffect_Medium":
-			int drop_gold3 = (int)(enemy_data.jewel * DROP_JW_RATE[2]);
+			int drop_gold3 = (int)(enemy_data.jewel * DROP_JW_RATE[1]);
 			current_gold += drop_gold3;
 			Window_Log.Add (StringTable.DUNGEON_FIELD_JW.Replace("<price>",drop_gold3.ToString()),false);
 			break;
@@ -1345,9 +1345,10 @@ public partial class MainGameManager : Singleton<MainGameManager>
 		/// [武器ゲージ]
 		string str_weapon_gage = string.Empty;
 		for (int i = 0; i < PlayerManager.instance.array_weapon_sp.Length; i++) {
-			// F3 keeps three decimals per gauge. SuspensionLoad parses these in order into an
+			// F3 keeps three decimals per gauge, with a point whatever the device's culture, so the
+			// commas between them stay the only ones. SuspensionLoad parses these in order into an
 			// array sized by array_weapon_sp, so the saved count must not exceed that length.
-			str_weapon_gage     += PlayerManager.instance.array_weapon_sp [i].ToString("F3");
+			str_weapon_gage     += PlayerManager.instance.array_weapon_sp [i].ToString("F3", CultureInfo.InvariantCulture);
 			str_weapon_gage     += (i != PlayerManager.instance.array_weapon_sp.Length - 1) ? ",": string.Empty;
 		}
 
@@ -1404,7 +1405,7 @@ public partial class MainGameManager : Singleton<MainGameManager>
 		// The loop runs over the saved count. The default "0,0,0" assumes at least three weapon
 		// slots.
 		for (int i = 0; i < write_data_weapon.Length; i++) {
-			load_data_weapon [i] = float.Parse (write_data_weapon [i]);
+			load_data_weapon [i] = float.Parse (write_data_weapon [i], CultureInfo.InvariantCulture);
 		}
 		PlayerManager.instance.SetWeponSp (load_data_weapon);
 
