@@ -174,4 +174,44 @@ public class QuestTests
 		PlayToTheClear();
 		Assert.True(rows.shown > 3, rows.shown + " rows shown");
 	}
+
+	// The player's device writes numbers with a decimal comma (the engine stand-in starts each run invariant).
+	[Fact]
+	public void ARunSuspendedWhereTheDecimalMarkIsACommaResumesWithItsGauges()
+	{
+		var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		try
+		{
+			StartAQuest("トリスタン");
+			System.Globalization.CultureInfo.CurrentCulture = comma;
+			PlayerManager.instance.SetWeponSp(new float[] { 0.5f, 0f, 0.25f });
+			Play.Do("tap UiMainGame.OnClickActionCenter");
+			var gauges = (float[])PlayerManager.instance.array_weapon_sp.Clone();
+			Play.Restart(Scenes.Title);
+			System.Globalization.CultureInfo.CurrentCulture = comma;
+			Play.Do("tap TitleOpening.SkipButtonDown", "wait 5", "tap Scene_Title.OnClickStart", "wait 3");
+			Assert.Equal(Scene_Home.Root.MainGame, Scene_Home.Instance.CurrentRoot);
+			Assert.Equal(gauges, PlayerManager.instance.array_weapon_sp);
+			Assert.Empty(EngineHost.Errors);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+		}
+	}
+
+	// The demon king's castle is a boss area, started as the home starts an area; its last floor is the boss.
+	[Fact]
+	public void ABossAreaIsBuiltAndPlayedToTheClear()
+	{
+		Play.AtHome("ガウェイン");
+		Play.Do("back", "back", "back");
+		var area = DatabaseManager.DungeonAreaEvent.GetListAtName("魔王の居城");
+		MainGameManager.Instance.SetDungeonArea(Layout_Quest.DungeonType.Event, area, 0, 0);
+		MainGameManager.Instance.SetTipsLoad();
+		Play.Do("wait 5");
+		PlayToTheClear();
+		Assert.Empty(EngineHost.Errors);
+	}
 }
