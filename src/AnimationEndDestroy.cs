@@ -36,8 +36,8 @@ public class AnimationEndDestroy : BaseTask
 		modelAnimation.SetBool(animationFlg,true);
 		AnimatorStateInfo stateInfo = this.modelAnimation.GetCurrentAnimatorStateInfo(0);
 		Debug.Log(stateInfo.length + 1f);
-		// The length is read in the same frame as SetBool, so it belongs to the state playing
-		// before the change.
-		Destroy(this.gameObject,modelAnimation.GetCurrentAnimatorStateInfo(0).length + 1f);
+		// The animator enters the new state at its next update, so the length is read a frame
+		// after SetBool.
+		TaskManager.WaitAfterExec(0f, () => Destroy(this.gameObject,modelAnimation.GetCurrentAnimatorStateInfo(0).length + 1f));
 	}
 }

@@ -61,11 +61,14 @@ public class EffectDestroyScript : BaseTask
 			transform.localEulerAngles = new Vector3(0, 0 , Random.Range(0f, 360f));
 		}
 
-		// Only the last child's ParticleSystem is kept; an object with no children leaves pSystem
-		// null.
+		// The last child that has a ParticleSystem is kept; with none, the object's own is used.
+		pSystem = GetComponent<ParticleSystem>();
 		foreach (Transform child in transform)
 		{
-			pSystem = child.gameObject.GetComponent<ParticleSystem>();
+			if (child.gameObject.GetComponent<ParticleSystem>() != null)
+			{
+				pSystem = child.gameObject.GetComponent<ParticleSystem>();
+			}
 		}
 
         if(!NoDestroy)

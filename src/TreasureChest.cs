@@ -88,7 +88,7 @@ public class TreasureChest : CommonLib.BaseTask
 		// Rewards are added when the chest is clicked, before the opening animation ends.
 		if (this.is_add_item)
 		{
-			MainGameManager.ListCurrentItem.Add(7020);
+			MainGameManager.ListCurrentItem.Add(this.item_id);
 		}
 		if (this.add_exp > 0)
 		{
