@@ -30,9 +30,10 @@ public class AttackEffect : MonoBehaviour
             isEnable    = true;
             gravityCnt  = FIRST_VELOCITY;
             // The vertical part starts at FIRST_VELOCITY, which is 3. The cosine of a value in
-            // [-1, 1] is always positive, so every cube drifts toward +X.
-            dir         = new Vector3(Mathf.Cos(Random.Range(-1.0f, +1.0f)), gravityCnt, Mathf.Sin(Random.Range(-1.0f, +1.0f)));
-            // The cubes are created at the origin and are never destroyed by this class.
+            // [-PI, PI] takes both signs, so the cubes spread to either side of X.
+            dir         = new Vector3(Mathf.Cos(Random.Range(-Mathf.PI, +Mathf.PI)), gravityCnt, Mathf.Sin(Random.Range(-1.0f, +1.0f)));
+            // The cubes are created at the origin; the effect destroys them when it plays again
+            // or is destroyed.
             obj = GameObject.CreatePrimitive(PrimitiveType.Cube);
             obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         }
@@ -51,18 +52,25 @@ public class AttackEffect : MonoBehaviour
             if (!particle.isEnable)
                 continue;
 
-            // The upward speed falls by 2.98 per second and is added to dir again, so the fall
-            // speeds up more each frame.
+            // The upward speed falls by 2.98 per second and becomes the vertical part of dir.
             particle.gravityCnt += GRAVITY_SCALE * Time.deltaTime;
-            particle.dir += new Vector3(0, particle.gravityCnt, 0) * Time.deltaTime;
+            particle.dir.y = particle.gravityCnt;
 
             particle.obj.transform.position += particle.dir * Time.deltaTime;
         }
     }
 
+    void OnDestroy()
+    {
+        foreach (ParticleParam particle in particleList)
+            Destroy(particle.obj);
+    }
+
     private void PlayEffect(int _effect_num = PARTICLE_NUM)
     {
-        // Clearing the list only forgets the old cubes; they stay in the scene.
+        // The old cubes are destroyed before the list forgets them.
+        foreach (ParticleParam particle in particleList)
+            Destroy(particle.obj);
         particleList.Clear();
 
         for (int i = 0; i < _effect_num; i++)

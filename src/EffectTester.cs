@@ -107,9 +107,9 @@ public class EffectTester : MonoBehaviour
 
         if (nextattack == true)
         {
-            // Moves to the next special attack and spawns it. Stepping past the last enum value
-            // gives an index that has no name.
-            deathblow += 1;
+            // Moves to the next special attack and spawns it, wrapping to the first after the
+            // last one the array holds.
+            deathblow = (DeathBlow)(((int)deathblow + 1) % DeathBlows.Length);
             int deathblownumber = (int)deathblow;
             Instantiate(DeathBlows[deathblownumber],new Vector3(0,4.92f,11.82f), Quaternion.identity);
             nextattack = false;
