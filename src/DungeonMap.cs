@@ -453,13 +453,13 @@ public class DungeonMap : BaseTask
 			// 「敵予告する為のデータ作成する為の工程01」
 			enemyInfoList = new DungeonEnemyInfo[eventList.Length];
 
-			int temp_r = 0;
-			int temp_r1 = 0;
+			int last_enemy_idx = 0;
+			int enemy_idx = 0;
 			// The x and y of the returned vector are the thresholds for the two special enemy
 			// groups below.
 			Vector2 addVector2 = SkillManager.Instance.AddApend(ENEMY_MUNIRIN, ENEMY_MUNIMUNI);
-			float hoge1 = addVector2.x;
-			float hoge2 = addVector2.y;
+			float munirin_rate = addVector2.x;
+			float munimuni_rate = addVector2.y;
 
 			for( int i = 0; i < eventList.Length; i++){
 				DungeonEnemyInfo new_enemy_info = new DungeonEnemyInfo();
@@ -487,7 +487,7 @@ public class DungeonMap : BaseTask
 						float rand = UnityEngine.Random.value;
 
 						// The thresholds are tested in rising order on one roll: 0.001, then
-						// 0.005, then hoge2, then hoge1. Each branch therefore takes only the band
+						// 0.005, then munimuni_rate, then munirin_rate. Each branch therefore takes only the band
 						// above the previous limit, and reordering the checks changes the odds.
 						if(rand < GOLD_KESERAN && current_area_data.type != ExcelData_DungeonArea.Type.TUTORIAL)
 						{
@@ -499,14 +499,14 @@ public class DungeonMap : BaseTask
 							new_enemy_info.enemyId = 145;		// これ暗黙知
 							new_enemy_info.enemyLv = PlayerManager.BaseStatus.level;	// 味方と同じレベルを設定することにした
 						}
-						else if (rand < hoge2 && current_area_data.type != ExcelData_DungeonArea.Type.TUTORIAL)
+						else if (rand < munimuni_rate && current_area_data.type != ExcelData_DungeonArea.Type.TUTORIAL)
 						{
 							// Random.Range with int bounds excludes the upper bound, so this
 							// yields IDs 5 to 9.
 							new_enemy_info.enemyId = UnityEngine.Random.Range(5,10);		// むにむに
 							new_enemy_info.enemyLv = PlayerManager.BaseStatus.level;	// 味方と同じレベルを設定することにした
 						}
-						else if (rand < hoge1 && current_area_data.type != ExcelData_DungeonArea.Type.TUTORIAL)
+						else if (rand < munirin_rate && current_area_data.type != ExcelData_DungeonArea.Type.TUTORIAL)
 						{
 							// This yields IDs 10 to 14.
 							new_enemy_info.enemyId = UnityEngine.Random.Range(10,15);		// むにむに
@@ -522,22 +522,22 @@ public class DungeonMap : BaseTask
 								// boss) is never drawn here. Up to 10 retries try to avoid
 								// repeating the previous enemy. With only two entries just index 0
 								// is possible, and the repeat cannot be avoided.
-								temp_r1 = UnityEngine.Random.Range(0, current_area_data.list_enemy.Count - 1);
-							}while(temp_r1 == temp_r && _loop < 10);
+								enemy_idx = UnityEngine.Random.Range(0, current_area_data.list_enemy.Count - 1);
+							}while(enemy_idx == last_enemy_idx && _loop < 10);
 
 							// 敵をたおしたら出るものを決める
-							List<ExcelData_Enemy.DropData> fffff = new List<ExcelData_Enemy.DropData>();
+							List<ExcelData_Enemy.DropData> drop_list = new List<ExcelData_Enemy.DropData>();
 
 
-							ExcelData_Enemy.EnemyData dataEnemy1 = DatabaseManager.Enemy.GetEnemyDataAtId(current_area_data.list_enemy[temp_r1].id);
+							ExcelData_Enemy.EnemyData dataEnemy1 = DatabaseManager.Enemy.GetEnemyDataAtId(current_area_data.list_enemy[enemy_idx].id);
 							foreach(ExcelData_Enemy.DropData data in dataEnemy1.list_drop){
-								fffff.Add(data);
+								drop_list.Add(data);
 							}
 
 							foreach(int n in dataEnemy1.list_dropfield_id){
-								List<ExcelData_Enemy.DropData> listArray = DatabaseManager.DropField.GetDropFieldId(EnemyManager.Instance.Enemy_Lv, n);
-								foreach(ExcelData_Enemy.DropData data1 in listArray){
-									fffff.Add(data1);
+								List<ExcelData_Enemy.DropData> field_drops = DatabaseManager.DropField.GetDropFieldId(EnemyManager.Instance.Enemy_Lv, n);
+								foreach(ExcelData_Enemy.DropData data1 in field_drops){
+									drop_list.Add(data1);
 								}
 							}
 
@@ -545,24 +545,24 @@ public class DungeonMap : BaseTask
 
 							string debugStr1 = string.Empty;
 
-							for(int ddd =0; ddd < fffff.Count; ddd ++)
+							for(int drop_idx =0; drop_idx < drop_list.Count; drop_idx ++)
 							{
-								Debug.Log("ドロップID" + fffff[ddd].item_id);
-								debugStr1 += DatabaseManager.Item.GetItemDataAtId(fffff[ddd].item_id).name;
+								Debug.Log("ドロップID" + drop_list[drop_idx].item_id);
+								debugStr1 += DatabaseManager.Item.GetItemDataAtId(drop_list[drop_idx].item_id).name;
 							}
 							Debug.Log(debugStr1);
 
 
 							// ドロップ率の計算
 							float calc_drop_rate = 0;
-							// Slot 0 holds the weight for no drop, and slot k holds fffff[k-1].
+							// Slot 0 holds the weight for no drop, and slot k holds drop_list[k-1].
 							// For drop rates of 10 and 5, the array becomes {85, 10, 5}.
-							float[] drop_rate = new float[fffff.Count+1];
+							float[] drop_rate = new float[drop_list.Count+1];
 
-							for(int drop_num = 1; drop_num < fffff.Count+1; drop_num ++)
+							for(int drop_num = 1; drop_num < drop_list.Count+1; drop_num ++)
 							{
-								drop_rate[drop_num] = fffff[drop_num - 1].rate_drop;	// ドロップ率
-								calc_drop_rate += fffff[drop_num - 1].rate_drop;		// ドロップ率
+								drop_rate[drop_num] = drop_list[drop_num - 1].rate_drop;	// ドロップ率
+								calc_drop_rate += drop_list[drop_num - 1].rate_drop;		// ドロップ率
 							}
 
 
@@ -580,16 +580,16 @@ public class DungeonMap : BaseTask
 							// Index 0 is the no-drop choice, and 0 is stored as the item ID for
 							// it.
 							if(random_result != 0){
-								new_enemy_info.dropItemID = fffff[random_result - 1].item_id;
+								new_enemy_info.dropItemID = drop_list[random_result - 1].item_id;
 							}else{
 								new_enemy_info.dropItemID = 0;
 							}
 
 							// Remembered so the next regular enemy tries not to be the same one.
-							temp_r = temp_r1;
+							last_enemy_idx = enemy_idx;
 
-							new_enemy_info.enemyId = current_area_data.list_enemy[temp_r1].id;		// これ暗黙知
-							new_enemy_info.enemyLv = current_area_data.list_enemy[temp_r1].lv;	    // これ暗黙しち
+							new_enemy_info.enemyId = current_area_data.list_enemy[enemy_idx].id;		// これ暗黙知
+							new_enemy_info.enemyLv = current_area_data.list_enemy[enemy_idx].lv;	    // これ暗黙しち
 
 						}
 					}
