@@ -1518,8 +1518,7 @@ public class DungeonMap : BaseTask
 		}
 
 		// キレイな柱の配置物を定義する
-		int size = pillar_size;
-		GameObject res_pillar1 = (GameObject)Resources.Load(res_path+"pillar_"+size);
+		GameObject res_pillar1 = (GameObject)Resources.Load(res_path+"pillar_"+pillar_size);
 		GameObject pillar1_left = (GameObject)Instantiate(
 			res_pillar1,
 			Vector3.zero,
@@ -1642,12 +1641,12 @@ public class DungeonMap : BaseTask
 			// インデックスを間隔をおいて松明を配置する
 			if ((_idx + 1) % 3 == 0) {
 
-				GameObject asset_asset_right_torch = (is_base_flip) ?
+				GameObject res_torch = (is_base_flip) ?
 					(GameObject)Resources.Load (res_path + "TorchRight") :
 					(GameObject)Resources.Load (res_path + "TorchLeft");
 
 				GameObject obs_torch = (GameObject)Instantiate (
-					asset_asset_right_torch,
+					res_torch,
 					Vector3.zero,
 					Quaternion.identity);
 
@@ -2301,13 +2300,13 @@ public class DungeonMap : BaseTask
 				obj_pos = new Vector3(UnityEngine.Random.Range(-3.0f, 3.0f), 0f, 0f);
 				int try_idx = 0;
 				// Gives up after 5 tries and places no gold on this tile.
-				while(IsHitCheckObs(_pos + obj_pos, CHECK_FIELD_OBJ_RAD) && try_idx < 5)
+				while(IsHitCheckObs(_pos + obj_pos, CHECK_FIELD_OBJ_RAD) && try_idx < OBS_TRY_MAX)
 				{
 					obj_pos = new Vector3(UnityEngine.Random.Range(-3.0f, 3.0f), 0f, 0f);
 					try_idx ++;
 				}
 
-				if(try_idx >= 5)
+				if(try_idx >= OBS_TRY_MAX)
 				{
 					Debug.Log("はいちできなかったGET_GOLD");
 					break;
@@ -2362,13 +2361,13 @@ public class DungeonMap : BaseTask
 				negative_flag = UnityEngine.Random.Range(0, 2) == 1;
 				obj_pos1 = new Vector3(negative_flag ? 4.0f : -4.0f, 0f, 0f);
 				try_idx = 0;
-				while(IsHitCheckObs(_pos + obj_pos1, CHECK_FIELD_OBJ_RAD) && try_idx < 5)
+				while(IsHitCheckObs(_pos + obj_pos1, CHECK_FIELD_OBJ_RAD) && try_idx < OBS_TRY_MAX)
 				{
 					negative_flag = UnityEngine.Random.Range(0, 2) == 1;
 					obj_pos1 = new Vector3(negative_flag ? 4.0f : -4.0f, 0f, 0f);
 					try_idx ++;
 				}
-				if(try_idx >= 5)
+				if(try_idx >= OBS_TRY_MAX)
 				{
 					Debug.Log("はいちできなかったGET_ITEM");
 					break;
