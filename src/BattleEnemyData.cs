@@ -88,11 +88,11 @@ public class BattleEnemyData
         {
             // Shared drop tables are picked by the manager's current Enemy_Lv, not by the level
             // later passed to CalcStatus. Enemy_Lv must therefore be set before Set runs.
-            System.Collections.Generic.List<ExcelData_Enemy.DropData> _list = DatabaseManager.DropField.GetDropFieldId(CommonLib.Singleton<EnemyManager>.Instance.Enemy_Lv, elem);
+            System.Collections.Generic.List<ExcelData_Enemy.DropData> field_drops = DatabaseManager.DropField.GetDropFieldId(CommonLib.Singleton<EnemyManager>.Instance.Enemy_Lv, elem);
 
-            foreach (ExcelData_Enemy.DropData _elem in _list)
+            foreach (ExcelData_Enemy.DropData field_drop in field_drops)
             {
-                list_drop.Add(_elem);
+                list_drop.Add(field_drop);
             }
         }
 
@@ -124,7 +124,7 @@ public class BattleEnemyData
         }
 
         // hp_per is a percentage of the level-based health: 300 with hp_per 150 gives 450.
-        hp = (int)(hp * (float)((float)hp_per / 100.0f));
+        hp = (int)(hp * ((float)hp_per / 100.0f));
 
         // The atk to spd fields still hold the record's values from Set and are overwritten here,
         // so call CalcStatus once per Set. Otherwise the results compound. Level 10 with atk 5
