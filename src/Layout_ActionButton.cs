@@ -31,23 +31,17 @@ public class Layout_ActionButton : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		ColMessage[] array = this.array_col_center;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.array_col_center.Length; i++)
 		{
-			ColMessage colMessage = array[i];
-			colMessage.act = new System.Action(this.OnClickActionCenter);
+			this.array_col_center[i].act = new System.Action(this.OnClickActionCenter);
 		}
-		ColMessage[] array2 = this.array_col_left;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < this.array_col_left.Length; i++)
 		{
-			ColMessage colMessage2 = array2[i];
-			colMessage2.act = new System.Action(this.OnClickActionLeft);
+			this.array_col_left[i].act = new System.Action(this.OnClickActionLeft);
 		}
-		ColMessage[] array3 = this.array_col_right;
-		for (int i = 0; i < array3.Length; i++)
+		for (int i = 0; i < this.array_col_right.Length; i++)
 		{
-			ColMessage colMessage3 = array3[i];
-			colMessage3.act = new System.Action(this.OnClickActionRight);
+			this.array_col_right[i].act = new System.Action(this.OnClickActionRight);
 		}
 	}
 }
