@@ -16,10 +16,7 @@ public class InputManager : CommonLib.Singleton<InputManager>
     {
         if (IsBackKeyAccept)
         {
-            bool is_back = false;
-
-            is_back = Input.GetKeyDown(KeyCode.Escape);
-            if (is_back)
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 // The touch sound plays only when DoBack reports that a back press was consumed.
                 if (TaskManager.Instance.DoBack())
