@@ -596,7 +596,7 @@ public partial class MainGameManager : Singleton<MainGameManager>
 		/// カメラ移動
 		animator_camera_main.Play( "MoveStraight" );
 		current_floor++;
-		UiMainGame.Instance.SetFloorValue((float)current_floor / (float)area_data.floor);
+		UiMainGame.Instance.SetFloorValue((float)current_floor / area_data.floor);
 
 		/// カメラ移動完了待ち
 		TaskManager.WaitAfterExec(CHECK_EVENT_WAIT,()=>{
@@ -643,7 +643,7 @@ public partial class MainGameManager : Singleton<MainGameManager>
 		iTween.RotateTo(obj_camera_root,iTween.Hash( "y",(float)camera_rot,"time", CAMERA_TURN_MOVE_WAIT));
 		animator_camera_main.Play( "MoveStraight_Turn" );
 		current_floor++;
-		UiMainGame.Instance.SetFloorValue((float)current_floor / (float)area_data.floor);
+		UiMainGame.Instance.SetFloorValue((float)current_floor / area_data.floor);
 
 		/// カメラ移動完了待ち
 		TaskManager.WaitAfterExec(CHECK_EVNET_TURN_WAIT,()=>{
@@ -684,7 +684,7 @@ public partial class MainGameManager : Singleton<MainGameManager>
 		iTween.RotateTo(obj_camera_root,iTween.Hash( "y",(float)camera_rot, "time", CAMERA_TURN_MOVE_WAIT));
 		animator_camera_main.Play( "MoveStraight_Turn" );
 		current_floor++;
-		UiMainGame.Instance.SetFloorValue((float)current_floor / (float)area_data.floor);
+		UiMainGame.Instance.SetFloorValue((float)current_floor / area_data.floor);
 
 
 		
@@ -767,7 +767,7 @@ public partial class MainGameManager : Singleton<MainGameManager>
 			break;
 
 		case "crystal":
-			GameObject effectCrystal = EffectManager.Add_3D((EffectManager.Type)(EffectManager.Type.Crystal + dungeon_map.ElementIdx));
+			GameObject effectCrystal = EffectManager.Add_3D(EffectManager.Type.Crystal + dungeon_map.ElementIdx);
 			effectCrystal.transform.position += _obj_pos;
 
 			// Ore item ids are a base of 7000/7005/7010/7015 plus the map's element index, so each
@@ -824,7 +824,7 @@ public partial class MainGameManager : Singleton<MainGameManager>
 			break;
 
 		case "crystal_big":
-			GameObject effectCrystalBig = EffectManager.Add_3D((EffectManager.Type)(EffectManager.Type.Crystal + dungeon_map.ElementIdx));
+			GameObject effectCrystalBig = EffectManager.Add_3D(EffectManager.Type.Crystal + dungeon_map.ElementIdx);
 			effectCrystalBig.transform.position += _obj_pos;
 			
 			int dropItem2	= 7000 + dungeon_map.ElementIdx;
@@ -1077,9 +1077,9 @@ public partial class MainGameManager : Singleton<MainGameManager>
 				}
 				else{
 					TaskManager.WaitAfterExec(0.5f,()=>{
-						CoinAnimationScript goG = goItem.GetComponent<CoinAnimationScript>();
-						goG.DoInit();
-						goG.animationStart();
+						CoinAnimationScript coin_anim = goItem.GetComponent<CoinAnimationScript>();
+						coin_anim.DoInit();
+						coin_anim.animationStart();
 					});
 				}
 
@@ -1431,11 +1431,11 @@ public partial class MainGameManager : Singleton<MainGameManager>
 
 		/// [敵イベント列走査]
 		string[] write_data_event = PlayerPrefs.GetString ( SAVE_DUNGEON_EVENT ).Split (','); // カンマで区切られたデータをスライス
-		DungeonMap.EventType[] data_model_type = new DungeonMap.EventType[write_data_event.Length]; // マップの進行切り替え用配列
+		DungeonMap.EventType[] data_event_type = new DungeonMap.EventType[write_data_event.Length]; // マップの進行切り替え用配列
 		for (int i = 0; i < write_data_event.Length; i++) {
-			data_model_type[i] = (DungeonMap.EventType)int.Parse( write_data_event[i] ); // 文字列をEnumとして取得配列へ入れる
+			data_event_type[i] = (DungeonMap.EventType)int.Parse( write_data_event[i] ); // 文字列をEnumとして取得配列へ入れる
 		}
-		dungeon_map.SetEventList ( data_model_type ); // ダンジョンクラスへイベント帳をセット
+		dungeon_map.SetEventList ( data_event_type ); // ダンジョンクラスへイベント帳をセット
 	
 		/// [敵情報走査]
 		string[] write_data_enemy = PlayerPrefs.GetString ( SAVE_DUNGEON_ENEMY ).Split (',');
@@ -1493,7 +1493,7 @@ public partial class MainGameManager : Singleton<MainGameManager>
 		UiMainGame.Instance.ResumeSetFriend();
 
 		/// [進捗率とボタンの配置]
-		UiMainGame.instance.SetSliderValue ((float)current_floor / (float)area_data.floor);
+		UiMainGame.instance.SetSliderValue ((float)current_floor / area_data.floor);
 		Layout_GetInfo.Instance.RefreshData();
 	}
 	#endregion
