@@ -150,8 +150,8 @@ public class EnemyManager : Singleton<EnemyManager> {
         enemy_data.act_type = _enemyData.act_type;
         enemy_data.CalcStatus(enemy_lv);
 
-        Texture2D teex = (Texture2D)Resources.Load("Image/Enemy/" + enemy_data.texture);
-        Texture2D teex_m = (Texture2D)Resources.Load("Image/Enemy/" + enemy_data.texture + "Mask");
+        Texture2D texture = (Texture2D)Resources.Load("Image/Enemy/" + enemy_data.texture);
+        Texture2D texture_mask = (Texture2D)Resources.Load("Image/Enemy/" + enemy_data.texture + "Mask");
         scale_enemy = enemy_data.size;
         obj_root_enemy.transform.SetLocalScale(new Vector3(scale_enemy, scale_enemy, 1.0f));
         obj_root_enemy.transform.SetLocalPositionX(0.0f);
@@ -168,13 +168,13 @@ public class EnemyManager : Singleton<EnemyManager> {
             mesh_renderder_enemy.material = Resources.Load<Material>("Material/Mat_EnemyQuad");
         }
 
-        mesh_renderder_enemy.material.mainTexture = teex;
+        mesh_renderder_enemy.material.mainTexture = texture;
         // Starts transparent; the alpha tweens below fade the enemy and shadow in over
         // SHAKE_ENEMY_POW seconds.
         mesh_renderder_enemy.material.color = ColorTable.DisableAlpha;
         mesh_renderder_enemy.material.renderQueue = 3205;
 
-        mesh_renderder_enemy.material.SetTexture("_Mask", teex_m);
+        mesh_renderder_enemy.material.SetTexture("_Mask", texture_mask);
 
         mesh_renderder_shadow.material.color = ColorTable.DisableAlpha_Black;
         mesh_renderder_shadow.material.renderQueue = 3200;
@@ -229,11 +229,11 @@ public class EnemyManager : Singleton<EnemyManager> {
             no = 0;
         }
         ExcelData_Enemy.EnemyData _enemyData = DatabaseManager.Enemy.cell_list[0].list_enemy_data[no];
-        Texture2D teex = (Texture2D)Resources.Load("Image/Enemy/" + _enemyData.texture);
+        Texture2D texture = (Texture2D)Resources.Load("Image/Enemy/" + _enemyData.texture);
         scale_enemy = _enemyData.size;
         obj_root_enemy.transform.SetLocalScale(new Vector3(scale_enemy, scale_enemy, 1.0f));
         obj_root_enemy.transform.SetLocalPositionY(_enemyData.offset_img);
-        mesh_renderder_enemy.material.mainTexture = teex;
+        mesh_renderder_enemy.material.mainTexture = texture;
 
         obj_root_shadow.transform.SetLocalPositionX(_enemyData.offset_shadow_x);
         obj_root_shadow.transform.SetLocalPositionZ(ENEMY_POS_OFFSET + _enemyData.offset_shadow_y);
@@ -266,7 +266,7 @@ public class EnemyManager : Singleton<EnemyManager> {
                 StartCoroutine(Method.WaitAfterExec(0.1f, () =>
                 {
                     //HPゲージ
-                    float _val = (float)hp_current / (float)hp_max;
+                    float _val = (float)hp_current / hp_max;
 
                     UiMainGame.SliderEnemyHp.value = _val;
 
@@ -307,7 +307,7 @@ public class EnemyManager : Singleton<EnemyManager> {
                 StartCoroutine(Method.WaitAfterExec(0.1f, () =>
                 {
                     //HPゲージ
-                    float _val = (float)hp_current / (float)hp_max;
+                    float _val = (float)hp_current / hp_max;
 
                     UiMainGame.SliderEnemyHp.value = _val;
 
