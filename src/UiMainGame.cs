@@ -132,12 +132,12 @@ public class UiMainGame : CommonLib.Singleton<UiMainGame> {
 	{
 		get
 		{
-			Vector2 pos = Vector2.zero;
+			Vector2 half_size = Vector2.zero;
 			Rect rect = Instance.target_cursor.RectMove;
 			// Returns half the width and height of the cursor's move rect, which is the distance
 			// from its centre to its edge.
-			pos.x = rect.width/2.0f;pos.y = Instance.target_cursor.RectMove.height/2.0f;
-			return pos;
+			half_size.x = rect.width/2.0f;half_size.y = Instance.target_cursor.RectMove.height/2.0f;
+			return half_size;
 		}
 	}
 
@@ -248,7 +248,7 @@ public class UiMainGame : CommonLib.Singleton<UiMainGame> {
 		layout_battle_friend.Close();
 		// Index 3 is SKILL. Its collider is turned off again after the loop above enabled it, but
 		// its frame stays in the enabled colour.
-		array_menu_button_col[3].enabled = false;
+		array_menu_button_col[(int)MenuType.SKILL].enabled = false;
 		SetWeaponData();
 	}
 
