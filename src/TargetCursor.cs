@@ -72,7 +72,7 @@ public class TargetCursor : MonoBehaviour {
 	/// <summary>
 	/// ゲーム開始時に実行される処理
 	/// </summary>
-	public void Set(bool _isboss = false, int _lv = 0) {
+	public void Set(bool _isboss = false, int _enemy_id = 0) {
 		// Remembered so Update can change the icon when the equipped weapon changes.
 		current_guid = PlayerManager.CurrentWeaponGuid;
 
