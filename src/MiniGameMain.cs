@@ -48,25 +48,25 @@ public class MiniGameMain : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-        var ndata = minigame_main_window.GetDayData();
-        var date = ndata.time.nowDateTime.DayOfWeek;
-        if( date == System.DayOfWeek.Monday )
+        var day_data = minigame_main_window.GetDayData();
+        var day_of_week = day_data.time.nowDateTime.DayOfWeek;
+        if( day_of_week == System.DayOfWeek.Monday )
         {
             munirinSprite.spriteName = "munimuni_0" ;
         }
-        else if (date == System.DayOfWeek.Tuesday)
+        else if (day_of_week == System.DayOfWeek.Tuesday)
         {
             munirinSprite.spriteName = "munimuni_1";
         }
-        else if (date == System.DayOfWeek.Wednesday)
+        else if (day_of_week == System.DayOfWeek.Wednesday)
         {
             munirinSprite.spriteName = "munimuni_2";
         }
-        else if (date == System.DayOfWeek.Thursday)
+        else if (day_of_week == System.DayOfWeek.Thursday)
         {
             munirinSprite.spriteName = "munimuni_3";
         }
-        else if (date == System.DayOfWeek.Friday)
+        else if (day_of_week == System.DayOfWeek.Friday)
         {
             munirinSprite.spriteName = "munimuni_4";
         }
@@ -111,17 +111,17 @@ public class MiniGameMain : MonoBehaviour
         {
             // Random start slot with linear probing to the next free slot; each of the 6 values
             // lands exactly once, giving a permutation. This array is filled but never read below.
-            int nj = Random.Range( 0 , c_rand_id.Length );
+            int slot = Random.Range( 0 , c_rand_id.Length );
 
-            while( c_rand_id[nj] != -1 )
+            while( c_rand_id[slot] != -1 )
             {
-                ++nj ;
-                if ( nj >= c_rand_id.Length )
+                ++slot ;
+                if ( slot >= c_rand_id.Length )
                 {
-                    nj = 0 ;
+                    slot = 0 ;
                 }
             }
-            c_rand_id[nj] = i ;
+            c_rand_id[slot] = i ;
         }
 
 
@@ -131,17 +131,17 @@ public class MiniGameMain : MonoBehaviour
         {
             // Same probing shuffle over 12 slots: rand_id becomes a permutation of 0..11, so each
             // card is dealt once and no index repeats.
-            int nj = Random.Range( 0 , CARD_NUM );
+            int slot = Random.Range( 0 , CARD_NUM );
 
-            while( rand_id[nj] != -1 )
+            while( rand_id[slot] != -1 )
             {
-                ++nj ;
-                if ( nj >= CARD_NUM )
+                ++slot ;
+                if ( slot >= CARD_NUM )
                 {
-                    nj = 0 ;
+                    slot = 0 ;
                 }
             }
-            rand_id[nj] = i ;
+            rand_id[slot] = i ;
 
         }
 
@@ -173,7 +173,7 @@ public class MiniGameMain : MonoBehaviour
 		int order_cnt = 0 ;
         // One of three anchor layouts is picked once for the whole deal, so all cards use the same
         // set.
-        int rams = Random.Range(0,3);
+        int anchor_set = Random.Range(0,3);
 		for( int i = 0 ; i < CARD_NUM ; ++i )
 		{
 			 order_cnt ++ ;
@@ -193,9 +193,9 @@ public class MiniGameMain : MonoBehaviour
             StartCoroutine(CommonLib.Method.WaitAfterExec(0.2f * no + 1f, () =>
             {
                 CommonLib.Singleton<AudioManager>.Instance.PlaySe(AudioManager.SE.Miss);
-                if (rams == 0){
+                if (anchor_set == 0){
                     main_card[no].StartDistribute(card_position_anchor[no].transform.position);
-                }else if( rams == 1){
+                }else if( anchor_set == 1){
                     main_card[no].StartDistribute(card_position_anchor_2[no].transform.position);
                 }else{
                     main_card[no].StartDistribute(card_position_anchor_3[no].transform.position);
@@ -423,7 +423,7 @@ public class MiniGameMain : MonoBehaviour
             yield return new WaitForSeconds(3.5f);
         }
 
-        var dialog = Instantiate(clearDialog, Vector3.zero, Quaternion.identity) as GameObject;
+        var dialog = Instantiate(clearDialog, Vector3.zero, Quaternion.identity);
         dialog.transform.SetParent(this.gameObject.transform);
         dialog.transform.localScale = Vector3.one;
         var dialog_window = dialog.GetComponent<Window_Minigame>();
@@ -439,11 +439,11 @@ public class MiniGameMain : MonoBehaviour
         // the game ends.
         if( nowState != State.Turn_Wait ) return ;                  // 入力待ち以外では反応しない
 
-        var h = Instantiate( help_dialog , new Vector3( 0f , 0f , -2f ) ,  Quaternion.identity ) as Window_Minigame ;
-        h.Open() ;
-        h.transform.SetParent( this.gameObject.transform ) ;
-        h.transform.localScale = Vector3.one ;
-        h.transform.localPosition = Vector3.zero ;
+        var help = Instantiate( help_dialog , new Vector3( 0f , 0f , -2f ) ,  Quaternion.identity ) ;
+        help.Open() ;
+        help.transform.SetParent( this.gameObject.transform ) ;
+        help.transform.localScale = Vector3.one ;
+        help.transform.localPosition = Vector3.zero ;
     }
 	public IEnumerator MunirinMoveStart()
 	{
