@@ -22,8 +22,8 @@ public class particleMoveTargetScript : MonoBehaviour
         if (this.system == null)
             this.system = this.GetComponent<ParticleSystem>();
 
-        int particles = this.system.GetParticles(particleMoveTargetScript.particles);
-        for (int index = 0; index < particles; ++index)
+        int count = this.system.GetParticles(particleMoveTargetScript.particles);
+        for (int index = 0; index < count; ++index)
         {
             ParticleSystem.Particle particle = particleMoveTargetScript.particles[index];
             float distance = Vector3.Distance(this.Target.position, particle.position);
@@ -35,10 +35,9 @@ public class particleMoveTargetScript : MonoBehaviour
                 particle.position = Vector3.Lerp(particle.position, this.Target.position, Time.deltaTime * 8f);
 
                 // Particle is a struct, so the changed copy has to be written back into the array.
-                ref ParticleSystem.Particle local = ref particleMoveTargetScript.particles[index];
-                local = particle;
+                particleMoveTargetScript.particles[index] = particle;
             }
         }
-        this.system.SetParticles(particleMoveTargetScript.particles, particles);
+        this.system.SetParticles(particleMoveTargetScript.particles, count);
     }
 }
