@@ -41,14 +41,13 @@ public class TreasureChest : CommonLib.BaseTask
 		{
 			rarity = DatabaseManager.Item.GetItemDataAtId(_item_id).rarity;
 		}
-		ExcelData_Item.Rarity rarity2 = rarity;
 		// The chest skin follows rarity: wood for normal, blue for rare, gold for high and super
 		// rare.
-		if (rarity2 != ExcelData_Item.Rarity.NORMAL)
+		if (rarity != ExcelData_Item.Rarity.NORMAL)
 		{
-			if (rarity2 != ExcelData_Item.Rarity.RARE)
+			if (rarity != ExcelData_Item.Rarity.RARE)
 			{
-				if (rarity2 == ExcelData_Item.Rarity.HIGH_RARE || rarity2 == ExcelData_Item.Rarity.SUPER_RARE)
+				if (rarity == ExcelData_Item.Rarity.HIGH_RARE || rarity == ExcelData_Item.Rarity.SUPER_RARE)
 				{
 					mainTexture = (Texture2D)Resources.Load("Image/TreasureChest_gold_tex");
 				}
@@ -71,19 +70,19 @@ public class TreasureChest : CommonLib.BaseTask
 		if (this.item_id == 50000)
 		{
 			float waitTime = 1.5f;
-			System.Action f = delegate
+			System.Action logTreasure = delegate
 			{
 				Window_Log.Add(StringTable.QUEST_LOG_TREASURE_GET, false);
 			};
-			TaskManager.WaitAfterExec(waitTime, f);
+			TaskManager.WaitAfterExec(waitTime, logTreasure);
 		}
 		else
 		{
-			System.Action f2 = delegate
+			System.Action logItem = delegate
 			{
 				Window_Log.Add(StringTable.DUNGEON_FIELD_ITEM.Replace("<item>", DatabaseManager.Item.GetItemDataAtId(this.item_id).name), false);
 			};
-			TaskManager.WaitAfterExec(1.5f, f2);
+			TaskManager.WaitAfterExec(1.5f, logItem);
 		}
 		// Rewards are added when the chest is clicked, before the opening animation ends.
 		if (this.is_add_item)
