@@ -25,20 +25,20 @@ public class MonsterSphere : MonoBehaviour
 	{
 		this.anim.SetBool("sphereget", true);
 		CommonLib.Singleton<AudioManager>.Instance.PlaySe(AudioManager.SE.MonsterCapture, -1);
-		System.Action f = delegate
+		System.Action logSphere = delegate
 		{
 			Window_Log.Add(StringTable.DUNGEON_FIELD_MONSTER_SPHERE.Replace("<item>", DatabaseManager.Item.GetItemDataAtId(this.item_id).name), false);
 		};
-		TaskManager.WaitAfterExec(0.1f, f);
-		System.Action f2 = delegate
+		TaskManager.WaitAfterExec(0.1f, logSphere);
+		System.Action openTreasure = delegate
 		{
 			CommonLib.Singleton<MainGameManager>.Instance.OpenTreasure();
 		};
-		TaskManager.WaitAfterExec(1.5f, f2);
-		System.Action f3 = delegate
+		TaskManager.WaitAfterExec(1.5f, openTreasure);
+		System.Action destroySelf = delegate
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		};
-		TaskManager.WaitAfterExec(2f, f3);
+		TaskManager.WaitAfterExec(2f, destroySelf);
 	}
 }
