@@ -82,10 +82,10 @@ public class DialogWebView : DialogBase
 
 			float diffRate_Width = Screen.width / (ScreenManager.UI_Root.manualWidth * diffRate_Height);
 
-			float adjust2 = (ScreenManager.UI_Root.manualWidth * diffRate_Width) - ScreenManager.UI_Root.manualWidth;
-			adjust2 *= diffRate_Height;
-			left += (adjust2 / 2);
-			right += (adjust2 / 2);
+			float extraWidth = (ScreenManager.UI_Root.manualWidth * diffRate_Width) - ScreenManager.UI_Root.manualWidth;
+			extraWidth *= diffRate_Height;
+			left += (extraWidth / 2);
+			right += (extraWidth / 2);
 
 		}
 
