@@ -228,11 +228,9 @@ public class EnemyBehaviorManager : Singleton<EnemyBehaviorManager>
 #region ムニムニ攻撃（SP削り判定）
 			case ExcelData_Enemy.ActionType.SPECIAL_DOWN:
                 
-				var isMystery = IsMysteryStep(); 
-
                 // The gauge drain runs when the roll is below 0.40, about 40% of the time. A roll
                 // of 0.40 or higher falls through to a normal attack.
-                if (isMystery)
+                if (IsMysteryStep())
 				{
 					StartCoroutine(_SpecialGageDown());
 					return;
@@ -246,9 +244,7 @@ public class EnemyBehaviorManager : Singleton<EnemyBehaviorManager>
 
                 // IsTurnWait draws a new roll, so the later normal-attack hit check uses that new
                 // value.
-                var isWait = IsTurnWait();
-
-				if(isWait)
+				if(IsTurnWait())
 				{
 					StartCoroutine(_WaitTurn());
 					return;
@@ -262,9 +258,7 @@ public class EnemyBehaviorManager : Singleton<EnemyBehaviorManager>
 
 				// Needs no roll: the enemy heals only below half HP and only if IsRecovery is
 				// still false.
-				var isRecovery = IsSelfRecovery();
-
-                if (isRecovery)
+                if (IsSelfRecovery())
                 {
                     StartCoroutine(_SelfRecovery());
 					return;
@@ -329,7 +323,7 @@ public class EnemyBehaviorManager : Singleton<EnemyBehaviorManager>
 	{
 		// Half of max HP uses integer division. With Hp_Max 51 the limit is 25, so the enemy must
 		// have 24 HP or less.
-		return (EnemyManager.instance.Hp_Current < (int)(EnemyManager.instance.Hp_Max / 2) &&
+		return (EnemyManager.instance.Hp_Current < EnemyManager.instance.Hp_Max / 2 &&
 				false == EnemyManager.instance.IsRecovery);
 	}
 
@@ -727,7 +721,7 @@ public class EnemyBehaviorManager : Singleton<EnemyBehaviorManager>
 		yield return new WaitForSeconds(STATUS_AILMENT_PER);
 
 		// Heals half of the data HP value, which is the base figure rather than Hp_Max, truncated.
-		EnemyManager.instance.SetRecovery((int)(EnemyManager.Data.hp / 2));
+		EnemyManager.instance.SetRecovery(EnemyManager.Data.hp / 2);
 
 		yield return new WaitForSeconds(STATUS_AILMENT_PER);
 
