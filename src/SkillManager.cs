@@ -715,27 +715,27 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
         if (enemy_skill_status_offset.atk != 0)
         {
             EnemyManager.Data.offset_atk = enemy_skill_status_offset.atk;
-            EnemyManager.instance.debuff_cnt[0] = turn;
+            EnemyManager.instance.debuff_cnt[(int)ExcelData_Skill.TargetStatus.ATK] = turn;
         }
         if (enemy_skill_status_offset.def != 0)
         {
             EnemyManager.Data.offset_def = enemy_skill_status_offset.def;
-            EnemyManager.instance.debuff_cnt[1] = turn;
+            EnemyManager.instance.debuff_cnt[(int)ExcelData_Skill.TargetStatus.DEF] = turn;
         }
         if (enemy_skill_status_offset.mat != 0)
         {
             EnemyManager.Data.offset_mat = enemy_skill_status_offset.mat;
-            EnemyManager.instance.debuff_cnt[2] = turn;
+            EnemyManager.instance.debuff_cnt[(int)ExcelData_Skill.TargetStatus.MAT] = turn;
         }
         if (enemy_skill_status_offset.mdf != 0)
         {
             EnemyManager.Data.offset_mdf = enemy_skill_status_offset.mdf;
-            EnemyManager.instance.debuff_cnt[3] = turn;
+            EnemyManager.instance.debuff_cnt[(int)ExcelData_Skill.TargetStatus.MDF] = turn;
         }
         if (enemy_skill_status_offset.spd != 0)
         {
             EnemyManager.Data.offset_spd = enemy_skill_status_offset.spd;
-            EnemyManager.instance.debuff_cnt[4] = turn;
+            EnemyManager.instance.debuff_cnt[(int)ExcelData_Skill.TargetStatus.SPD] = turn;
         }
     }
 
@@ -1519,13 +1519,13 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
 
             switch (id)
             {
-                case 800:
+                case (int)Skill.Absorption_HP:
                     PlayerManager.instance.SetRecovery((int)(val * add_per_1), 0);
                     break;
-                case 801:
+                case (int)Skill.Absorption_MP:
                     PlayerManager.instance.SetRecovery(0, (int)(val * add_per_2));
                     break;
-                case 802:
+                case (int)Skill.Absorption_HP_MP:
                     PlayerManager.instance.SetRecovery((int)(val * add_per_1), (int)(val * add_per_2));
                     break;
             }
@@ -1992,9 +1992,9 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
         // The MP cost goes through the MP-down skills first, and the random zero-cost roll is
         // active. If there is not enough MP or HP, that cost is skipped but the ratio is still
         // returned.
-        useMp = CommonLib.Singleton<SkillManager>.instance.UseMpDown(useMp, true);
-        if (PlayerManager.MpCurrent - useMp > 0) { CommonLib.Singleton<PlayerManager>.instance.SetMpExpend(useMp); }
-        if (PlayerManager.HpCurrent - useHp > 0) { CommonLib.Singleton<PlayerManager>.instance.SetHpExtend(useHp); }
+        useMp = SkillManager.instance.UseMpDown(useMp, true);
+        if (PlayerManager.MpCurrent - useMp > 0) { PlayerManager.instance.SetMpExpend(useMp); }
+        if (PlayerManager.HpCurrent - useHp > 0) { PlayerManager.instance.SetHpExtend(useHp); }
         return ratio;
     }
 
