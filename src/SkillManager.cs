@@ -484,7 +484,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
     public void SkillDisplay(LogDisplayTiming _timing, bool isDuplication = false)
     {
         //1スキル当たりの時間
-        float taim = 0.25f;
+        float time_per_skill = 0.25f;
 
         //初期化
         CheckNoDuplicationSkillDataList();
@@ -498,7 +498,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             // Each matching skill is logged 0.25 s after the one before it: 0 s, 0.25 s, 0.5 s and
             // so on. Skills whose timing does not match take no slot. tmpData is a copy of the
             // loop variable captured for the delayed call.
-            TaskManager.WaitAfterExec(taim * cnt, () =>
+            TaskManager.WaitAfterExec(time_per_skill * cnt, () =>
             {
                 AddSkillLog(tmpData);
             });
@@ -515,7 +515,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
     public void SkillDisplayFriend(LogDisplayTiming _timing, bool isDuplication = false)
     {
         //1スキル当たりの時間
-        float taim = 0.25f;
+        float time_per_skill = 0.25f;
 
         //初期化
         CheckNoDuplicationSkillDataListFriend();
@@ -526,7 +526,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
                 continue;
 
             var tmpData = data;
-            TaskManager.WaitAfterExec(taim * cnt, () =>
+            TaskManager.WaitAfterExec(time_per_skill * cnt, () =>
             {
                 AddSkillLog(tmpData, true);
             });
@@ -1605,7 +1605,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
     /// </summary>
     public int MaxAttackPlus(int _base_hitcount, bool _isFriend = false)
     {
-        int maxHitCounLog = 0;
+        int max_hit_plus = 0;
         if (_isFriend)
         {
             CheckSkillDataListFriend();
@@ -1627,18 +1627,18 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             {
                 case SkillManager.Skill.MaxHitCntPlus_1:
                     // Extra max hits take only the highest tier, +1 to +3, not the sum.
-                    maxHitCounLog = 1 <= maxHitCounLog ? maxHitCounLog : 1;
+                    max_hit_plus = 1 <= max_hit_plus ? max_hit_plus : 1;
                     break;
                 case SkillManager.Skill.MaxHitCntPlus_2:
-                    maxHitCounLog = 2 <= maxHitCounLog ? maxHitCounLog : 2;
+                    max_hit_plus = 2 <= max_hit_plus ? max_hit_plus : 2;
                     break;
                 case SkillManager.Skill.MaxHitCntPlus_3:
-                    maxHitCounLog = 3 <= maxHitCounLog ? maxHitCounLog : 3;
+                    max_hit_plus = 3 <= max_hit_plus ? max_hit_plus : 3;
                     break;
             }
         }
 
-        return _base_hitcount + maxHitCounLog;
+        return _base_hitcount + max_hit_plus;
     }
 
 
@@ -1648,7 +1648,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
     public int AttackCountPlus(int hit_count, bool _isFriend = false)
     {
 
-        int hitCounLog = 0;
+        int hit_plus = 0;
         if (_isFriend)
         {
             CheckSkillDataListFriend();
@@ -1668,18 +1668,18 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             switch ((SkillManager.Skill)skill.skillData.id)
             {
                 case SkillManager.Skill.AttackCntPlus_1:
-                    hitCounLog = 1 <= hitCounLog ? hitCounLog : 1;
+                    hit_plus = 1 <= hit_plus ? hit_plus : 1;
                     break;
                 case SkillManager.Skill.AttackCntPlus_2:
-                    hitCounLog = 2 <= hitCounLog ? hitCounLog : 2;
+                    hit_plus = 2 <= hit_plus ? hit_plus : 2;
                     break;
                 case SkillManager.Skill.AttackCntPlus_3:
-                    hitCounLog = 3 <= hitCounLog ? hitCounLog : 3;
+                    hit_plus = 3 <= hit_plus ? hit_plus : 3;
                     break;
             }
         }
 
-        return hit_count + hitCounLog;
+        return hit_count + hit_plus;
     }
 
     /// <summary>
@@ -1691,7 +1691,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
         int[] Dmgrn = new int[] { 10, 15, 20 };
 
         SkillData maxSkill = null;
-        int addDmg = 0;
+        int nullity_dmg = 0;
         CheckSkillDataList();
         foreach (var skill in skillDataList)
         {
@@ -1711,18 +1711,18 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
                 case SkillManager.Skill.NullityDamage_1:
                     // The block threshold is the highest tier: 10/15/20. Any hit at or below it
                     // becomes 0, and the skill is logged. Larger hits pass through unchanged.
-                    addDmg = addDmg >= Dmgrn[0] ? addDmg : Dmgrn[0];
+                    nullity_dmg = nullity_dmg >= Dmgrn[0] ? nullity_dmg : Dmgrn[0];
                     break;
                 case SkillManager.Skill.NullityDamage_2:
-                    addDmg = addDmg >= Dmgrn[1] ? addDmg : Dmgrn[1];
+                    nullity_dmg = nullity_dmg >= Dmgrn[1] ? nullity_dmg : Dmgrn[1];
                     break;
                 case SkillManager.Skill.NullityDamage_3:
-                    addDmg = addDmg >= Dmgrn[2] ? addDmg : Dmgrn[2];
+                    nullity_dmg = nullity_dmg >= Dmgrn[2] ? nullity_dmg : Dmgrn[2];
                     break;
             }
         }
 
-        if (addDmg != 0 && _dmg <= addDmg)
+        if (nullity_dmg != 0 && _dmg <= nullity_dmg)
         {
             _dmg = 0;
             AddSkillLog(maxSkill);
