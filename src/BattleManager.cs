@@ -142,7 +142,7 @@ public class BattleManager : Singleton<BattleManager> {
             power_charge = 0;
 
             // ボタンのクリックを制限
-            Singleton<BattleManager>.instance.state = State.Standby;
+            instance.state = State.Standby;
 
 			// ターゲット消す
             UiMainGame.Instance.CloseTarget();
@@ -374,7 +374,7 @@ public class BattleManager : Singleton<BattleManager> {
             // 攻撃回数追加のスキルの有無を含める
             var attack_max = SkillManager.Instance.MaxAttackPlus(weapon_data.hit);
 
-            var agi_val = ((float)(PlayerManager.EquipStatus.spd / agi_rate));
+            var agi_val = PlayerManager.EquipStatus.spd / agi_rate;
             var agi_attack_rate = 0.95f;                    // 攻撃回数を増加させていく度の確率
             var agi_attack_down_rate = 0.5f;                // 攻撃を増加させる度の確率ダウンの倍率
             // This is the starting chance of an extra hit, capped at 0.95. With speed 120, agi_val
@@ -517,7 +517,7 @@ public class BattleManager : Singleton<BattleManager> {
        
             // The chance of an extra friend hit is based on the player's equipped speed, not the
             // friend's stats.
-            var agi_val = ((float)(PlayerManager.EquipStatus.spd / agi_rate));
+            var agi_val = PlayerManager.EquipStatus.spd / agi_rate;
             var agi_attack_rate = 0.95f;                    // 攻撃回数を増加させていく度の確率
             var agi_attack_down_rate = 0.5f;                // 攻撃を増加させる度の確率ダウンの倍率
 
