@@ -125,8 +125,8 @@ public class BattleManager : Singleton<BattleManager> {
 
     // ターンを始める
     public void StartTurn() {
-        var FIEST_RATE = 1.5f;                                  // 敵の速さがプレイヤーの速さを1.5倍した値を超えると先制攻撃の判定を行う
-        var FIEST_DUNGEON_RANDOM = 0.5f;                        // 先制攻撃をしてくる確率
+        var FIRST_RATE = 1.5f;                                  // 敵の速さがプレイヤーの速さを1.5倍した値を超えると先制攻撃の判定を行う
+        var FIRST_DUNGEON_RANDOM = 0.5f;                        // 先制攻撃をしてくる確率
 
 		turn_num = 1;
         attack_num = 1;
@@ -134,7 +134,7 @@ public class BattleManager : Singleton<BattleManager> {
         power_charge = 0;
 
         // 先制攻撃判定
-        if (((EnemyManager.Data.spd > Mathf.FloorToInt(PlayerManager.EquipStatus.spd * FIEST_RATE)) && EnemyManager.Instance.Ran_Percent < FIEST_DUNGEON_RANDOM) || (EnemyManager.Instance.EnemyData.act_type == ExcelData_Enemy.ActionType.RECOVERY || EnemyManager.Instance.EnemyData.act_type == ExcelData_Enemy.ActionType.ITEM_DROP)) {
+        if (((EnemyManager.Data.spd > Mathf.FloorToInt(PlayerManager.EquipStatus.spd * FIRST_RATE)) && EnemyManager.Instance.Ran_Percent < FIRST_DUNGEON_RANDOM) || (EnemyManager.Instance.EnemyData.act_type == ExcelData_Enemy.ActionType.RECOVERY || EnemyManager.Instance.EnemyData.act_type == ExcelData_Enemy.ActionType.ITEM_DROP)) {
 			Window_Log.Add(EnemyManager.Data.name+StringTable.BATTLE_ENEMY_FIRSTATTACK);
 
 		    // クールタイムとパワーチャージのリセット（回復魔法等はクールタイムありだがクールタイムを消費しないのでここに記述する)
@@ -413,14 +413,14 @@ public class BattleManager : Singleton<BattleManager> {
 
             // 攻撃力増加をその時にしか計算しないスキルへの対応
             StartCoroutine(CommonLib.Method.WaitAfterExec(time, () => {
-                var skill_sttack_mag = 
+                var skill_attack_mag = 
                       SkillManager.Instance.AttackTensitionUp(attack_num)
                     * SkillManager.Instance.DamageAttackUp(turn_num)
                     * SkillManager.Instance.BurstRaceSkill()
                      *SkillManager.Instance.ConsumptionAttack();
 
 
-                UnityEngine.Debug.Log("スキルでの攻撃力の倍率 (×" + skill_sttack_mag.ToString("F2") + ")");
+                UnityEngine.Debug.Log("スキルでの攻撃力の倍率 (×" + skill_attack_mag.ToString("F2") + ")");
 
                 // 攻撃回数分だけ行う
                 for (var i = 0; i < agi_attack_cnt; i++) {
@@ -438,7 +438,7 @@ public class BattleManager : Singleton<BattleManager> {
                                 attack_num++;
 
                                 dmg = BattleCalc.DamageEnemy(PlayerManager.EquipStatus, EnemyManager.Data, item);
-                                dmg = Mathf.FloorToInt(dmg * skill_sttack_mag);// スキルによるダメージ効能を追加
+                                dmg = Mathf.FloorToInt(dmg * skill_attack_mag);// スキルによるダメージ効能を追加
                                 // Each hit is divided by its position in the chain: a base of 100
                                 // gives 100, 50 and 33. Extra hits therefore add less and less.
                                 dmg = Mathf.FloorToInt(dmg / (cnt + 1));// 攻撃回数分の計算を行う
@@ -551,9 +551,9 @@ public class BattleManager : Singleton<BattleManager> {
 
 
             // 攻撃力増加をその時にしか計算しないスキルへの対応
-            var skill_sttack_mag = SkillManager.Instance.AttackTensitionUp(friend_attack_num, true)*SkillManager.Instance.BurstRaceSkill(true);
+            var skill_attack_mag = SkillManager.Instance.AttackTensitionUp(friend_attack_num, true)*SkillManager.Instance.BurstRaceSkill(true);
 
-            UnityEngine.Debug.Log("スキルでの攻撃力の倍率 (" + skill_sttack_mag.ToString("F2") + ")");
+            UnityEngine.Debug.Log("スキルでの攻撃力の倍率 (" + skill_attack_mag.ToString("F2") + ")");
 
             // 攻撃回数分だけ行う
             var dmg = 0;
