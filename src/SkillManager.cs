@@ -1207,9 +1207,9 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
         // select the family. For example 2203 gives 22, which is MaxHitCntPlus, and 3405 gives 34,
         // which is BurstRace. Any new id must sit in the hundred-block of its SkillType value, or
         // every filter below will skip it.
-        int num = Mathf.FloorToInt(_skill_id / 100f);
+        int type_no = Mathf.FloorToInt(_skill_id / 100f);
 
-        return (SkillType)num;
+        return (SkillType)type_no;
     }
 
     /// <summary>
@@ -1276,8 +1276,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             {
                 continue;
             }
-            Skill skillType = (Skill)skill.skillData.id;
-            switch (skillType)
+            switch ((Skill)skill.skillData.id)
             {
                 //速度
                 case Skill.CursorSpeedsDown:
@@ -1311,8 +1310,7 @@ public class SkillManager : CommonLib.Singleton<SkillManager>
             {
                 continue;
             }
-            Skill skillType = (Skill)skill.skillData.id;
-            switch (skillType)
+            switch ((Skill)skill.skillData.id)
             {
                 //サイズ
                 case Skill.CursorSizeUp:
