@@ -153,32 +153,31 @@ public class Item_Detail : MonoBehaviour
 		if (this.base_data.category == ExcelData_Item.Category.CONSUME)
 		{
 			Texture2D mainTexture = null;
-			Texture2D value = null;
+			Texture2D tex_mask = null;
 			this.root_item.SetActive(true);
 			this.root_equip.SetActive(false);
 			if (this.base_data.type == ExcelData_Item.Type.MONSTER)
 			{
 				this.label_name.text = StringTable.ITEM_DETAIL_MONSTER_SPHERE.Replace("<item>", this.base_data.name);
 				mainTexture = (Texture2D)Resources.Load("Image/Enemy/" + this.base_data.texture);
-				value = (Texture2D)Resources.Load("Image/Enemy/" + this.base_data.texture + "Mask");
+				tex_mask = (Texture2D)Resources.Load("Image/Enemy/" + this.base_data.texture + "Mask");
 				this.label_info.text = StringTable.ITEM_DETAIL_MONSTER_SPHERE_CAPTION;
 				this.label_info.text += StringTable.ITEM_DETAIL_MONSTER_SPHERE_STATUS;
 				this.label_info.text += this.base_data.info_text;
 				// A monster sphere's caption assumes array_skill_id has at least one entry and
 				// that the skill exists; a null skill would throw here.
-				ExcelData_Skill.SkillData dataAtId = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[0]);
-				this.label_info.text += StringTable.ITEM_DETAIL_MONSTER_SPHERE_SKILL.Replace("<skill>", dataAtId.name);
-				UILabel infoLabel = this.label_info;
-				infoLabel.text = infoLabel.text + dataAtId.EquipLimitString + dataAtId.text;
+				ExcelData_Skill.SkillData skill_data = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[0]);
+				this.label_info.text += StringTable.ITEM_DETAIL_MONSTER_SPHERE_SKILL.Replace("<skill>", skill_data.name);
+				this.label_info.text += skill_data.EquipLimitString + skill_data.text;
 			}
 			else
 			{
 				mainTexture = (Texture2D)Resources.Load("Image/Item/" + this.base_data.sprite + "_detail");
-				value = (Texture2D)Resources.Load("Image/Item/" + this.base_data.sprite + "_detailMask");
+				tex_mask = (Texture2D)Resources.Load("Image/Item/" + this.base_data.sprite + "_detailMask");
 				this.label_info.text = this.base_data.info_text;
 			}
 			this.tex_icon.mainTexture = mainTexture;
-			this.tex_icon.material.SetTexture("_Mask", value);
+			this.tex_icon.material.SetTexture("_Mask", tex_mask);
 			this.label_name.transform.SetLocalPositionX(0f);
 			this.root_button_use.SetActive(false);
 			this.root_button_close.SetActive(true);
@@ -186,27 +185,27 @@ public class Item_Detail : MonoBehaviour
 		else
 		{
 			Texture2D mainTexture = (Texture2D)Resources.Load("Image/Equip/" + this.base_data.sprite + "_detail");
-			Texture2D value2 = (Texture2D)Resources.Load("Image/Equip/" + this.base_data.sprite + "_detailMask");
+			Texture2D tex_mask = (Texture2D)Resources.Load("Image/Equip/" + this.base_data.sprite + "_detailMask");
 			this.tex_icon.mainTexture = mainTexture;
-			this.tex_icon.material.SetTexture("_Mask", value2);
+			this.tex_icon.material.SetTexture("_Mask", tex_mask);
 			this.root_item.SetActive(false);
 			this.root_equip.SetActive(true);
 			// Level cap by rarity: rare 50, high rare 80, super rare 100, anything else 30; an
 			// unowned item shows "1/50" for a rare.
-			int num = 0;
+			int level_cap = 0;
 			switch (this.base_data.rarity)
 			{
 			case ExcelData_Item.Rarity.RARE:
-				num = 50;
+				level_cap = 50;
 				break;
 			case ExcelData_Item.Rarity.HIGH_RARE:
-				num = 80;
+				level_cap = 80;
 				break;
 			case ExcelData_Item.Rarity.SUPER_RARE:
-				num = 100;
+				level_cap = 100;
 				break;
 			default:
-				num = 30;
+				level_cap = 30;
 				break;
 			}
 			this.label_name.text = "[F0BD35FF]" + this.base_data.name + "[-]";
@@ -221,40 +220,40 @@ public class Item_Detail : MonoBehaviour
 				string.Empty,
 				1,
 				"/",
-				num
+				level_cap
 			});
 			this.monster_unit.SetData(string.Empty);
 			this.label_monster_name.text = StringTable.PARAM_NONE;
 			this.label_monster_status_up.text = StringTable.PARAM_NONE;
 			for (int i = 0; i < this.base_data.array_skill_id.Length; i++)
 			{
-				ExcelData_Skill.SkillData dataAtId = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[i]);
-				if (dataAtId != null)
+				ExcelData_Skill.SkillData skill_data = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[i]);
+				if (skill_data != null)
 				{
 					// Skill labels are indexed by slot, so array_label_skill_name and
 					// array_label_skill_text need at least as many entries as array_skill_id.
 					switch ((Item_Detail.SkillType)i)
 					{
 					case Item_Detail.SkillType.Normal:
-						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_NAME.Replace("<skill>", dataAtId.name);
-						this.array_label_skill_text[i].text = dataAtId.text;
+						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_NAME.Replace("<skill>", skill_data.name);
+						this.array_label_skill_text[i].text = skill_data.text;
 						break;
 					case Item_Detail.SkillType.Strength:
-						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_NAME.Replace("<skill>", dataAtId.name);
-						if (dataAtId.id != 0)
+						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_NAME.Replace("<skill>", skill_data.name);
+						if (skill_data.id != 0)
 						{
 							this.array_label_skill_text[i].text = StringTable.ITEM_DETAIL_SKILL_STRENGTH_NONE;
 							this.array_label_skill_text[i].color = Color.gray;
 						}
 						else
 						{
-							this.array_label_skill_text[i].text = dataAtId.text;
+							this.array_label_skill_text[i].text = skill_data.text;
 							this.array_label_skill_text[i].color = Color.white;
 						}
 						break;
 					case Item_Detail.SkillType.Monster:
-						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_MONSTER.Replace("<skill>", dataAtId.name);
-						this.array_label_skill_text[i].text = dataAtId.EquipLimitString + dataAtId.text;
+						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_MONSTER.Replace("<skill>", skill_data.name);
+						this.array_label_skill_text[i].text = skill_data.EquipLimitString + skill_data.text;
 						break;
 					}
 				}
@@ -347,31 +346,30 @@ public class Item_Detail : MonoBehaviour
 		if (this.base_data.category == ExcelData_Item.Category.CONSUME)
 		{
 			Texture2D mainTexture = null;
-			Texture2D value = null;
+			Texture2D tex_mask = null;
 			this.root_item.SetActive(true);
 			this.root_equip.SetActive(false);
 			if (this.base_data.type == ExcelData_Item.Type.MONSTER)
 			{
 				this.label_name.text = this.base_data.name;
 				mainTexture = (Texture2D)Resources.Load("Image/Enemy/" + this.base_data.texture);
-				value = (Texture2D)Resources.Load("Image/Enemy/" + this.base_data.texture + "Mask");
-				Debug.Log(" tex_mask: " + value);
+				tex_mask = (Texture2D)Resources.Load("Image/Enemy/" + this.base_data.texture + "Mask");
+				Debug.Log(" tex_mask: " + tex_mask);
 				this.label_info.text = StringTable.ITEM_DETAIL_MONSTER_SPHERE_CAPTION;
 				this.label_info.text += StringTable.ITEM_DETAIL_MONSTER_SPHERE_STATUS;
 				this.label_info.text += this.base_data.info_text;
-				ExcelData_Skill.SkillData dataAtId = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[0]);
-				this.label_info.text += StringTable.ITEM_DETAIL_MONSTER_SPHERE_SKILL.Replace("<skill>", dataAtId.name);
-				UILabel infoLabel = this.label_info;
-				infoLabel.text = infoLabel.text + dataAtId.EquipLimitString + dataAtId.text;
+				ExcelData_Skill.SkillData skill_data = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[0]);
+				this.label_info.text += StringTable.ITEM_DETAIL_MONSTER_SPHERE_SKILL.Replace("<skill>", skill_data.name);
+				this.label_info.text += skill_data.EquipLimitString + skill_data.text;
 			}
 			else
 			{
 				mainTexture = (Texture2D)Resources.Load("Image/Item/" + this.base_data.sprite + "_detail");
-				value = (Texture2D)Resources.Load("Image/Item/" + this.base_data.sprite + "_detailMask");
+				tex_mask = (Texture2D)Resources.Load("Image/Item/" + this.base_data.sprite + "_detailMask");
 				this.label_info.text = this.base_data.info_text;
 			}
 			this.tex_icon.mainTexture = mainTexture;
-			this.tex_icon.material.SetTexture("_Mask", value);
+			this.tex_icon.material.SetTexture("_Mask", tex_mask);
 			// The use button only appears when the item may be used in the current scene: use_home
 			// at home, use_dungeon in the main game; otherwise only close is shown.
 			if (this.base_data.use_home && CommonLib.Singleton<Scene_Home>.Instance.CurrentRoot == Scene_Home.Root.Home)
@@ -393,9 +391,9 @@ public class Item_Detail : MonoBehaviour
 		else
 		{
 			Texture2D mainTexture = (Texture2D)Resources.Load("Image/Equip/" + this.base_data.sprite + "_detail");
-			Texture2D value2 = (Texture2D)Resources.Load("Image/Equip/" + this.base_data.sprite + "_detailMask");
+			Texture2D tex_mask = (Texture2D)Resources.Load("Image/Equip/" + this.base_data.sprite + "_detailMask");
 			this.tex_icon.mainTexture = mainTexture;
-			this.tex_icon.material.SetTexture("_Mask", value2);
+			this.tex_icon.material.SetTexture("_Mask", tex_mask);
 			this.root_item.SetActive(false);
 			this.root_equip.SetActive(true);
 			this.label_name.text = "[F0BD35FF]" + this.base_data.name + "[-]";
@@ -403,10 +401,10 @@ public class Item_Detail : MonoBehaviour
 			// stat bonus is added to the shown stats.
 			if (this.item_data.enchant_id >= 0)
 			{
-				ExcelData_Item.ItemData itemDataAtId = DatabaseManager.Item.GetItemDataAtId(this.item_data.enchant_id);
-				this.monster_unit.SetData(itemDataAtId);
-				this.label_monster_name.text = itemDataAtId.name;
-				this.label_monster_status_up.text = itemDataAtId.info_text;
+				ExcelData_Item.ItemData enchant_data = DatabaseManager.Item.GetItemDataAtId(this.item_data.enchant_id);
+				this.monster_unit.SetData(enchant_data);
+				this.label_monster_name.text = enchant_data.name;
+				this.label_monster_status_up.text = enchant_data.info_text;
 				Status_Base mondamaUpStatus = PlayerManager.GetMondamaUpStatus(this.item_data.enchant_id);
 				// A stat raised by the sphere is drawn in the highlight colour. Example: level atk
 				// 8 plus sphere atk 2 shows 100.
@@ -469,34 +467,34 @@ public class Item_Detail : MonoBehaviour
 				"/",
 				this.item_data.GetLevelCap()
 			});
-			ExcelData_Skill.SkillData dataAtId = null;
+			ExcelData_Skill.SkillData skill_data = null;
 			for (int i = 0; i < this.base_data.array_skill_id.Length; i++)
 			{
 				switch ((Item_Detail.SkillType)i)
 				{
 				case Item_Detail.SkillType.Normal:
-					dataAtId = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[i]);
-					if (dataAtId != null)
+					skill_data = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[i]);
+					if (skill_data != null)
 					{
-						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_NAME.Replace("<skill>", dataAtId.name);
-						this.array_label_skill_text[i].text = dataAtId.text;
+						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_NAME.Replace("<skill>", skill_data.name);
+						this.array_label_skill_text[i].text = skill_data.text;
 					}
 					break;
 				case Item_Detail.SkillType.Strength:
-					dataAtId = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[i]);
-					if (dataAtId != null)
+					skill_data = DatabaseManager.Skill.GetDataAtId(this.base_data.array_skill_id[i]);
+					if (skill_data != null)
 					{
-						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_NAME.Replace("<skill>", dataAtId.name);
+						this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_NAME.Replace("<skill>", skill_data.name);
 						// The strength skill stays greyed out until the item reaches its level
 						// cap.
-						if (this.item_data.level < this.item_data.GetLevelCap() && dataAtId.id != 0)
+						if (this.item_data.level < this.item_data.GetLevelCap() && skill_data.id != 0)
 						{
 							this.array_label_skill_text[i].text = StringTable.ITEM_DETAIL_SKILL_STRENGTH_NONE;
 							this.array_label_skill_text[i].color = Color.gray;
 						}
 						else
 						{
-							this.array_label_skill_text[i].text = dataAtId.text;
+							this.array_label_skill_text[i].text = skill_data.text;
 							this.array_label_skill_text[i].color = Color.white;
 						}
 					}
@@ -511,12 +509,12 @@ public class Item_Detail : MonoBehaviour
 					}
 					else
 					{
-						ExcelData_Item.ItemData itemDataAtId = DatabaseManager.Item.GetItemDataAtId(this.item_data.enchant_id);
-						dataAtId = DatabaseManager.Skill.GetDataAtId(itemDataAtId.array_skill_id[0]);
-						if (dataAtId != null)
+						ExcelData_Item.ItemData enchant_data = DatabaseManager.Item.GetItemDataAtId(this.item_data.enchant_id);
+						skill_data = DatabaseManager.Skill.GetDataAtId(enchant_data.array_skill_id[0]);
+						if (skill_data != null)
 						{
-							this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_MONSTER.Replace("<skill>", dataAtId.name);
-							this.array_label_skill_text[i].text = dataAtId.EquipLimitString + dataAtId.text;
+							this.array_label_skill_name[i].text = StringTable.ITEM_DETAIL_SKILL_MONSTER.Replace("<skill>", skill_data.name);
+							this.array_label_skill_text[i].text = skill_data.EquipLimitString + skill_data.text;
 						}
 					}
 					break;
@@ -536,18 +534,17 @@ public class Item_Detail : MonoBehaviour
 
 	public void OnClickUse()
 	{
-		ExcelData_Item.Category category = this.base_data.category;
-		if (category == ExcelData_Item.Category.CONSUME)
+		if (this.base_data.category == ExcelData_Item.Category.CONSUME)
 		{
 			switch (this.base_data.type)
 			{
 			case ExcelData_Item.Type.RECOVERY_HP:
 				// A recovery value above 1 is a flat amount; 1 or below is a fraction of base HP.
 				// Example: 0.3 with 200 max HP heals 60.
-				CommonLib.Singleton<PlayerManager>.Instance.SetRecovery(((double)this.base_data.recovery_hp > 1.0) ? ((int)this.base_data.recovery_hp) : ((int)(this.base_data.recovery_hp * (float)PlayerManager.BaseStatus.hp)), 0);
+				CommonLib.Singleton<PlayerManager>.Instance.SetRecovery((this.base_data.recovery_hp > 1.0) ? ((int)this.base_data.recovery_hp) : ((int)(this.base_data.recovery_hp * PlayerManager.BaseStatus.hp)), 0);
 				break;
 			case ExcelData_Item.Type.RECOVERY_MP:
-				CommonLib.Singleton<PlayerManager>.Instance.SetRecovery(0, ((double)this.base_data.recovery_mp > 1.0) ? ((int)this.base_data.recovery_mp) : ((int)(this.base_data.recovery_mp * (float)PlayerManager.BaseStatus.mp)));
+				CommonLib.Singleton<PlayerManager>.Instance.SetRecovery(0, (this.base_data.recovery_mp > 1.0) ? ((int)this.base_data.recovery_mp) : ((int)(this.base_data.recovery_mp * PlayerManager.BaseStatus.mp)));
 				break;
 			case ExcelData_Item.Type.RECOVERY_AILMENT:
 			{
@@ -592,18 +589,18 @@ public class Item_Detail : MonoBehaviour
 	/// </summary>
 	public BattleManager.StatusAilment GetStatusAilment(int _id)
 	{
-		int num = 1000000;
-		int num2 = 6;
+		int digit = 1000000;
+		int bit = 6;
 		BattleManager.StatusAilment statusAilment = BattleManager.StatusAilment.None;
-		while (num >= 1)
+		while (digit >= 1)
 		{
-			if (_id / num == 1)
+			if (_id / digit == 1)
 			{
-				statusAilment |= (BattleManager.StatusAilment)Mathf.Pow(2f, (float)num2);
+				statusAilment |= (BattleManager.StatusAilment)Mathf.Pow(2f, bit);
 			}
-			_id %= num;
-			num /= 10;
-			num2--;
+			_id %= digit;
+			digit /= 10;
+			bit--;
 		}
 		return statusAilment;
 	}
