@@ -134,14 +134,14 @@ public class DialogNavigator : DialogBase
 		// Input is locked until the open tweens finish, except during init, where the close must
 		// get through.
 		this.is_wait = true;
-		TweenAlpha tweenSp_fade = TweenAlpha.Begin(this.sp_fade.gameObject, WindowDefine.COMMON_DIALOG_SPPED, 0.5f);
-		tweenSp_fade.ignoreTimeScale = false;
+		TweenAlpha tween_fade = TweenAlpha.Begin(this.sp_fade.gameObject, WindowDefine.COMMON_DIALOG_SPPED, 0.5f);
+		tween_fade.ignoreTimeScale = false;
 		if (is_sprite_move)
 		{
 			this.obj_navigator.transform.SetLocalPositionX(this.out_x);
-			TweenPosition tweenPosition = TweenPosition.Begin(this.obj_navigator.gameObject, WindowDefine.COMMON_DIALOG_SPPED * 0.8f, new Vector3(this.in_x, this.obj_navigator.transform.localPosition.y, 0.0f));
-			tweenPosition.ignoreTimeScale = false;
-			tweenPosition.method = UITweener.Method.EaseInOut;
+			TweenPosition tween_position = TweenPosition.Begin(this.obj_navigator.gameObject, WindowDefine.COMMON_DIALOG_SPPED * 0.8f, new Vector3(this.in_x, this.obj_navigator.transform.localPosition.y, 0.0f));
+			tween_position.ignoreTimeScale = false;
+			tween_position.method = UITweener.Method.EaseInOut;
 		}
 		// When the navigator slides in it fades up from transparent. When the sprite stays in
 		// place it holds full alpha, so the fade tween does nothing.
@@ -151,8 +151,8 @@ public class DialogNavigator : DialogBase
 		{
 			this.obj_navigator.alpha = 1.0f;
 		}
-		TweenAlpha tweenObj_navigator = TweenAlpha.Begin(this.obj_navigator.gameObject, duration, 1.0f);
-		tweenObj_navigator.ignoreTimeScale = false;
+		TweenAlpha tween_alpha = TweenAlpha.Begin(this.obj_navigator.gameObject, duration, 1.0f);
+		tween_alpha.ignoreTimeScale = false;
 		this.obj_message_window.transform.SetLocalScaleToZero();
 		// The message window pops in halfway through the fade.
 		TaskManager.WaitAfterExec(WindowDefine.COMMON_DIALOG_SPPED * 0.5f, delegate()
@@ -231,9 +231,9 @@ public class DialogNavigator : DialogBase
 				{
 				case ExcelData_Navigator.FaceType.Smile:
 					this.sp_face_fix.enabled = false;
-					foreach (UISprite uisprite in this.array_sp_smile)
+					foreach (UISprite sp_smile in this.array_sp_smile)
 					{
-						uisprite.enabled = true;
+						sp_smile.enabled = true;
 					}
 					if (this.prev_face != this.current_data.face)
 					{
@@ -250,46 +250,45 @@ public class DialogNavigator : DialogBase
 				{
 					// Int range 1..3. Expression 1 uses the normal face frame, while 2 and 3 use
 					// the pattern frame, which has a different offset and size.
-					int num = UnityEngine.Random.Range(1, 4);
-					if (num == 1)
+					int joy_no = UnityEngine.Random.Range(1, 4);
+					if (joy_no == 1)
 					{
 						this.sp_face_fix.enabled = true;
-						this.sp_face_fix.spriteName = "navigator_joy" + num;
+						this.sp_face_fix.spriteName = "navigator_joy" + joy_no;
 					}
 					else
 					{
 						this.sp_face_fix_pattern.enabled = true;
-						this.sp_face_fix_pattern.spriteName = "navigator_joy" + num;
+						this.sp_face_fix_pattern.spriteName = "navigator_joy" + joy_no;
 					}
-					UISprite[] array = this.array_sp_smile;
-					for (int j = 0; j < array.Length; j++)
+					for (int i = 0; i < this.array_sp_smile.Length; i++)
 					{
-						array[j].enabled = false;
+						this.array_sp_smile[i].enabled = false;
 					}
 					break;
 				}
 				case ExcelData_Navigator.FaceType.Shy:
 					this.sp_face_fix.enabled = true;
 					this.sp_face_fix.spriteName = "navigator_shy";
-					foreach (UISprite uisprite2 in this.array_sp_smile)
+					foreach (UISprite sp_smile in this.array_sp_smile)
 					{
-						uisprite2.enabled = false;
+						sp_smile.enabled = false;
 					}
 					break;
 				case ExcelData_Navigator.FaceType.Sorrow:
 					this.sp_face_fix.enabled = true;
 					this.sp_face_fix.spriteName = "navigator_sorrow";
-					foreach (UISprite uisprite3 in this.array_sp_smile)
+					foreach (UISprite sp_smile in this.array_sp_smile)
 					{
-						uisprite3.enabled = false;
+						sp_smile.enabled = false;
 					}
 					break;
 				case ExcelData_Navigator.FaceType.Anger:
 					this.sp_face_fix.enabled = true;
 					this.sp_face_fix.spriteName = "navigator_anger";
-					foreach (UISprite uisprite4 in this.array_sp_smile)
+					foreach (UISprite sp_smile in this.array_sp_smile)
 					{
-						uisprite4.enabled = false;
+						sp_smile.enabled = false;
 					}
 					break;
 				}
@@ -373,12 +372,12 @@ public class DialogNavigator : DialogBase
 		// Input stays locked until the next Open, so a second close during the close animation is
 		// ignored.
 		this.is_wait = true;
-		TweenAlpha component = TweenAlpha.Begin(this.sp_fade.gameObject, WindowDefine.COMMON_DIALOG_SPPED, 0.0f);
-		component.ignoreTimeScale = false;
-		TweenPosition component2 = TweenPosition.Begin(this.obj_navigator.gameObject, WindowDefine.COMMON_DIALOG_SPPED, new Vector3(this.out_x, this.obj_navigator.transform.localPosition.y, 0.0f));
-		component2.ignoreTimeScale = false;
-		TweenAlpha component3 = TweenAlpha.Begin(this.obj_navigator.gameObject, WindowDefine.COMMON_DIALOG_SPPED, 0.0f);
-		component3.ignoreTimeScale = false;
+		TweenAlpha tween_fade = TweenAlpha.Begin(this.sp_fade.gameObject, WindowDefine.COMMON_DIALOG_SPPED, 0.0f);
+		tween_fade.ignoreTimeScale = false;
+		TweenPosition tween_position = TweenPosition.Begin(this.obj_navigator.gameObject, WindowDefine.COMMON_DIALOG_SPPED, new Vector3(this.out_x, this.obj_navigator.transform.localPosition.y, 0.0f));
+		tween_position.ignoreTimeScale = false;
+		TweenAlpha tween_alpha = TweenAlpha.Begin(this.obj_navigator.gameObject, WindowDefine.COMMON_DIALOG_SPPED, 0.0f);
+		tween_alpha.ignoreTimeScale = false;
 		iTween.ScaleTo(this.obj_message_window, iTween.Hash(new object[]
 		{
 			"x",
