@@ -213,8 +213,8 @@ public class Layout_Shop : CommonLib.Singleton<Layout_Shop>
 		else {
 			string _str = StringTable.CONFIRM_ITEM_EQUIP_SLOT.Replace ("<price>", PRICE_ADD_EQUIP_SLOT.ToString ());
 			_str = _str.Replace("<current>",SaveDataManager.ItemEquipSlotMax.ToString());
-			_str = _str.Replace("<after>",((SaveDataManager.AddUnit)(SaveDataManager.ItemEquipSlotMax + 5)).ToString());
-			_str = _str.Replace("<addunit>",5.ToString());
+			_str = _str.Replace("<after>",(SaveDataManager.ItemEquipSlotMax + SaveDataManager.AddUnit.Slot).ToString());
+			_str = _str.Replace("<addunit>",((int)SaveDataManager.AddUnit.Slot).ToString());
 
 			CommonLib.Singleton<DialogManager>.Instance.ChainSet(true);
 
@@ -230,7 +230,7 @@ public class Layout_Shop : CommonLib.Singleton<Layout_Shop>
 					}
 
 					// 확장
-					SaveDataManager.ItemEquipSlotMax+=5;
+					SaveDataManager.ItemEquipSlotMax+=(int)SaveDataManager.AddUnit.Slot;
 					SaveDataManager.Orb -= PRICE_ADD_EQUIP_SLOT;
 
 					CommonLib.Singleton<DialogManager>.Instance.ChainSet(false);
@@ -262,8 +262,8 @@ public class Layout_Shop : CommonLib.Singleton<Layout_Shop>
 		else {
 			string _str = StringTable.CONFIRM_ITEM_CONSUME_SLOT.Replace ("<price>", PRICE_ADD_ITEM_SLOT.ToString ());
 			_str = _str.Replace("<current>",SaveDataManager.ItemConsumeSlotMax.ToString());
-			_str = _str.Replace("<after>",((SaveDataManager.AddUnit)(SaveDataManager.ItemConsumeSlotMax + 5)).ToString());
-			_str = _str.Replace("<addunit>",5.ToString());
+			_str = _str.Replace("<after>",(SaveDataManager.ItemConsumeSlotMax + SaveDataManager.AddUnit.Slot).ToString());
+			_str = _str.Replace("<addunit>",((int)SaveDataManager.AddUnit.Slot).ToString());
 			
 			CommonLib.Singleton<DialogManager>.Instance.ChainSet(true);
 
@@ -277,7 +277,7 @@ public class Layout_Shop : CommonLib.Singleton<Layout_Shop>
 					}
 
 					// 확장
-					SaveDataManager.ItemConsumeSlotMax+=5;
+					SaveDataManager.ItemConsumeSlotMax+=(int)SaveDataManager.AddUnit.Slot;
 					SaveDataManager.Orb -= PRICE_ADD_ITEM_SLOT;
 
 					CommonLib.Singleton<DialogManager>.Instance.ChainSet(false);
