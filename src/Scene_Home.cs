@@ -284,9 +284,9 @@ public class Scene_Home : CommonLib.Singleton<Scene_Home>
                 MainGameManager.QuestResult = MainGameManager.Result.Default;
                 // If tutorial step 1 is not done, the tutorial navigator is shown instead of the
                 // quest-after one, and the method returns without checking colosseum results.
-                if (SaveDataManager.Instance.GetTutorialData(1) <= 0)
+                if (SaveDataManager.Instance.GetTutorialData((int)Tutorial.HOME) <= 0)
                 {
-                    DialogManager.Instance.OpenNavigator(() => { SaveDataManager.Instance.SetTutorialData(1, 1); }, ExcelData_Navigator.SceneType.TutorialHome);
+                    DialogManager.Instance.OpenNavigator(() => { SaveDataManager.Instance.SetTutorialData((int)Tutorial.HOME, 1); }, ExcelData_Navigator.SceneType.TutorialHome);
                     return;
                 }
                 else
@@ -488,7 +488,7 @@ public class Scene_Home : CommonLib.Singleton<Scene_Home>
 		}
 
         // 最初のダイアログはロード後に出したいのでここで
-        if (CommonLib.Singleton<SaveDataManager>.Instance.GetTutorialData(0) <= 0)
+        if (CommonLib.Singleton<SaveDataManager>.Instance.GetTutorialData((int)Tutorial.DUNGEON) <= 0)
         {
             var dData = DatabaseManager.DungeonAreaEvent.GetList(22);
             MainGameManager.Instance.SetDungeonArea(Layout_Quest.DungeonType.Event, dData, 0, 0);
