@@ -95,13 +95,13 @@ public class Layout_Colosseum : Singleton<Layout_Colosseum>
 						+ SaveDataManager.ColosseumLoseCnt + "敗";
 
 		// チュートリアル未実施ならナビゲーターでチュートリアルをする.
-		if(SaveDataManager.Instance.GetTutorialData(7) <= 0)
+		if(SaveDataManager.Instance.GetTutorialData((int)Tutorial.COLOSSEUM) <= 0)
 		{
 			// Tutorial slot 7 is set to 1 only when the navigator's callback runs, so closing the
 			// app before that shows the tutorial again next time.
 			DialogManager.Instance.OpenNavigator(() => 
 			{
-				SaveDataManager.Instance.SetTutorialData(7, 1);
+				SaveDataManager.Instance.SetTutorialData((int)Tutorial.COLOSSEUM, 1);
 			}, ExcelData_Navigator.SceneType.TutorialColosseum);
 		}
 	}
@@ -163,7 +163,7 @@ public class Layout_Colosseum : Singleton<Layout_Colosseum>
 				++count;
 
 				// 遅延起動.
-				temp.GetComponent<MotionTween>().StartMotion((float)i * MotionTween.LIST_INTERVAL_TIME);
+				temp.GetComponent<MotionTween>().StartMotion(i * MotionTween.LIST_INTERVAL_TIME);
 			}
 
 			// The height is 1100, or the total row height once that exceeds 1100; for 6 rows 6*241
