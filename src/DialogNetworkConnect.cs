@@ -124,137 +124,137 @@ public class DialogNetworkConnect : DialogBase
 
 	public void CallTime()
 	{
-		Singleton<NiftyNetwork>.Instance.CallTime(new NiftyNetwork.CallBackData(this.CallBackReturnData));
+		Singleton<NiftyNetwork>.Instance.CallTime(this.CallBackReturnData);
 	}
 
 	public void CallSignUp(string _user_name, int _nickname, int _level, int _power, int _team, string _weapon, string _status)
 	{
-		Singleton<NiftyNetwork>.Instance.CallSignUp(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_name, _nickname, _level, _power, _team, _weapon, _status);
+		Singleton<NiftyNetwork>.Instance.CallSignUp(this.CallBackReturnData, _user_name, _nickname, _level, _power, _team, _weapon, _status);
 	}
 
 	public void CallLogin(string _user_name, int _nickname, int _level, int _power, int _team, string _weapon, string _status)
 	{
-		Singleton<NiftyNetwork>.Instance.CallLogin(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_name, _nickname, _level, _power, _team, _weapon, _status);
+		Singleton<NiftyNetwork>.Instance.CallLogin(this.CallBackReturnData, _user_name, _nickname, _level, _power, _team, _weapon, _status);
 	}
 
 	public void CallUpdateUserData(int _level = -1, int _power = -1, int _team = -1, string _weapon = "")
 	{
-		Singleton<NiftyNetwork>.Instance.CallUpdateUserData(new NiftyNetwork.CallBackData(this.CallBackReturnData), _level, _power, _team, _weapon);
+		Singleton<NiftyNetwork>.Instance.CallUpdateUserData(this.CallBackReturnData, _level, _power, _team, _weapon);
 	}
 
 	public void CallFindParty(int _level)
 	{
-		Singleton<NiftyNetwork>.Instance.CallFindParty(new NiftyNetwork.CallBackData(this.CallBackReturnData), _level);
+		Singleton<NiftyNetwork>.Instance.CallFindParty(this.CallBackReturnData, _level);
 	}
 
 	public void CallFriendRequest(string _user_id)
 	{
-		Singleton<NiftyNetwork>.Instance.CallFriendRequest(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_id);
+		Singleton<NiftyNetwork>.Instance.CallFriendRequest(this.CallBackReturnData, _user_id);
 	}
 
 	public void CallFriendRequestInput(string _user_name)
 	{
-		Singleton<NiftyNetwork>.Instance.CallFriendRequestInput(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_name);
+		Singleton<NiftyNetwork>.Instance.CallFriendRequestInput(this.CallBackReturnData, _user_name);
 	}
 
 	public void CallFriendAccept(string _user_id)
 	{
-		Singleton<NiftyNetwork>.Instance.CallFriendAccept(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_id);
+		Singleton<NiftyNetwork>.Instance.CallFriendAccept(this.CallBackReturnData, _user_id);
 	}
 
 	public void CallFriendRefuse(string _user_id)
 	{
-		Singleton<NiftyNetwork>.Instance.CallFriendRefuse(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_id);
+		Singleton<NiftyNetwork>.Instance.CallFriendRefuse(this.CallBackReturnData, _user_id);
 	}
 
 	public void CallFriendRequestCancel(string _user_id)
 	{
-		Singleton<NiftyNetwork>.Instance.CallFriendRequestCancel(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_id);
+		Singleton<NiftyNetwork>.Instance.CallFriendRequestCancel(this.CallBackReturnData, _user_id);
 	}
 
 	public void CallFriendCancel(string _user_id)
 	{
-		Singleton<NiftyNetwork>.Instance.CallFriendCancel(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_id);
+		Singleton<NiftyNetwork>.Instance.CallFriendCancel(this.CallBackReturnData, _user_id);
 	}
 
 	public void CallFriendGetList()
 	{
-		Singleton<NiftyNetwork>.Instance.CallFriendGetList(new NiftyNetwork.CallBackData(this.CallBackReturnData));
+		Singleton<NiftyNetwork>.Instance.CallFriendGetList(this.CallBackReturnData);
 	}
 
 	public void CallFindRival(int _level, int _team)
 	{
-		Singleton<NiftyNetwork>.Instance.CallFindRival(new NiftyNetwork.CallBackData(this.CallBackReturnData), _level, _team);
+		Singleton<NiftyNetwork>.Instance.CallFindRival(this.CallBackReturnData, _level, _team);
 	}
 
 	public void CallTogether(string _user_id, bool _exist_flg)
 	{
-		Singleton<NiftyNetwork>.Instance.CallTogether(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_id, _exist_flg);
+		Singleton<NiftyNetwork>.Instance.CallTogether(this.CallBackReturnData, _user_id, _exist_flg);
 	}
 
 	public void CallCheer(string _user_name)
 	{
-		Singleton<NiftyNetwork>.Instance.CallCheer(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_name);
+		Singleton<NiftyNetwork>.Instance.CallCheer(this.CallBackReturnData, _user_name);
 	}
 
 	public void CallGreet(string _user_id)
 	{
-		Singleton<NiftyNetwork>.Instance.CallGreet(new NiftyNetwork.CallBackData(this.CallBackReturnData), _user_id);
+		Singleton<NiftyNetwork>.Instance.CallGreet(this.CallBackReturnData, _user_id);
 	}
 
 	public void CallColosseumWinLose(bool _win_flg, string _user_id)
 	{
-		Singleton<NiftyNetwork>.Instance.CallColosseumWinLose(new NiftyNetwork.CallBackData(this.CallBackReturnData), _win_flg, _user_id);
+		Singleton<NiftyNetwork>.Instance.CallColosseumWinLose(this.CallBackReturnData, _win_flg, _user_id);
 	}
 
 	public void CallColosseumuData(string _data)
 	{
-		Singleton<NiftyNetwork>.Instance.CallColosseumuData(new NiftyNetwork.CallBackData(this.CallBackReturnData), _data);
+		Singleton<NiftyNetwork>.Instance.CallColosseumuData(this.CallBackReturnData, _data);
 	}
 
 	public void CallGetOrb()
 	{
-		Singleton<NiftyNetwork>.Instance.CallGetOrb(new NiftyNetwork.CallBackData(this.CallBackReturnData));
+		Singleton<NiftyNetwork>.Instance.CallGetOrb(this.CallBackReturnData);
 	}
 
 	public void CallSetOrb(int _orb)
 	{
-		Singleton<NiftyNetwork>.Instance.CallSetOrb(new NiftyNetwork.CallBackData(this.CallBackReturnData), _orb);
+		Singleton<NiftyNetwork>.Instance.CallSetOrb(this.CallBackReturnData, _orb);
 	}
 
 	public void CallSetAndTimeOrb(int _orb)
 	{
-		Singleton<NiftyNetwork>.Instance.CallSetOrbAndTime(new NiftyNetwork.CallBackData(this.CallBackReturnData), _orb);
+		Singleton<NiftyNetwork>.Instance.CallSetOrbAndTime(this.CallBackReturnData, _orb);
 	}
 
 	public void CallDummy(int _time)
 	{
-		Singleton<NiftyNetwork>.Instance.CallDummy(new NiftyNetwork.CallBackData(this.CallBackReturnData), _time);
+		Singleton<NiftyNetwork>.Instance.CallDummy(this.CallBackReturnData, _time);
 	}
 
 	public void CallPresentGetList()
 	{
-		Singleton<NiftyNetwork>.Instance.CallPresentGetList(new NiftyNetwork.CallBackData(this.CallBackReturnData));
+		Singleton<NiftyNetwork>.Instance.CallPresentGetList(this.CallBackReturnData);
 	}
 
 	public void CallTakeOver(string _takeOverId)
 	{
-		Singleton<NiftyNetwork>.Instance.CallTakeOver(new NiftyNetwork.CallBackData(this.CallBackReturnData), _takeOverId);
+		Singleton<NiftyNetwork>.Instance.CallTakeOver(this.CallBackReturnData, _takeOverId);
 	}
 
 	public void CallGetTakeOver(string _userId)
 	{
-		Singleton<NiftyNetwork>.Instance.CallGetTakeOver(new NiftyNetwork.CallBackData(this.CallBackReturnData), _userId);
+		Singleton<NiftyNetwork>.Instance.CallGetTakeOver(this.CallBackReturnData, _userId);
 	}
 
 	public void CallSetTakeOver(bool _enable)
 	{
-		Singleton<NiftyNetwork>.Instance.CallSetTakeOver(new NiftyNetwork.CallBackData(this.CallBackReturnData), _enable);
+		Singleton<NiftyNetwork>.Instance.CallSetTakeOver(this.CallBackReturnData, _enable);
 	}
 
 	public void CallEventGetTeamData()
 	{
-		Singleton<NiftyNetwork>.Instance.CallEventGetTeamData(new NiftyNetwork.CallBackData(this.CallBackReturnData));
+		Singleton<NiftyNetwork>.Instance.CallEventGetTeamData(this.CallBackReturnData);
 	}
 
 	/// <summary>
