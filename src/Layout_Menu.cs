@@ -37,7 +37,7 @@ public class Layout_Menu : MonoBehaviour
 	/// <summary>ドロップ行数.</summary>
 	private int	 	ROW_CNT = 8;
 	/// <summary>ルートの数.</summary>
-	private int					root_idx;
+	private int					root_cnt;
 	/// <summary>リザルトオープン.</summary>
 	private bool		 	is_open;
 
@@ -96,12 +96,12 @@ public class Layout_Menu : MonoBehaviour
 		for(int i = 0; i < array_obj_root.Length; i++)
 		{
 			//取得アイテムデータが入っているもののみをリセットする.
-			foreach (Transform array in array_obj_root[i].transform) {
+			foreach (Transform child in array_obj_root[i].transform) {
 				// Only rows made below (named "get_item") are destroyed. Any other child of a root
 				// stays.
-				if(string.Compare(array.name ,"get_item") == 0)
+				if(string.Compare(child.name ,"get_item") == 0)
 				{
-					Destroy (array.gameObject);
+					Destroy (child.gameObject);
 				}
 			}
 			array_obj_root[i].SetActive(false);
@@ -109,13 +109,13 @@ public class Layout_Menu : MonoBehaviour
 
 		//アイテムリスト作成.
 		//アイテムのリストは行数.
-		root_idx = MainGameManager.ListCurrentItem.Count / ROW_CNT + ((MainGameManager.ListCurrentItem.Count % ROW_CNT) > 0 ? 1 : 0);
+		root_cnt = MainGameManager.ListCurrentItem.Count / ROW_CNT + ((MainGameManager.ListCurrentItem.Count % ROW_CNT) > 0 ? 1 : 0);
 
 		//矢印管理消しておく.
 		sp_arrow_right.enabled = false;
 		sp_arrow_left.enabled = false;
 
-		for(int i = 0; i < root_idx; i++)
+		for(int i = 0; i < root_cnt; i++)
 		{
 			//リストの初期化.
 			array_obj_root[i].SetActive(true);
@@ -152,7 +152,7 @@ public class Layout_Menu : MonoBehaviour
 		}
 
 		//スクロールしなくていいのでリターン.
-		if(root_idx <= 1) return;
+		if(root_cnt <= 1) return;
 		//初期値は矢印表示.
 		sp_arrow_right.enabled = true;
 	}
@@ -205,7 +205,7 @@ public class Layout_Menu : MonoBehaviour
 		int idx = int.Parse(go.name);
 
 		//演出処理.
-		sp_arrow_right.enabled = idx >= (root_idx - 1) ? false : true;
+		sp_arrow_right.enabled = idx >= (root_cnt - 1) ? false : true;
 		sp_arrow_left.enabled = idx <= 0 ? false : true;
 	}
 }
