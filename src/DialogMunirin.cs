@@ -53,8 +53,7 @@ public class DialogMunirin : MonoBehaviour
 
 		// Random.Range with ints excludes the upper bound, so 0..3 covers all four MoveType
 		// values.
-		MoveType move = (MoveType)Random.Range(0, 4);
-		moveType = move;
+		moveType = (MoveType)Random.Range(0, 4);
 
 		StartCoroutine(JumpStart());
 	}
