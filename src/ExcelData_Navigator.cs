@@ -45,13 +45,13 @@ public class ExcelData_Navigator {
 	/// </summary>
 	public NavigatorData GetNavigatorDataAtScene( SceneType _scene ) {
 		List<int> list = new List<int>();
-		NavigatorList list_idx = null;
+		NavigatorList nav_list = null;
 		for( int i=0; i<cell_list.Count; i++ ) {
-			list_idx = cell_list[i];
-			for( int j=0; j<list_idx.list_data.Count; j++ ) {
-				if( list_idx.list_data[j].scene == _scene ) {
-					if( list_idx.list_data[j].team_id < 0 || list_idx.list_data[j].team_id == PlayerManager.TeamCode ) {
-						list.Add( list_idx.list_data[j].id );
+			nav_list = cell_list[i];
+			for( int j=0; j<nav_list.list_data.Count; j++ ) {
+				if( nav_list.list_data[j].scene == _scene ) {
+					if( nav_list.list_data[j].team_id < 0 || nav_list.list_data[j].team_id == PlayerManager.TeamCode ) {
+						list.Add( nav_list.list_data[j].id );
 					}
 				}
 			}
@@ -69,13 +69,13 @@ public class ExcelData_Navigator {
 	/// </summary>
 	public NavigatorData GetNavigatorDataAtFace( FaceType _face ) {
 		List<int> list = new List<int>();
-		NavigatorList list_idx = null;
+		NavigatorList nav_list = null;
 		for( int i=0; i<cell_list.Count; i++ ) {
-			list_idx = cell_list[i];
-			for( int j=0; j<list_idx.list_data.Count; j++ ) {
-				if( list_idx.list_data[j].face == _face ) {
-					if( list_idx.list_data[j].team_id < 0 && list_idx.list_data[j].is_end ) {
-						list.Add( list_idx.list_data[j].id );
+			nav_list = cell_list[i];
+			for( int j=0; j<nav_list.list_data.Count; j++ ) {
+				if( nav_list.list_data[j].face == _face ) {
+					if( nav_list.list_data[j].team_id < 0 && nav_list.list_data[j].is_end ) {
+						list.Add( nav_list.list_data[j].id );
 					}
 				}
 			}
@@ -94,12 +94,12 @@ public class ExcelData_Navigator {
 	/// </summary>
 	public NavigatorData GetNavigatorDataAtSceneIdx( SceneType _scene, int _id = -1 ) {
 		List<int> list = new List<int>();
-		NavigatorList list_idx = null;
+		NavigatorList nav_list = null;
 		for( int i=0; i<cell_list.Count; i++ ) {
-			list_idx = cell_list[i];
-			for( int j=0; j<list_idx.list_data.Count; j++ ) {
-				if( list_idx.list_data[j].scene == _scene && list_idx.list_data[j].id > _id ) {
-					return list_idx.list_data[j];
+			nav_list = cell_list[i];
+			for( int j=0; j<nav_list.list_data.Count; j++ ) {
+				if( nav_list.list_data[j].scene == _scene && nav_list.list_data[j].id > _id ) {
+					return nav_list.list_data[j];
 				}
 			}
 		}
