@@ -1242,8 +1242,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					}
 					if (flg)
 					{
-						PlayerPrefsUtility.SaveList<string>("DEFINE_PARTY_ID_LIST", partyIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_PARTY_TIME_LIST", partyTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_PARTY_ID_LIST, partyIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_PARTY_TIME_LIST, partyTimeList);
 					}
 				}
 
@@ -1262,8 +1262,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					}
 					if (flg)
 					{
-						PlayerPrefsUtility.SaveList<string>("DEFINE_COLOSSEUM_ID_LIST", colosseumIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_COLOSSEUM_TIME_LIST", colosseumTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_COLOSSEUM_ID_LIST, colosseumIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_COLOSSEUM_TIME_LIST, colosseumTimeList);
 					}
 				}
 
@@ -1284,8 +1284,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					}
 					if (flg)
 					{
-						PlayerPrefsUtility.SaveList<string>("DEFINE_GREET_ID_LIST", greetIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_GREET_TIME_LIST", greetTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_GREET_ID_LIST, greetIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_GREET_TIME_LIST, greetTimeList);
 					}
 				}
 
@@ -2479,7 +2479,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					var query3 = new NCMB.NCMBQuery<NCMB.NCMBObject>("UserData");
 					query3.WhereNotContainedIn(FIELD_USER_ID, excludeList.ToArray());
 					query3.WhereGreaterThan(FIELD_LEVEL, PlayerManager.BaseStatus.level);
-					query3.WhereLessThan(FIELD_FRIEND_DATA_NUM, 20);
+					query3.WhereLessThan(FIELD_FRIEND_DATA_NUM, FRIEND_MAX);
 					query3.OrderByDescending(FIELD_LEVEL);
 					query3.AddDescendingOrder(FIELD_LOGIN_TIME);
 					query3.Limit = 20;
@@ -2513,7 +2513,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 							var query4 = new NCMB.NCMBQuery<NCMB.NCMBObject>("UserData");
 							query4.WhereNotContainedIn(FIELD_USER_ID, excludeList.ToArray());
 							query4.WhereLessThanOrEqualTo(FIELD_LEVEL, PlayerManager.BaseStatus.level);
-							query4.WhereLessThan(FIELD_FRIEND_DATA_NUM, 20);
+							query4.WhereLessThan(FIELD_FRIEND_DATA_NUM, FRIEND_MAX);
 							query4.OrderByDescending(FIELD_LEVEL);
 							query4.AddDescendingOrder(FIELD_LOGIN_TIME);
 							query4.Limit = 20;
@@ -3009,8 +3009,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					{
 						colosseumIdList.Add(winId);
 						colosseumTimeList.Add(clock.clockTime);
-						PlayerPrefsUtility.SaveList<string>("DEFINE_COLOSSEUM_ID_LIST", colosseumIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_COLOSSEUM_TIME_LIST", colosseumTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_COLOSSEUM_ID_LIST, colosseumIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_COLOSSEUM_TIME_LIST, colosseumTimeList);
 					}
 					//改善されたメソッド
 					AccessSuccess();
@@ -3085,8 +3085,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					{
 						colosseumIdList.Add(loseId);
 						colosseumTimeList.Add(clock.clockTime);
-						PlayerPrefsUtility.SaveList<string>("DEFINE_COLOSSEUM_ID_LIST", colosseumIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_COLOSSEUM_TIME_LIST", colosseumTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_COLOSSEUM_ID_LIST, colosseumIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_COLOSSEUM_TIME_LIST, colosseumTimeList);
 					}
 					//改善されたメソッド
 					AccessSuccess();
@@ -3285,8 +3285,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 						//リストに保存
 						partyIdList.Add(argData.together.userId);
 						partyTimeList.Add(clock.clockTime);
-						PlayerPrefsUtility.SaveList<string>("DEFINE_PARTY_ID_LIST", partyIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_PARTY_TIME_LIST", partyTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_PARTY_ID_LIST, partyIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_PARTY_TIME_LIST, partyTimeList);
 						//改善されたメソッド
 						AccessSuccess();
 					}
@@ -3405,8 +3405,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					//リストに保存
 					greetIdList.Add(argData.greet.userId);
 					greetTimeList.Add(clock.clockTime);
-					PlayerPrefsUtility.SaveList<string>("DEFINE_GREET_ID_LIST", greetIdList);
-					PlayerPrefsUtility.SaveList<DateTime>("DEFINE_GREET_TIME_LIST", greetTimeList);
+					PlayerPrefsUtility.SaveList<string>(DEFINE_GREET_ID_LIST, greetIdList);
+					PlayerPrefsUtility.SaveList<DateTime>(DEFINE_GREET_TIME_LIST, greetTimeList);
 					//改善されたメソッド
 					AccessSuccess();
 				}
