@@ -2047,8 +2047,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					//要請リストから相手を削除
 					for (int i = 0; i < returnData.friendData.friendReceive.Count; i++)
 					{
-						var tmp = returnData.friendData.friendReceive[i];
-						if (tmp.userId == argData.friendRequest.userId)
+						if (returnData.friendData.friendReceive[i].userId == argData.friendRequest.userId)
 						{
 							returnData.friendData.friendReceive.RemoveAt(i);
 						}
@@ -2349,8 +2348,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 								//フレンド削除
 								for (int i = 0; i < returnData.friendData.friend.Count; i++)
 								{
-									var tmp = returnData.friendData.friend[i];
-									if (tmp.userId == argData.friendRequest.userId)
+									if (returnData.friendData.friend[i].userId == argData.friendRequest.userId)
 									{
 										returnData.friendData.friend.RemoveAt(i);
 									}
@@ -2552,8 +2550,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 								{
 									for (int j = candidateList.Count - 1; j > i; j--)
 									{
-										var tmp = candidateList[j];
-										if (tmp.sortData < candidateList[j - 1].sortData)
+										if (candidateList[j].sortData < candidateList[j - 1].sortData)
 										{
 											ReturnData.UserData temp = candidateList[j];
 											candidateList[j] = candidateList[j - 1];
@@ -2757,8 +2754,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					{
 						for (int j = friendList.Count - 1; j > i; j--)
 						{
-							var tmp = friendList[j];
-							if (tmp.sortData < friendList[j - 1].sortData)
+							if (friendList[j].sortData < friendList[j - 1].sortData)
 							{
 								ReturnData.UserData temp = friendList[j];
 								friendList[j] = friendList[j - 1];
@@ -2901,8 +2897,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					{
 						for (int j = rivalList.Count - 1; j > i; j--)
 						{
-							var tmp = rivalList[j];
-							if (tmp.sortData < rivalList[j - 1].sortData)
+							if (rivalList[j].sortData < rivalList[j - 1].sortData)
 							{
 								ReturnData.UserData temp = rivalList[j];
 								rivalList[j] = rivalList[j - 1];
