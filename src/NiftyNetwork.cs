@@ -2672,7 +2672,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 	{
 		var limit = PARTY_MAX - returnData.party.party.Count;
 
-		List<ReturnData.UserData> friendList = new List<ReturnData.UserData>();
+		List<ReturnData.UserData> candidateList = new List<ReturnData.UserData>();
 		List<string> excludeList = new List<string>();
 		excludeList.Add(userId);
 		if(partyIdList != null && partyIdList.Count > 0) { excludeList.AddRange(partyIdList); }
@@ -2708,7 +2708,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					userData.loginTime = Convert.ToDateTime(moreList[i][FIELD_LOGIN_TIME]);
 					userData.sortData = Math.Abs(userData.level - argData.findParty.level);
 					userData.isFriend = false;
-					friendList.Add(userData);
+					candidateList.Add(userData);
 				}
 
 				//あと30人追加
@@ -2745,59 +2745,59 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 							userData.colosseumData = Convert.ToString(lessList[i][FIELD_COLOSSEUM_DATA]);
 							userData.loginTime = Convert.ToDateTime(lessList[i][FIELD_LOGIN_TIME]);
 							userData.sortData = Math.Abs(userData.level - argData.findParty.level);
-							friendList.Add(userData);
+							candidateList.Add(userData);
 						}
 					}
 
 					//ソートしていく
-					for (int i = 0; i < friendList.Count - 1; i++)
+					for (int i = 0; i < candidateList.Count - 1; i++)
 					{
-						for (int j = friendList.Count - 1; j > i; j--)
+						for (int j = candidateList.Count - 1; j > i; j--)
 						{
-							if (friendList[j].sortData < friendList[j - 1].sortData)
+							if (candidateList[j].sortData < candidateList[j - 1].sortData)
 							{
-								ReturnData.UserData temp = friendList[j];
-								friendList[j] = friendList[j - 1];
-								friendList[j - 1] = temp;
+								ReturnData.UserData temp = candidateList[j];
+								candidateList[j] = candidateList[j - 1];
+								candidateList[j - 1] = temp;
 							}
 						}
 					}
 
 					//足らない時は切る
-					if (friendList.Count > 30)
+					if (candidateList.Count > 30)
 					{
-						friendList.RemoveRange(30, friendList.Count - 30);
+						candidateList.RemoveRange(30, candidateList.Count - 30);
 					}
 
-					for (int i = 0; i < friendList.Count; i++)
+					for (int i = 0; i < candidateList.Count; i++)
 					{
-						Debug.Log("同行者1:" + friendList[i].userName);
+						Debug.Log("同行者1:" + candidateList[i].userName);
 					}
 
 					//ランダムにする
 					System.Random rand = new System.Random();
-					int n = friendList.Count;
+					int n = candidateList.Count;
 					while (n > 1)
 					{
 						n--;
 						int k = rand.Next(n + 1);
-						var tmp = friendList[k];
-						friendList[k] = friendList[n];
-						friendList[n] = tmp;
+						var tmp = candidateList[k];
+						candidateList[k] = candidateList[n];
+						candidateList[n] = tmp;
 					}
 
-					for (int i = 0; i < friendList.Count; i++)
+					for (int i = 0; i < candidateList.Count; i++)
 					{
-						Debug.Log("同行者2:" + friendList[i].userName);
+						Debug.Log("同行者2:" + candidateList[i].userName);
 					}
 
 					//足らない時は切る
-					if (friendList.Count > limit)
+					if (candidateList.Count > limit)
 					{
-						friendList.RemoveRange(limit, friendList.Count - limit);
+						candidateList.RemoveRange(limit, candidateList.Count - limit);
 					}
 
-					returnData.party.party.AddRange(friendList);
+					returnData.party.party.AddRange(candidateList);
 					//改善されたメソッド
 					AccessSuccess();
 					return;
@@ -3970,30 +3970,30 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 	}
 
 	//フレンド人数取得
-	private int CheckFriendDataNum(List<NCMBObject> friendList)
+	private int CheckFriendDataNum(List<NCMBObject> userList)
 	{
 		int dataNum = 0;
 		//フレンドリスト
 		string[] friend = null;
-		if (friendList[0].ContainsKey(FIELD_FRIEND_LIST))
+		if (userList[0].ContainsKey(FIELD_FRIEND_LIST))
 		{
-			friend = (string[])((System.Collections.ArrayList)friendList[0][FIELD_FRIEND_LIST]).ToArray(typeof(string));
+			friend = (string[])((System.Collections.ArrayList)userList[0][FIELD_FRIEND_LIST]).ToArray(typeof(string));
 			dataNum += friend.Length;
 		}
 
 		//申請リスト
 		string[] friendRequest = null;
-		if (friendList[0].ContainsKey(FIELD_FRIEND_REQUEST_LIST))
+		if (userList[0].ContainsKey(FIELD_FRIEND_REQUEST_LIST))
 		{
-			friendRequest = (string[])((System.Collections.ArrayList)friendList[0][FIELD_FRIEND_REQUEST_LIST]).ToArray(typeof(string));
+			friendRequest = (string[])((System.Collections.ArrayList)userList[0][FIELD_FRIEND_REQUEST_LIST]).ToArray(typeof(string));
 			dataNum += friendRequest.Length;
 		}
 
 		//承認リスト
 		string[] friendReceive = null;
-		if (friendList[0].ContainsKey(FIELD_FRIEND_RECEIVE_LIST))
+		if (userList[0].ContainsKey(FIELD_FRIEND_RECEIVE_LIST))
 		{
-			friendReceive = (string[])((System.Collections.ArrayList)friendList[0][FIELD_FRIEND_RECEIVE_LIST]).ToArray(typeof(string));
+			friendReceive = (string[])((System.Collections.ArrayList)userList[0][FIELD_FRIEND_RECEIVE_LIST]).ToArray(typeof(string));
 			dataNum += friendReceive.Length;
 		}
 
