@@ -3569,8 +3569,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 				rng.GetBytes(buffer);
 			} while (buffer[0] >= 256 - 256 % charCount);
 			int workValue = buffer[0] % charCount;
-			char workStr = "123456789abcdefghijkmnpqrstuvwxyzABCDEFGHJKLMNPQRSTUVWXYZ"[workValue];
-			sb.Append(workStr);
+			char workChar = "123456789abcdefghijkmnpqrstuvwxyzABCDEFGHJKLMNPQRSTUVWXYZ"[workValue];
+			sb.Append(workChar);
 		}
 
 		return sb.ToString();
@@ -3841,21 +3841,21 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			return check;
 		}
 
-		DateTime clock = this.clock.clockTime.AddHours(debugAddHour);
-		if (loginTime.Year != clock.Year)
+		DateTime nowTime = this.clock.clockTime.AddHours(debugAddHour);
+		if (loginTime.Year != nowTime.Year)
 		{
 			check = true;
 		}
-		if (loginTime.Month != clock.Month)
+		if (loginTime.Month != nowTime.Month)
 		{
 			check = true;
 		}
-		if (loginTime.Day != clock.Day)
+		if (loginTime.Day != nowTime.Day)
 		{
 			check = true;
 		}
 
-		Debug.Log("Login:" + loginTime + "   Clock:" + clock);
+		Debug.Log("Login:" + loginTime + "   Clock:" + nowTime);
 
 		return check;
 	}
