@@ -1242,8 +1242,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					}
 					if (flg)
 					{
-						PlayerPrefsUtility.SaveList<string>("DEFINE_PARTY_ID_LIST", partyIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_PARTY_TIME_LIST", partyTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_PARTY_ID_LIST, partyIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_PARTY_TIME_LIST, partyTimeList);
 					}
 				}
 
@@ -1262,8 +1262,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					}
 					if (flg)
 					{
-						PlayerPrefsUtility.SaveList<string>("DEFINE_COLOSSEUM_ID_LIST", colosseumIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_COLOSSEUM_TIME_LIST", colosseumTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_COLOSSEUM_ID_LIST, colosseumIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_COLOSSEUM_TIME_LIST, colosseumTimeList);
 					}
 				}
 
@@ -1284,8 +1284,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					}
 					if (flg)
 					{
-						PlayerPrefsUtility.SaveList<string>("DEFINE_GREET_ID_LIST", greetIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_GREET_TIME_LIST", greetTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_GREET_ID_LIST, greetIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_GREET_TIME_LIST, greetTimeList);
 					}
 				}
 
@@ -2047,8 +2047,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					//要請リストから相手を削除
 					for (int i = 0; i < returnData.friendData.friendReceive.Count; i++)
 					{
-						var tmp = returnData.friendData.friendReceive[i];
-						if (tmp.userId == argData.friendRequest.userId)
+						if (returnData.friendData.friendReceive[i].userId == argData.friendRequest.userId)
 						{
 							returnData.friendData.friendReceive.RemoveAt(i);
 						}
@@ -2349,8 +2348,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 								//フレンド削除
 								for (int i = 0; i < returnData.friendData.friend.Count; i++)
 								{
-									var tmp = returnData.friendData.friend[i];
-									if (tmp.userId == argData.friendRequest.userId)
+									if (returnData.friendData.friend[i].userId == argData.friendRequest.userId)
 									{
 										returnData.friendData.friend.RemoveAt(i);
 									}
@@ -2479,7 +2477,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					var query3 = new NCMB.NCMBQuery<NCMB.NCMBObject>("UserData");
 					query3.WhereNotContainedIn(FIELD_USER_ID, excludeList.ToArray());
 					query3.WhereGreaterThan(FIELD_LEVEL, PlayerManager.BaseStatus.level);
-					query3.WhereLessThan(FIELD_FRIEND_DATA_NUM, 20);
+					query3.WhereLessThan(FIELD_FRIEND_DATA_NUM, FRIEND_MAX);
 					query3.OrderByDescending(FIELD_LEVEL);
 					query3.AddDescendingOrder(FIELD_LOGIN_TIME);
 					query3.Limit = 20;
@@ -2513,7 +2511,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 							var query4 = new NCMB.NCMBQuery<NCMB.NCMBObject>("UserData");
 							query4.WhereNotContainedIn(FIELD_USER_ID, excludeList.ToArray());
 							query4.WhereLessThanOrEqualTo(FIELD_LEVEL, PlayerManager.BaseStatus.level);
-							query4.WhereLessThan(FIELD_FRIEND_DATA_NUM, 20);
+							query4.WhereLessThan(FIELD_FRIEND_DATA_NUM, FRIEND_MAX);
 							query4.OrderByDescending(FIELD_LEVEL);
 							query4.AddDescendingOrder(FIELD_LOGIN_TIME);
 							query4.Limit = 20;
@@ -2552,8 +2550,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 								{
 									for (int j = candidateList.Count - 1; j > i; j--)
 									{
-										var tmp = candidateList[j];
-										if (tmp.sortData < candidateList[j - 1].sortData)
+										if (candidateList[j].sortData < candidateList[j - 1].sortData)
 										{
 											ReturnData.UserData temp = candidateList[j];
 											candidateList[j] = candidateList[j - 1];
@@ -2675,7 +2672,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 	{
 		var limit = PARTY_MAX - returnData.party.party.Count;
 
-		List<ReturnData.UserData> friendList = new List<ReturnData.UserData>();
+		List<ReturnData.UserData> candidateList = new List<ReturnData.UserData>();
 		List<string> excludeList = new List<string>();
 		excludeList.Add(userId);
 		if(partyIdList != null && partyIdList.Count > 0) { excludeList.AddRange(partyIdList); }
@@ -2711,7 +2708,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					userData.loginTime = Convert.ToDateTime(moreList[i][FIELD_LOGIN_TIME]);
 					userData.sortData = Math.Abs(userData.level - argData.findParty.level);
 					userData.isFriend = false;
-					friendList.Add(userData);
+					candidateList.Add(userData);
 				}
 
 				//あと30人追加
@@ -2748,60 +2745,59 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 							userData.colosseumData = Convert.ToString(lessList[i][FIELD_COLOSSEUM_DATA]);
 							userData.loginTime = Convert.ToDateTime(lessList[i][FIELD_LOGIN_TIME]);
 							userData.sortData = Math.Abs(userData.level - argData.findParty.level);
-							friendList.Add(userData);
+							candidateList.Add(userData);
 						}
 					}
 
 					//ソートしていく
-					for (int i = 0; i < friendList.Count - 1; i++)
+					for (int i = 0; i < candidateList.Count - 1; i++)
 					{
-						for (int j = friendList.Count - 1; j > i; j--)
+						for (int j = candidateList.Count - 1; j > i; j--)
 						{
-							var tmp = friendList[j];
-							if (tmp.sortData < friendList[j - 1].sortData)
+							if (candidateList[j].sortData < candidateList[j - 1].sortData)
 							{
-								ReturnData.UserData temp = friendList[j];
-								friendList[j] = friendList[j - 1];
-								friendList[j - 1] = temp;
+								ReturnData.UserData temp = candidateList[j];
+								candidateList[j] = candidateList[j - 1];
+								candidateList[j - 1] = temp;
 							}
 						}
 					}
 
 					//足らない時は切る
-					if (friendList.Count > 30)
+					if (candidateList.Count > 30)
 					{
-						friendList.RemoveRange(30, friendList.Count - 30);
+						candidateList.RemoveRange(30, candidateList.Count - 30);
 					}
 
-					for (int i = 0; i < friendList.Count; i++)
+					for (int i = 0; i < candidateList.Count; i++)
 					{
-						Debug.Log("同行者1:" + friendList[i].userName);
+						Debug.Log("同行者1:" + candidateList[i].userName);
 					}
 
 					//ランダムにする
 					System.Random rand = new System.Random();
-					int n = friendList.Count;
+					int n = candidateList.Count;
 					while (n > 1)
 					{
 						n--;
 						int k = rand.Next(n + 1);
-						var tmp = friendList[k];
-						friendList[k] = friendList[n];
-						friendList[n] = tmp;
+						var tmp = candidateList[k];
+						candidateList[k] = candidateList[n];
+						candidateList[n] = tmp;
 					}
 
-					for (int i = 0; i < friendList.Count; i++)
+					for (int i = 0; i < candidateList.Count; i++)
 					{
-						Debug.Log("同行者2:" + friendList[i].userName);
+						Debug.Log("同行者2:" + candidateList[i].userName);
 					}
 
 					//足らない時は切る
-					if (friendList.Count > limit)
+					if (candidateList.Count > limit)
 					{
-						friendList.RemoveRange(limit, friendList.Count - limit);
+						candidateList.RemoveRange(limit, candidateList.Count - limit);
 					}
 
-					returnData.party.party.AddRange(friendList);
+					returnData.party.party.AddRange(candidateList);
 					//改善されたメソッド
 					AccessSuccess();
 					return;
@@ -2901,8 +2897,7 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					{
 						for (int j = rivalList.Count - 1; j > i; j--)
 						{
-							var tmp = rivalList[j];
-							if (tmp.sortData < rivalList[j - 1].sortData)
+							if (rivalList[j].sortData < rivalList[j - 1].sortData)
 							{
 								ReturnData.UserData temp = rivalList[j];
 								rivalList[j] = rivalList[j - 1];
@@ -3009,8 +3004,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					{
 						colosseumIdList.Add(winId);
 						colosseumTimeList.Add(clock.clockTime);
-						PlayerPrefsUtility.SaveList<string>("DEFINE_COLOSSEUM_ID_LIST", colosseumIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_COLOSSEUM_TIME_LIST", colosseumTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_COLOSSEUM_ID_LIST, colosseumIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_COLOSSEUM_TIME_LIST, colosseumTimeList);
 					}
 					//改善されたメソッド
 					AccessSuccess();
@@ -3085,8 +3080,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					{
 						colosseumIdList.Add(loseId);
 						colosseumTimeList.Add(clock.clockTime);
-						PlayerPrefsUtility.SaveList<string>("DEFINE_COLOSSEUM_ID_LIST", colosseumIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_COLOSSEUM_TIME_LIST", colosseumTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_COLOSSEUM_ID_LIST, colosseumIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_COLOSSEUM_TIME_LIST, colosseumTimeList);
 					}
 					//改善されたメソッド
 					AccessSuccess();
@@ -3285,8 +3280,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 						//リストに保存
 						partyIdList.Add(argData.together.userId);
 						partyTimeList.Add(clock.clockTime);
-						PlayerPrefsUtility.SaveList<string>("DEFINE_PARTY_ID_LIST", partyIdList);
-						PlayerPrefsUtility.SaveList<DateTime>("DEFINE_PARTY_TIME_LIST", partyTimeList);
+						PlayerPrefsUtility.SaveList<string>(DEFINE_PARTY_ID_LIST, partyIdList);
+						PlayerPrefsUtility.SaveList<DateTime>(DEFINE_PARTY_TIME_LIST, partyTimeList);
 						//改善されたメソッド
 						AccessSuccess();
 					}
@@ -3405,8 +3400,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 					//リストに保存
 					greetIdList.Add(argData.greet.userId);
 					greetTimeList.Add(clock.clockTime);
-					PlayerPrefsUtility.SaveList<string>("DEFINE_GREET_ID_LIST", greetIdList);
-					PlayerPrefsUtility.SaveList<DateTime>("DEFINE_GREET_TIME_LIST", greetTimeList);
+					PlayerPrefsUtility.SaveList<string>(DEFINE_GREET_ID_LIST, greetIdList);
+					PlayerPrefsUtility.SaveList<DateTime>(DEFINE_GREET_TIME_LIST, greetTimeList);
 					//改善されたメソッド
 					AccessSuccess();
 				}
@@ -3574,8 +3569,8 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 				rng.GetBytes(buffer);
 			} while (buffer[0] >= 256 - 256 % charCount);
 			int workValue = buffer[0] % charCount;
-			char workStr = "123456789abcdefghijkmnpqrstuvwxyzABCDEFGHJKLMNPQRSTUVWXYZ"[workValue];
-			sb.Append(workStr);
+			char workChar = "123456789abcdefghijkmnpqrstuvwxyzABCDEFGHJKLMNPQRSTUVWXYZ"[workValue];
+			sb.Append(workChar);
 		}
 
 		return sb.ToString();
@@ -3846,21 +3841,21 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 			return check;
 		}
 
-		DateTime clock = this.clock.clockTime.AddHours(debugAddHour);
-		if (loginTime.Year != clock.Year)
+		DateTime nowTime = this.clock.clockTime.AddHours(debugAddHour);
+		if (loginTime.Year != nowTime.Year)
 		{
 			check = true;
 		}
-		if (loginTime.Month != clock.Month)
+		if (loginTime.Month != nowTime.Month)
 		{
 			check = true;
 		}
-		if (loginTime.Day != clock.Day)
+		if (loginTime.Day != nowTime.Day)
 		{
 			check = true;
 		}
 
-		Debug.Log("Login:" + loginTime + "   Clock:" + clock);
+		Debug.Log("Login:" + loginTime + "   Clock:" + nowTime);
 
 		return check;
 	}
@@ -3975,30 +3970,30 @@ public class NiftyNetwork : CommonLib.Singleton<NiftyNetwork>
 	}
 
 	//フレンド人数取得
-	private int CheckFriendDataNum(List<NCMBObject> friendList)
+	private int CheckFriendDataNum(List<NCMBObject> userList)
 	{
 		int dataNum = 0;
 		//フレンドリスト
 		string[] friend = null;
-		if (friendList[0].ContainsKey(FIELD_FRIEND_LIST))
+		if (userList[0].ContainsKey(FIELD_FRIEND_LIST))
 		{
-			friend = (string[])((System.Collections.ArrayList)friendList[0][FIELD_FRIEND_LIST]).ToArray(typeof(string));
+			friend = (string[])((System.Collections.ArrayList)userList[0][FIELD_FRIEND_LIST]).ToArray(typeof(string));
 			dataNum += friend.Length;
 		}
 
 		//申請リスト
 		string[] friendRequest = null;
-		if (friendList[0].ContainsKey(FIELD_FRIEND_REQUEST_LIST))
+		if (userList[0].ContainsKey(FIELD_FRIEND_REQUEST_LIST))
 		{
-			friendRequest = (string[])((System.Collections.ArrayList)friendList[0][FIELD_FRIEND_REQUEST_LIST]).ToArray(typeof(string));
+			friendRequest = (string[])((System.Collections.ArrayList)userList[0][FIELD_FRIEND_REQUEST_LIST]).ToArray(typeof(string));
 			dataNum += friendRequest.Length;
 		}
 
 		//承認リスト
 		string[] friendReceive = null;
-		if (friendList[0].ContainsKey(FIELD_FRIEND_RECEIVE_LIST))
+		if (userList[0].ContainsKey(FIELD_FRIEND_RECEIVE_LIST))
 		{
-			friendReceive = (string[])((System.Collections.ArrayList)friendList[0][FIELD_FRIEND_RECEIVE_LIST]).ToArray(typeof(string));
+			friendReceive = (string[])((System.Collections.ArrayList)userList[0][FIELD_FRIEND_RECEIVE_LIST]).ToArray(typeof(string));
 			dataNum += friendReceive.Length;
 		}
 
