@@ -225,13 +225,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			{
 				if (missionData.req_id == -1 || SaveDataManager.MissionData.IsNormalMissionClear(missionData.req_id))
 				{
-					int num2 = missionData.achieve_num;
+					int need_num = missionData.achieve_num;
 					if (missionData.achieve_type == ExcelData_Mission.AchieveType.DUNGEON_CLEAR)
 					{
-						num2 = 1;
+						need_num = 1;
 					}
-					bool flag = this.GetCurrentNumNormalMission(missionData) >= num2;
-					if (flag)
+					if (this.GetCurrentNumNormalMission(missionData) >= need_num)
 					{
 						num++;
 					}
@@ -244,8 +243,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			if (!SaveDataManager.MissionData.IsDailyMissionClear(SaveDataManager.MissionData.list_daily_mission[j]))
 			{
 				missionData = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[j]);
-				bool flag2 = this.GetCurrentNumDailyMission(missionData) >= missionData.achieve_num;
-				if (flag2)
+				if (this.GetCurrentNumDailyMission(missionData) >= missionData.achieve_num)
 				{
 					num++;
 				}
@@ -276,13 +274,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			{
 				if (missionData.req_id == -1 || SaveDataManager.MissionData.IsNormalMissionClear(missionData.req_id))
 				{
-					int num2 = missionData.achieve_num;
+					int need_num = missionData.achieve_num;
 					if (missionData.achieve_type == ExcelData_Mission.AchieveType.DUNGEON_CLEAR)
 					{
-						num2 = 1;
+						need_num = 1;
 					}
-					bool flag = this.GetCurrentNumNormalMission(missionData) >= num2;
-					if (flag)
+					if (this.GetCurrentNumNormalMission(missionData) >= need_num)
 					{
 						GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
 						Mission_Row component = gameObject.GetComponent<Mission_Row>();
@@ -301,13 +298,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			{
 				if (missionData.req_id == -1 || SaveDataManager.MissionData.IsNormalMissionClear(missionData.req_id))
 				{
-					int num3 = missionData.achieve_num;
+					int need_num = missionData.achieve_num;
 					if (missionData.achieve_type == ExcelData_Mission.AchieveType.DUNGEON_CLEAR)
 					{
-						num3 = 1;
+						need_num = 1;
 					}
-					bool flag2 = this.GetCurrentNumNormalMission(missionData) < num3;
-					if (flag2)
+					if (this.GetCurrentNumNormalMission(missionData) < need_num)
 					{
 						GameObject gameObject2 = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
 						Mission_Row component2 = gameObject2.GetComponent<Mission_Row>();
@@ -524,13 +520,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			{
 				if (missionData.req_id == -1 || SaveDataManager.MissionData.IsNormalMissionClear(missionData.req_id))
 				{
-					int num2 = missionData.achieve_num;
+					int need_num = missionData.achieve_num;
 					if (missionData.achieve_type == ExcelData_Mission.AchieveType.DUNGEON_CLEAR)
 					{
-						num2 = 1;
+						need_num = 1;
 					}
-					bool flag = this.GetCurrentNumNormalMission(missionData) >= num2;
-					if (flag)
+					if (this.GetCurrentNumNormalMission(missionData) >= need_num)
 					{
 						int item_id = missionData.item_id;
 						if (item_id != 20000)
@@ -565,8 +560,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			if (!SaveDataManager.MissionData.IsDailyMissionClear(SaveDataManager.MissionData.list_daily_mission[m]))
 			{
 				missionData = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[m]);
-				bool flag2 = this.GetCurrentNumDailyMission(missionData) >= missionData.achieve_num;
-				if (flag2)
+				if (this.GetCurrentNumDailyMission(missionData) >= missionData.achieve_num)
 				{
 					int item_id2 = missionData.item_id;
 					if (item_id2 != 20000)
