@@ -264,7 +264,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 				UnityEngine.Object.Destroy(transform.gameObject);
 			}
 		}
-		int num = 0;
+		int row_cnt = 0;
 		ExcelData_Mission.MissionList missionList = DatabaseManager.Misson.cell_list[0];
 		ExcelData_Mission.MissionData missionData = null;
 		for (int i = 0; i < missionList.list_mission_data.Count; i++)
@@ -283,10 +283,10 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 					{
 						GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
 						Mission_Row component = gameObject.GetComponent<Mission_Row>();
-						gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - (float)num * this.LIST_OFFSET, 0f);
+						gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
 						component.SetData(missionData.id, this.root_type);
-						num++;
-						gameObject.GetComponent<MotionTween>().StartMotion((float)num * MotionTween.LIST_INTERVAL_TIME);
+						row_cnt++;
+						gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 					}
 				}
 			}
@@ -305,21 +305,21 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 					}
 					if (this.GetCurrentNumNormalMission(missionData) < need_num)
 					{
-						GameObject gameObject2 = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
-						Mission_Row component2 = gameObject2.GetComponent<Mission_Row>();
-						gameObject2.transform.SetLocalPosition(0f, this.LIST_START_Y - (float)num * this.LIST_OFFSET, 0f);
-						component2.SetData(missionData.id, this.root_type);
-						num++;
-						gameObject2.GetComponent<MotionTween>().StartMotion((float)num * MotionTween.LIST_INTERVAL_TIME);
+						GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
+						Mission_Row component = gameObject.GetComponent<Mission_Row>();
+						gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+						component.SetData(missionData.id, this.root_type);
+						row_cnt++;
+						gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 					}
 				}
 			}
 		}
-		float num4 = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * (float)num) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * (float)num - this.DUMMY_SIZE_HEIGHT)));
-		this.sp_dummy.SetRect(0f, 0f, this.DUMMY_SIZE_WIDTH, num4);
+		float dummy_height = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * row_cnt) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * row_cnt - this.DUMMY_SIZE_HEIGHT)));
+		this.sp_dummy.SetRect(0f, 0f, this.DUMMY_SIZE_WIDTH, dummy_height);
 		this.sp_dummy.transform.SetLocalPositionX(-50f);
-		this.sp_dummy.transform.SetLocalPositionY(-((num4 - this.DUMMY_SIZE_HEIGHT) / 2f));
-		this.col_dummy.size = new Vector3(this.DUMMY_SIZE_WIDTH, num4);
+		this.sp_dummy.transform.SetLocalPositionY(-((dummy_height - this.DUMMY_SIZE_HEIGHT) / 2f));
+		this.col_dummy.size = new Vector3(this.DUMMY_SIZE_WIDTH, dummy_height);
 		this.scroll_view.ResetPosition();
 	}
 
@@ -336,58 +336,58 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			}
 		}
 		int count = SaveDataManager.MissionData.list_daily_mission.Count;
-		int num = 0;
+		int row_cnt = 0;
 		for (int i = 0; i < count; i++)
 		{
-			ExcelData_Mission.MissionData dataAtId = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[i]);
+			ExcelData_Mission.MissionData missionData = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[i]);
 			if (!SaveDataManager.MissionData.IsDailyMissionClear(SaveDataManager.MissionData.list_daily_mission[i]))
 			{
-				if (this.GetCurrentNumDailyMission(dataAtId) >= dataAtId.achieve_num)
+				if (this.GetCurrentNumDailyMission(missionData) >= missionData.achieve_num)
 				{
 					GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
 					Mission_Row component = gameObject.GetComponent<Mission_Row>();
-					gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - (float)num * this.LIST_OFFSET, 0f);
+					gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
 					component.SetData(SaveDataManager.MissionData.list_daily_mission[i], this.root_type);
-					num++;
+					row_cnt++;
 					UnityEngine.Debug.Log("a_plus:");
-					gameObject.GetComponent<MotionTween>().StartMotion((float)num * MotionTween.LIST_INTERVAL_TIME);
+					gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 				}
 			}
 		}
 		for (int j = 0; j < count; j++)
 		{
-			ExcelData_Mission.MissionData dataAtId2 = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[j]);
+			ExcelData_Mission.MissionData missionData = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[j]);
 			if (!SaveDataManager.MissionData.IsDailyMissionClear(SaveDataManager.MissionData.list_daily_mission[j]))
 			{
-				if (this.GetCurrentNumDailyMission(dataAtId2) < dataAtId2.achieve_num)
+				if (this.GetCurrentNumDailyMission(missionData) < missionData.achieve_num)
 				{
-					GameObject gameObject2 = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
-					Mission_Row component2 = gameObject2.GetComponent<Mission_Row>();
-					gameObject2.transform.SetLocalPosition(0f, this.LIST_START_Y - (float)num * this.LIST_OFFSET, 0f);
-					component2.SetData(SaveDataManager.MissionData.list_daily_mission[j], this.root_type);
-					num++;
-					gameObject2.GetComponent<MotionTween>().StartMotion((float)num * MotionTween.LIST_INTERVAL_TIME);
+					GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
+					Mission_Row component = gameObject.GetComponent<Mission_Row>();
+					gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+					component.SetData(SaveDataManager.MissionData.list_daily_mission[j], this.root_type);
+					row_cnt++;
+					gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 				}
 			}
 		}
 		for (int k = 0; k < count; k++)
 		{
-			ExcelData_Mission.MissionData dataAtId3 = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[k]);
+			ExcelData_Mission.MissionData missionData = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[k]);
 			if (SaveDataManager.MissionData.IsDailyMissionClear(SaveDataManager.MissionData.list_daily_mission[k]))
 			{
-				GameObject gameObject3 = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
-				Mission_Row component3 = gameObject3.GetComponent<Mission_Row>();
-				gameObject3.transform.SetLocalPosition(0f, this.LIST_START_Y - (float)num * this.LIST_OFFSET, 0f);
-				component3.SetData(SaveDataManager.MissionData.list_daily_mission[k], this.root_type);
-				num++;
-				gameObject3.GetComponent<MotionTween>().StartMotion((float)num * MotionTween.LIST_INTERVAL_TIME);
+				GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
+				Mission_Row component = gameObject.GetComponent<Mission_Row>();
+				gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+				component.SetData(SaveDataManager.MissionData.list_daily_mission[k], this.root_type);
+				row_cnt++;
+				gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 			}
 		}
-		float num2 = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * (float)num) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * (float)num - this.DUMMY_SIZE_HEIGHT)));
-		this.sp_dummy.SetRect(0f, 0f, this.DUMMY_SIZE_WIDTH, num2);
+		float dummy_height = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * row_cnt) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * row_cnt - this.DUMMY_SIZE_HEIGHT)));
+		this.sp_dummy.SetRect(0f, 0f, this.DUMMY_SIZE_WIDTH, dummy_height);
 		this.sp_dummy.transform.SetLocalPositionX(-50f);
-		this.sp_dummy.transform.SetLocalPositionY(-((num2 - this.DUMMY_SIZE_HEIGHT) / 2f));
-		this.col_dummy.size = new Vector3(this.DUMMY_SIZE_WIDTH, num2);
+		this.sp_dummy.transform.SetLocalPositionY(-((dummy_height - this.DUMMY_SIZE_HEIGHT) / 2f));
+		this.col_dummy.size = new Vector3(this.DUMMY_SIZE_WIDTH, dummy_height);
 		this.scroll_view.ResetPosition();
 	}
 
@@ -403,24 +403,24 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 				UnityEngine.Object.Destroy(transform.gameObject);
 			}
 		}
-		int num = 0;
+		int row_cnt = 0;
 		for (int i = 0; i < this.present_data.present.Count; i++)
 		{
 			if (!SaveDataManager.PresentReceive.IsCheckReceived(this.present_data.present[i].date))
 			{
 				GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_present);
 				Present_Row component = gameObject.GetComponent<Present_Row>();
-				gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - (float)num * this.LIST_OFFSET, 0f);
+				gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
 				component.SetData(this.present_data.present[i].message, this.present_data.present[i].code, this.present_data.present[i].number, this.present_data.present[i].date);
-				num++;
-				gameObject.GetComponent<MotionTween>().StartMotion((float)num * MotionTween.LIST_INTERVAL_TIME);
+				row_cnt++;
+				gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 			}
 		}
-		float num2 = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * (float)num) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * (float)num - this.DUMMY_SIZE_HEIGHT)));
-		this.sp_dummy.SetRect(0f, 0f, this.DUMMY_SIZE_WIDTH, num2);
+		float dummy_height = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * row_cnt) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * row_cnt - this.DUMMY_SIZE_HEIGHT)));
+		this.sp_dummy.SetRect(0f, 0f, this.DUMMY_SIZE_WIDTH, dummy_height);
 		this.sp_dummy.transform.SetLocalPositionX(-50f);
-		this.sp_dummy.transform.SetLocalPositionY(-((num2 - this.DUMMY_SIZE_HEIGHT) / 2f));
-		this.col_dummy.size = new Vector3(this.DUMMY_SIZE_WIDTH, num2);
+		this.sp_dummy.transform.SetLocalPositionY(-((dummy_height - this.DUMMY_SIZE_HEIGHT) / 2f));
+		this.col_dummy.size = new Vector3(this.DUMMY_SIZE_WIDTH, dummy_height);
 		this.scroll_view.ResetPosition();
 	}
 
