@@ -61,17 +61,17 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 				return;
 			}
 			this.present_data = _data.presentData;
-			int num = 0;
+			int unreceived_cnt = 0;
 			for (int i = 0; i < this.present_data.present.Count; i++)
 			{
 				if (!SaveDataManager.PresentReceive.IsCheckReceived(this.present_data.present[i].date))
 				{
-					num++;
+					unreceived_cnt++;
 				}
 			}
-			SaveDataManager.temp_present_notify_cnt = num;
+			SaveDataManager.temp_present_notify_cnt = unreceived_cnt;
 			Singleton<SaveDataManager>.Instance.CheckLoginDateTime(_data.time.nowDateTime);
-			if (num <= 0)
+			if (unreceived_cnt <= 0)
 			{
 				this.OnClickDailyMissionTab();
 			}
@@ -79,11 +79,11 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			{
 				this.OnClickPresenetTab();
 			}
-			if (Singleton<SaveDataManager>.Instance.GetTutorialData(9) <= 0)
+			if (Singleton<SaveDataManager>.Instance.GetTutorialData((int)Tutorial.LEGION_BRANCH) <= 0)
 			{
 				Singleton<DialogManager>.Instance.OpenNavigator(delegate
 				{
-					Singleton<SaveDataManager>.Instance.SetTutorialData(9, 1);
+					Singleton<SaveDataManager>.Instance.SetTutorialData((int)Tutorial.LEGION_BRANCH, 1);
 				}, ExcelData_Navigator.SceneType.TutorialLegionBranch);
 			}
 		}).CallPresentGetList();
@@ -92,130 +92,128 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 	public int GetCurrentNumNormalMission(ExcelData_Mission.MissionData _data)
 	{
 		int achieve_num = _data.achieve_num;
-		int num = 0;
-		ExcelData_Mission.AchieveType achieve_type = _data.achieve_type;
-		switch (achieve_type)
+		int current_num = 0;
+		switch (_data.achieve_type)
 		{
 		case ExcelData_Mission.AchieveType.LOGIN:
-			num = AchievementManager.TotalData.play_dates;
+			current_num = AchievementManager.TotalData.play_dates;
 			break;
 		case ExcelData_Mission.AchieveType.DAMAGE:
-			num = AchievementManager.TotalData.maximum_damage;
+			current_num = AchievementManager.TotalData.maximum_damage;
 			break;
 		case ExcelData_Mission.AchieveType.RETRY:
-			num = AchievementManager.TotalData.retry;
+			current_num = AchievementManager.TotalData.retry;
 			break;
 		case ExcelData_Mission.AchieveType.LEVEL:
-			num = PlayerManager.BaseStatus.level;
+			current_num = PlayerManager.BaseStatus.level;
 			break;
 		case ExcelData_Mission.AchieveType.DUNGEON_CLEAR:
 			if (Singleton<SaveDataManager>.Instance.GetCurrentDungeonIdx(true) > _data.achieve_num + 1)
 			{
-				num = 1;
+				current_num = 1;
 			}
 			else
 			{
-				num = 0;
+				current_num = 0;
 			}
 			achieve_num = 1;
 			break;
 		case ExcelData_Mission.AchieveType.QUEST_CLEAR:
-			num = AchievementManager.TotalData.quest_clear;
+			current_num = AchievementManager.TotalData.quest_clear;
 			break;
 		case ExcelData_Mission.AchieveType.ENEMY_DEFEAT:
-			num = AchievementManager.TotalData.enemy_defeat;
+			current_num = AchievementManager.TotalData.enemy_defeat;
 			break;
 		case ExcelData_Mission.AchieveType.FRIEND_NUM:
-			num = AchievementManager.TotalData.friend_num;
+			current_num = AchievementManager.TotalData.friend_num;
 			break;
 		case ExcelData_Mission.AchieveType.COLOSSEUM_TOTAL_NUM:
-			num = AchievementManager.TotalData.colosseum_win + AchievementManager.TotalData.colosseum_lose;
+			current_num = AchievementManager.TotalData.colosseum_win + AchievementManager.TotalData.colosseum_lose;
 			break;
 		case ExcelData_Mission.AchieveType.MONSTER_SHPERE_TOTAL_NUM:
-			num = AchievementManager.TotalData.monster_sphere;
+			current_num = AchievementManager.TotalData.monster_sphere;
 			break;
 		case ExcelData_Mission.AchieveType.DAILY_CLEAR:
-			num = AchievementManager.TotalData.daily_clear;
+			current_num = AchievementManager.TotalData.daily_clear;
 			break;
 		case ExcelData_Mission.AchieveType.NICKNAME_NUM:
-			num = AchievementManager.GetNicknameCnt();
+			current_num = AchievementManager.GetNicknameCnt();
 			break;
 		case ExcelData_Mission.AchieveType.COLOSSEUM_WIN_NUM:
-			num = AchievementManager.TotalData.colosseum_win;
+			current_num = AchievementManager.TotalData.colosseum_win;
 			break;
 		case ExcelData_Mission.AchieveType.MUNIMUNI_NUM:
-			num = AchievementManager.TotalData.munimuni;
+			current_num = AchievementManager.TotalData.munimuni;
 			break;
 		case ExcelData_Mission.AchieveType.BREAK_ORE:
-			num = AchievementManager.TotalData.break_ore;
+			current_num = AchievementManager.TotalData.break_ore;
 			break;
 		case ExcelData_Mission.AchieveType.STRENGTH:
-			num = AchievementManager.TotalData.strength;
+			current_num = AchievementManager.TotalData.strength;
 			break;
 		}
-		num = ((num > achieve_num) ? achieve_num : num);
-		return num;
+		current_num = ((current_num > achieve_num) ? achieve_num : current_num);
+		return current_num;
 	}
 
 	public int GetCurrentNumDailyMission(ExcelData_Mission.MissionData _data)
 	{
 		int achieve_num = _data.achieve_num;
-		int num = 0;
-		ExcelData_Mission.AchieveType achieve_type = _data.achieve_type;
-		switch (achieve_type)
+		int current_num = 0;
+		switch (_data.achieve_type)
 		{
 		case ExcelData_Mission.AchieveType.LOGIN:
-			num = AchievementManager.DailyData.play_dates;
+			current_num = AchievementManager.DailyData.play_dates;
 			break;
 		case ExcelData_Mission.AchieveType.DAMAGE:
-			num = AchievementManager.DailyData.maximum_damage;
+			current_num = AchievementManager.DailyData.maximum_damage;
 			break;
 		case ExcelData_Mission.AchieveType.RETRY:
-			num = AchievementManager.DailyData.retry;
+			current_num = AchievementManager.DailyData.retry;
 			break;
 		case ExcelData_Mission.AchieveType.LEVEL:
 		case ExcelData_Mission.AchieveType.DUNGEON_CLEAR:
 		case ExcelData_Mission.AchieveType.NICKNAME_NUM:
-			num = 0;
+			current_num = 0;
 			break;
 		case ExcelData_Mission.AchieveType.QUEST_CLEAR:
-			num = AchievementManager.DailyData.quest_clear;
+			current_num = AchievementManager.DailyData.quest_clear;
 			break;
 		case ExcelData_Mission.AchieveType.ENEMY_DEFEAT:
-			num = AchievementManager.DailyData.enemy_defeat;
+			current_num = AchievementManager.DailyData.enemy_defeat;
 			break;
 		case ExcelData_Mission.AchieveType.FRIEND_NUM:
-			num = AchievementManager.DailyData.friend_num;
+			current_num = AchievementManager.DailyData.friend_num;
 			break;
 		case ExcelData_Mission.AchieveType.COLOSSEUM_TOTAL_NUM:
-			num = AchievementManager.DailyData.colosseum_win + AchievementManager.DailyData.colosseum_lose;
+			current_num = AchievementManager.DailyData.colosseum_win + AchievementManager.DailyData.colosseum_lose;
 			break;
 		case ExcelData_Mission.AchieveType.MONSTER_SHPERE_TOTAL_NUM:
-			num = AchievementManager.DailyData.monster_sphere;
+			current_num = AchievementManager.DailyData.monster_sphere;
 			break;
 		case ExcelData_Mission.AchieveType.DAILY_CLEAR:
-			num = AchievementManager.DailyData.daily_clear;
+			current_num = AchievementManager.DailyData.daily_clear;
 			break;
 		case ExcelData_Mission.AchieveType.COLOSSEUM_WIN_NUM:
-			num = AchievementManager.DailyData.colosseum_win;
+			current_num = AchievementManager.DailyData.colosseum_win;
 			break;
 		case ExcelData_Mission.AchieveType.MUNIMUNI_NUM:
-			num = AchievementManager.DailyData.munimuni;
+			current_num = AchievementManager.DailyData.munimuni;
 			break;
 		case ExcelData_Mission.AchieveType.BREAK_ORE:
-			num = AchievementManager.DailyData.break_ore;
+			current_num = AchievementManager.DailyData.break_ore;
 			break;
 		case ExcelData_Mission.AchieveType.STRENGTH:
-			num = AchievementManager.DailyData.strength;
+			current_num = AchievementManager.DailyData.strength;
 			break;
 		}
-		num = ((num > achieve_num) ? achieve_num : num);
-		return num;
+		current_num = ((current_num > achieve_num) ? achieve_num : current_num);
+		return current_num;
 	}
 
 	public int GetMissionAchieveCnt()
 	{
-		int num = 0;
+		int achieve_cnt = 0;
 		ExcelData_Mission.MissionList missionList = DatabaseManager.Misson.cell_list[0];
 		ExcelData_Mission.MissionData missionData = null;
 		for (int i = 0; i < missionList.list_mission_data.Count; i++)
@@ -232,7 +230,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 					}
 					if (this.GetCurrentNumNormalMission(missionData) >= need_num)
 					{
-						num++;
+						achieve_cnt++;
 					}
 				}
 			}
@@ -245,11 +243,11 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 				missionData = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[j]);
 				if (this.GetCurrentNumDailyMission(missionData) >= missionData.achieve_num)
 				{
-					num++;
+					achieve_cnt++;
 				}
 			}
 		}
-		return num;
+		return achieve_cnt;
 	}
 
 	public void OnClickNormalMissionTab()
@@ -484,7 +482,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 		List<int> list_item = new List<int>();
 		List<int> list_noraml_mission_id = new List<int>();
 		List<int> list_daily_mission_id = new List<int>();
-		int num = 0;
+		int receive_cnt = 0;
 		for (int i = 0; i < this.present_data.present.Count; i++)
 		{
 			if (!SaveDataManager.PresentReceive.IsCheckReceived(this.present_data.present[i].date))
@@ -508,7 +506,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 				{
 					orb += this.present_data.present[i].number;
 				}
-				num++;
+				receive_cnt++;
 			}
 		}
 		ExcelData_Mission.MissionList missionList = DatabaseManager.Misson.cell_list[0];
@@ -549,7 +547,7 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 						SaveDataManager.MissionData.AddNormalMission(missionData.id);
 						list_noraml_mission_id.Add(missionData.id);
 						k = -1;
-						num++;
+						receive_cnt++;
 					}
 				}
 			}
@@ -562,10 +560,10 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 				missionData = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[m]);
 				if (this.GetCurrentNumDailyMission(missionData) >= missionData.achieve_num)
 				{
-					int item_id2 = missionData.item_id;
-					if (item_id2 != 20000)
+					int item_id = missionData.item_id;
+					if (item_id != 20000)
 					{
-						if (item_id2 != 20001)
+						if (item_id != 20001)
 						{
 							for (int n = 0; n < missionData.item_num; n++)
 							{
@@ -583,19 +581,19 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 					}
 					SaveDataManager.MissionData.AddDailyMission(missionData.id);
 					list_daily_mission_id.Add(missionData.id);
-					num++;
+					receive_cnt++;
 				}
 			}
 		}
-		if (num > 0)
+		if (receive_cnt > 0)
 		{
-			for (int num3 = 0; num3 < list_noraml_mission_id.Count; num3++)
+			for (int i = 0; i < list_noraml_mission_id.Count; i++)
 			{
-				SaveDataManager.MissionData.SubNormalMission(list_noraml_mission_id[num3]);
+				SaveDataManager.MissionData.SubNormalMission(list_noraml_mission_id[i]);
 			}
-			for (int num4 = 0; num4 < list_daily_mission_id.Count; num4++)
+			for (int j = 0; j < list_daily_mission_id.Count; j++)
 			{
-				SaveDataManager.MissionData.SubDailyMission(list_daily_mission_id[num4]);
+				SaveDataManager.MissionData.SubDailyMission(list_daily_mission_id[j]);
 			}
 			if (SaveDataManager.ItemEquipSlotCurrent > SaveDataManager.ItemEquipSlotMax)
 			{
@@ -645,10 +643,10 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 								SaveDataManager.Gold += gold;
 								list_str.Add(StringTable.LAYOUT_LEGION_BRANCH_COLLECT_GOLD.Replace("<cnt>", gold.ToString()));
 							}
-							for (int j2 = 0; j2 < list_item.Count; j2++)
+							for (int i = 0; i < list_item.Count; i++)
 							{
-								ItemManager.Add(list_item[j2]);
-								list_str.Add(DatabaseManager.Item.GetItemDataAtId(list_item[j2]).name);
+								ItemManager.Add(list_item[i]);
+								list_str.Add(DatabaseManager.Item.GetItemDataAtId(list_item[i]).name);
 							}
 							for (int j = 0; j < list_noraml_mission_id.Count; j++)
 							{
@@ -696,24 +694,24 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 						SaveDataManager.Gold += gold;
 						list_str.Add(StringTable.LAYOUT_LEGION_BRANCH_COLLECT_GOLD.Replace("<cnt>", gold.ToString()));
 					}
-					for (int j3 = 0; j3 < list_item.Count; j3++)
+					for (int i = 0; i < list_item.Count; i++)
 					{
-						ItemManager.Add(list_item[j3]);
-						list_str.Add(DatabaseManager.Item.GetItemDataAtId(list_item[j3]).name);
+						ItemManager.Add(list_item[i]);
+						list_str.Add(DatabaseManager.Item.GetItemDataAtId(list_item[i]).name);
 					}
-					for (int num5 = 0; num5 < list_noraml_mission_id.Count; num5++)
+					for (int j = 0; j < list_noraml_mission_id.Count; j++)
 					{
-						SaveDataManager.MissionData.AddNormalMission(list_noraml_mission_id[num5]);
+						SaveDataManager.MissionData.AddNormalMission(list_noraml_mission_id[j]);
 					}
-					for (int num6 = 0; num6 < list_daily_mission_id.Count; num6++)
+					for (int k = 0; k < list_daily_mission_id.Count; k++)
 					{
-						SaveDataManager.MissionData.AddDailyMission(list_daily_mission_id[num6]);
+						SaveDataManager.MissionData.AddDailyMission(list_daily_mission_id[k]);
 					}
-					for (int num7 = 0; num7 < this.present_data.present.Count; num7++)
+					for (int l = 0; l < this.present_data.present.Count; l++)
 					{
-						if (!SaveDataManager.PresentReceive.IsCheckReceived(this.present_data.present[num7].date))
+						if (!SaveDataManager.PresentReceive.IsCheckReceived(this.present_data.present[l].date))
 						{
-							SaveDataManager.PresentReceive.Add(this.present_data.present[num7].date);
+							SaveDataManager.PresentReceive.Add(this.present_data.present[l].date);
 						}
 					}
 					SaveDataManager.temp_present_notify_cnt = 0;
