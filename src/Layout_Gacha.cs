@@ -124,7 +124,7 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
         {
             widget_mulit_fp.alpha = 1f;
             col_multi_fp.enabled = true;
-            int cnt = SystemCalc.CheckValueLimit((int)(SaveDataManager.Fp / GACHA_FP_UNIT), GACHA_MULTI_MAX, 0);
+            int cnt = SystemCalc.CheckValueLimit(SaveDataManager.Fp / GACHA_FP_UNIT, GACHA_MULTI_MAX, 0);
             label_multi_fp.text = StringTable.LAYOUT_GACHA_MULTI_CAPTION.Replace("<cnt>", cnt.ToString());
         }
 
@@ -138,7 +138,7 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
         {
             widget_multi_orb.alpha = 1f;
             col_multi_orb.enabled = true;
-            int cnt = SystemCalc.CheckValueLimit((int)(SaveDataManager.Orb / GACHA_CURRENCY_UNIT), GACHA_MULTI_MAX, 0);
+            int cnt = SystemCalc.CheckValueLimit(SaveDataManager.Orb / GACHA_CURRENCY_UNIT, GACHA_MULTI_MAX, 0);
             label_multi_orb.text = StringTable.LAYOUT_GACHA_MULTI_CAPTION.Replace("<cnt>", cnt.ToString());
         }
 
@@ -176,10 +176,10 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 
 			//レア度によってリストを作る
 			List<ExcelData_Item.ItemData> list_tmp = new List<ExcelData_Item.ItemData>();
-            int num_rarity;
-			for(num_rarity = 0; num_rarity < (int)ExcelData_Item.Category.CARD; num_rarity++)
+            int category;
+			for(category = 0; category < (int)ExcelData_Item.Category.CARD; category++)
 			{
-				List<ExcelData_Item.ItemData> _list = data_item.GetItemListAtRarity(num_rarity, (ExcelData_Item.Rarity)rarity);
+				List<ExcelData_Item.ItemData> _list = data_item.GetItemListAtRarity(category, (ExcelData_Item.Rarity)rarity);
 
 				foreach (ExcelData_Item.ItemData _item in _list)
 				{
@@ -241,7 +241,7 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 
 				foreach (ExcelData_Item.ItemData _item in _list)
 				{
-					if ((int)_item.gacha_type == 0)
+					if (_item.gacha_type == ExcelData_Item.GachaType.DEFAULT)
 					{
 						list_tmp.Add(_item);
 					}
@@ -311,7 +311,7 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 			return;
 		}
 
-		cnt_lottery = SystemCalc.CheckValueLimit((int)(SaveDataManager.Fp / GACHA_FP_UNIT), GACHA_MULTI_MAX, 0);
+		cnt_lottery = SystemCalc.CheckValueLimit(SaveDataManager.Fp / GACHA_FP_UNIT, GACHA_MULTI_MAX, 0);
 
 		if (SaveDataManager.Fp < GACHA_FP_UNIT * cnt_lottery)
 		{
@@ -484,7 +484,7 @@ public class Layout_Gacha : CommonLib.Singleton<Layout_Gacha>
 			return;
 		}
 
-		cnt_lottery = SystemCalc.CheckValueLimit((int)(SaveDataManager.Orb / GACHA_CURRENCY_UNIT), GACHA_MULTI_MAX, 0);
+		cnt_lottery = SystemCalc.CheckValueLimit(SaveDataManager.Orb / GACHA_CURRENCY_UNIT, GACHA_MULTI_MAX, 0);
 
 		if (SaveDataManager.Orb < GACHA_CURRENCY_UNIT * cnt_lottery)
 		{
