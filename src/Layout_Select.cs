@@ -180,7 +180,7 @@ public class Layout_Select : Singleton<Layout_Select>
             Debug.Log( "add:" + add_exp );
             // This must be read before the tween starts. _UpdateExpValue applies only the part of
             // the tweened value above current_exp.
-            current_exp = (int)( select_data.exp );
+            current_exp = select_data.exp;
             // 現在の経験値から+addの値まで経験値量を更新
             iTween.ValueTo( gameObject, iTween.Hash( "from", current_exp, "to", current_exp + add_exp, "time", 0.5f, "onupdate", "_UpdateExpValue", "easetype", iTween.EaseType.easeOutQuad ) );
         } );
@@ -583,15 +583,15 @@ public class Layout_Select : Singleton<Layout_Select>
             CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage( DialogCommonMessage.Type.Simple_Close, StringTable.STRENGTH_START_CATION, () => { }, null, null );
             return false;
         }
-        int tmp = 0;
+        int material_cnt = 0;
         for ( int i = 0; i < list_item_material.Count; i++ )
         {
             if ( !string.IsNullOrEmpty( list_item_material[i].CurrentGuid ) )
             {
-                tmp++;
+                material_cnt++;
             }
         }
-        if ( tmp <= 0 )
+        if ( material_cnt <= 0 )
         {
             CommonLib.Singleton<DialogManager>.Instance.OpenCommonMessage( DialogCommonMessage.Type.Simple_Close, StringTable.STRENGTH_START_CATION, () => { }, null, null );
             return false;
