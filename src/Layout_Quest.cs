@@ -110,7 +110,7 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 			Destroy(child.gameObject);
 		}
 		
-		int row_select = 0;
+		int row_cnt = 0;
 		switch(type_dungeon)
 		{
 			case DungeonType.Normal:
@@ -140,7 +140,7 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 						row_obj.transform.SetLocalPosition(LIST_START_X, LIST_START_Y + (counter * LIST_OFFSET_Y), 0);
 						row.SetData(i, excel_data.cell_list[i], false);
 						row.act_click = OnClickDungeon;
-						row_select ++;
+						row_cnt ++;
 						counter--;
 						ListData.Add(row_obj.GetComponent<MotionTween>());
 						// ListData[i] matches the row added in this pass only because rows are
@@ -268,12 +268,12 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 					GameObject row_obj = NGUITools.AddChild(scroll_view.gameObject,prefab_dungeon_row);
 					// Event rows run top-down in the order they pass the filters, spaced 206 units
 					// apart from y 460.
-					row_obj.transform.SetLocalPosition(LIST_START_X, LIST_START_Y + (row_select * LIST_OFFSET_Y), 0);
+					row_obj.transform.SetLocalPosition(LIST_START_X, LIST_START_Y + (row_cnt * LIST_OFFSET_Y), 0);
 					
 					Quest_Dungeon_Row row = row_obj.GetComponent<Quest_Dungeon_Row>();
 					row.SetData(i, excel_data.cell_list[i], true);
 					row.act_click = OnClickDungeon;
-					row_select ++;
+					row_cnt ++;
 				
 					ListData.Add(row_obj.GetComponent<MotionTween>());
 					ListData[list_idx].StartMotion(list_idx * MotionTween.LIST_INTERVAL_TIME);
@@ -282,9 +282,9 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 				break;
 		}
 		//ダミーの調整
-		float dummy_height = DUMMY_SIZE_HEIGHT > Mathf.Abs(LIST_OFFSET_Y) * row_select ? 
+		float dummy_height = DUMMY_SIZE_HEIGHT > Mathf.Abs(LIST_OFFSET_Y) * row_cnt ? 
 			DUMMY_SIZE_HEIGHT : 
-			(DUMMY_SIZE_HEIGHT + ((Mathf.Abs(LIST_OFFSET_Y) * row_select) - DUMMY_SIZE_HEIGHT));
+			(DUMMY_SIZE_HEIGHT + ((Mathf.Abs(LIST_OFFSET_Y) * row_cnt) - DUMMY_SIZE_HEIGHT));
 
 		sp_dummy.SetRect(0,0,DUMMY_SIZE_WIDTH,dummy_height);
 		sp_dummy.transform.SetLocalPositionX(-50f);
@@ -302,9 +302,9 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 		});
 		
 		// Tutorial slot 2 stays at or below 0 until the quest navigator has closed once.
-		if ( CommonLib.Singleton<SaveDataManager>.Instance.GetTutorialData(2) <= 0 ) {
+		if ( CommonLib.Singleton<SaveDataManager>.Instance.GetTutorialData((int)Tutorial.QUEST) <= 0 ) {
 			CommonLib.Singleton<DialogManager>.Instance.OpenNavigator(()=>{
-				CommonLib.Singleton<SaveDataManager>.Instance.SetTutorialData(2,1);//クエスト説明完了
+				CommonLib.Singleton<SaveDataManager>.Instance.SetTutorialData((int)Tutorial.QUEST,1);//クエスト説明完了
 			 }, ExcelData_Navigator.SceneType.TutorialQuest);
 		}
 	}
@@ -328,7 +328,7 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 		}
 
 		ExcelData_DungeonArea.DungeonAreaList list_area = excel_data.cell_list[_id];
-		int row_select = 0;
+		int row_cnt = 0;
 		
 		int sheet_cnt = 0;
 		// For BOSS dungeons the visible area count is also capped by chapter progress, computed
@@ -366,7 +366,7 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 			row_obj.transform.SetLocalPosition(LIST_START_X, LIST_START_Y + (cnt * LIST_OFFSET_Y), 0);
 			row.SetData( list_area, i , (i < CommonLib.Singleton<SaveDataManager>.Instance.GetCurrentAreaIdx(list_area.list_name)),  type_dungeon == DungeonType.Event);
 			row.act_click = OnClickArea;
-			row_select ++;
+			row_cnt ++;
 			cnt--;
 			ListData.Add(row_obj.GetComponent<MotionTween>());
 			ListData[i].StartMotion((sheet_cnt-i) * MotionTween.LIST_INTERVAL_TIME);
@@ -379,9 +379,9 @@ public class Layout_Quest : CommonLib.Singleton<Layout_Quest> {
 		});
 		
 		//ダミーの調整
-		float dummy_height = DUMMY_SIZE_HEIGHT > Mathf.Abs(LIST_OFFSET_Y) * row_select ? 
+		float dummy_height = DUMMY_SIZE_HEIGHT > Mathf.Abs(LIST_OFFSET_Y) * row_cnt ? 
 			DUMMY_SIZE_HEIGHT : 
-			(DUMMY_SIZE_HEIGHT + ((Mathf.Abs(LIST_OFFSET_Y) * row_select) - DUMMY_SIZE_HEIGHT));
+			(DUMMY_SIZE_HEIGHT + ((Mathf.Abs(LIST_OFFSET_Y) * row_cnt) - DUMMY_SIZE_HEIGHT));
 
 		sp_dummy.SetRect(0,0,DUMMY_SIZE_WIDTH,dummy_height);
 		sp_dummy.transform.SetLocalPositionX(-50f);
