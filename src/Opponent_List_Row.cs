@@ -20,8 +20,7 @@ public class Opponent_List_Row : MonoBehaviour
 		{
 			':'
 		});
-		int team = _data.team;
-		switch (team)
+		switch (_data.team)
 		{
 		case 0:
 			this.sp_emblem.spriteName = "corps_symbol_01";

@@ -27,8 +27,7 @@ public class OtherPlayer_List_Row : MonoBehaviour
 		{
 			':'
 		});
-		int team = _data.team;
-		switch (team)
+		switch (_data.team)
 		{
 		case 0:
 			this.sp_emblem.spriteName = "corps_symbol_01";
@@ -90,8 +89,7 @@ public class OtherPlayer_List_Row : MonoBehaviour
 		{
 			':'
 		});
-		int team = _data.team;
-		switch (team)
+		switch (_data.team)
 		{
 		case 0:
 			this.sp_emblem.spriteName = "corps_symbol_01";
