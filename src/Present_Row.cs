@@ -19,10 +19,9 @@ public class Present_Row : MonoBehaviour
 		this.item_num = _num;
 		this.time = _time;
 		this.label_date.text = _time;
-		int num = this.item_id;
-		if (num != 20000)
+		if (this.item_id != 20000)
 		{
-			if (num != 20001)
+			if (this.item_id != 20001)
 			{
 				ExcelData_Item.ItemData itemDataAtId = DatabaseManager.Item.GetItemDataAtId(this.item_id);
 				this.label_item.text = itemDataAtId.name + StringTable.LAYOUT_LEGION_BRANCH_ITEM_NUM.Replace("<num>", this.item_num.ToString());
@@ -58,8 +57,7 @@ public class Present_Row : MonoBehaviour
 	public void OnClick()
 	{
 		string message_dialog = this.label_item.text + StringTable.LAYOUT_LEGION_BRANCH_ITEM_GET;
-		int num = this.item_id;
-		if (num == 20000)
+		if (this.item_id == 20000)
 		{
 			CommonLib.Singleton<DialogManager>.Instance.ChainSet(true);
 			CommonLib.Singleton<DialogManager>.Instance.StartConnect(delegate(NiftyNetwork.ReturnData _data)
@@ -84,7 +82,7 @@ public class Present_Row : MonoBehaviour
 				}
 			}).CallSetOrb(SaveDataManager.Orb + this.item_num);
 		}
-		else if (num != 20001)
+		else if (this.item_id != 20001)
 		{
 			if (SaveDataManager.ItemEquipSlotCurrent > SaveDataManager.ItemEquipSlotMax)
 			{
