@@ -52,20 +52,20 @@ public class Quest_Dungeon_Row : BaseTask
 		}
 		else
 		{
-			int num = 1;
+			int star_cnt = 1;
 			if (_id >= this.AREA_UNIT_NUM)
 			{
-				num += _id / this.AREA_UNIT_NUM;
+				star_cnt += _id / this.AREA_UNIT_NUM;
 			}
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < star_cnt; j++)
 			{
 				this.label_star.text += "★";
 			}
 		}
 		ExcelData_DungeonArea.DungeonAreaData dungeonAreaData = _list.list_dungeon_area_data[_list.list_dungeon_area_data.Count - 1];
-		int num2 = dungeonAreaData.list_enemy.Count - 1;
-		int id = dungeonAreaData.list_enemy[num2].id;
-		ExcelData_Enemy.EnemyData enemyDataAtId = DatabaseManager.Enemy.GetEnemyDataAtId(id);
+		int last_idx = dungeonAreaData.list_enemy.Count - 1;
+		int enemy_id = dungeonAreaData.list_enemy[last_idx].id;
+		ExcelData_Enemy.EnemyData enemyDataAtId = DatabaseManager.Enemy.GetEnemyDataAtId(enemy_id);
 		switch (enemyDataAtId.element)
 		{
 		case ExcelData_Enemy.Element.NORMAL:
