@@ -109,15 +109,7 @@ public class TreasureChest : CommonLib.BaseTask
 	{
 		// Starts slightly shrunk so the elastic scale to 1 gives a bounce.
 		this.transform.SetLocalScale(new Vector3(0.9f, 0.9f, 0.9f));
-		iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
-		{
-			"scale",
-			new Vector3(1f, 1f, 1f),
-			"time",
-			0.3f,
-			"easeType",
-			iTween.EaseType.easeOutElastic
-		}));
+		iTween.ScaleTo(base.gameObject, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 0.3f, "easeType", iTween.EaseType.easeOutElastic));
 		yield return new WaitForSeconds(0f);
 		CommonLib.Singleton<AudioManager>.Instance.PlaySe(AudioManager.SE.Door, -1);
 		this.anim.SetBool("ChestOpen", true);
@@ -144,17 +136,7 @@ public class TreasureChest : CommonLib.BaseTask
 		{
 			Animator animator = coin_obj.GetComponent<Animator>();
 			animator.SetBool("GetCoinBag", true);
-			iTween.ScaleTo(coin_obj, iTween.Hash(new object[]
-			{
-				"x",
-				1f,
-				"y",
-				1f,
-				"time",
-				0.2f,
-				"easetype",
-				iTween.EaseType.easeOutBack
-			}));
+			iTween.ScaleTo(coin_obj, iTween.Hash("x", 1f, "y", 1f, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
 		}
 		CommonLib.Singleton<AudioManager>.Instance.PlaySe(AudioManager.SE.MonsterCapture, -1);
 		yield return new WaitForSeconds(0.5f);
