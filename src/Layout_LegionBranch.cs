@@ -41,12 +41,11 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 		});
 		this.root_type = Layout_LegionBranch.RootType.Present;
 		this.SetTab(this.root_type);
-		foreach (object obj in this.scroll_view.transform)
+		foreach (Transform child in this.scroll_view.transform)
 		{
-			Transform transform = (Transform)obj;
-			if (!(transform.name == "_dummy"))
+			if (child.name != "_dummy")
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(child.gameObject);
 			}
 		}
 		Singleton<Scene_Home>.Instance.SetBackButton(true, delegate
@@ -254,12 +253,11 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 	{
 		this.root_type = Layout_LegionBranch.RootType.Mission;
 		this.SetTab(this.root_type);
-		foreach (object obj in this.scroll_view.transform)
+		foreach (Transform child in this.scroll_view.transform)
 		{
-			Transform transform = (Transform)obj;
-			if (!(transform.name == "_dummy"))
+			if (child.name != "_dummy")
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(child.gameObject);
 			}
 		}
 		int row_cnt = 0;
@@ -279,12 +277,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 					}
 					if (this.GetCurrentNumNormalMission(missionData) >= need_num)
 					{
-						GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
-						Mission_Row component = gameObject.GetComponent<Mission_Row>();
-						gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
-						component.SetData(missionData.id, this.root_type);
+						GameObject row_obj = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
+						Mission_Row row = row_obj.GetComponent<Mission_Row>();
+						row_obj.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+						row.SetData(missionData.id, this.root_type);
 						row_cnt++;
-						gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
+						row_obj.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 					}
 				}
 			}
@@ -303,12 +301,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 					}
 					if (this.GetCurrentNumNormalMission(missionData) < need_num)
 					{
-						GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
-						Mission_Row component = gameObject.GetComponent<Mission_Row>();
-						gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
-						component.SetData(missionData.id, this.root_type);
+						GameObject row_obj = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
+						Mission_Row row = row_obj.GetComponent<Mission_Row>();
+						row_obj.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+						row.SetData(missionData.id, this.root_type);
 						row_cnt++;
-						gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
+						row_obj.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 					}
 				}
 			}
@@ -325,12 +323,11 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 	{
 		this.root_type = Layout_LegionBranch.RootType.Daily;
 		this.SetTab(this.root_type);
-		foreach (object obj in this.scroll_view.transform)
+		foreach (Transform child in this.scroll_view.transform)
 		{
-			Transform transform = (Transform)obj;
-			if (!(transform.name == "_dummy"))
+			if (child.name != "_dummy")
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(child.gameObject);
 			}
 		}
 		int count = SaveDataManager.MissionData.list_daily_mission.Count;
@@ -342,13 +339,13 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			{
 				if (this.GetCurrentNumDailyMission(missionData) >= missionData.achieve_num)
 				{
-					GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
-					Mission_Row component = gameObject.GetComponent<Mission_Row>();
-					gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
-					component.SetData(SaveDataManager.MissionData.list_daily_mission[i], this.root_type);
+					GameObject row_obj = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
+					Mission_Row row = row_obj.GetComponent<Mission_Row>();
+					row_obj.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+					row.SetData(SaveDataManager.MissionData.list_daily_mission[i], this.root_type);
 					row_cnt++;
 					UnityEngine.Debug.Log("a_plus:");
-					gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
+					row_obj.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 				}
 			}
 		}
@@ -359,12 +356,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			{
 				if (this.GetCurrentNumDailyMission(missionData) < missionData.achieve_num)
 				{
-					GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
-					Mission_Row component = gameObject.GetComponent<Mission_Row>();
-					gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
-					component.SetData(SaveDataManager.MissionData.list_daily_mission[j], this.root_type);
+					GameObject row_obj = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
+					Mission_Row row = row_obj.GetComponent<Mission_Row>();
+					row_obj.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+					row.SetData(SaveDataManager.MissionData.list_daily_mission[j], this.root_type);
 					row_cnt++;
-					gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
+					row_obj.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 				}
 			}
 		}
@@ -373,12 +370,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 			ExcelData_Mission.MissionData missionData = DatabaseManager.Misson.GetDataAtId(SaveDataManager.MissionData.list_daily_mission[k]);
 			if (SaveDataManager.MissionData.IsDailyMissionClear(SaveDataManager.MissionData.list_daily_mission[k]))
 			{
-				GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
-				Mission_Row component = gameObject.GetComponent<Mission_Row>();
-				gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
-				component.SetData(SaveDataManager.MissionData.list_daily_mission[k], this.root_type);
+				GameObject row_obj = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_mission);
+				Mission_Row row = row_obj.GetComponent<Mission_Row>();
+				row_obj.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+				row.SetData(SaveDataManager.MissionData.list_daily_mission[k], this.root_type);
 				row_cnt++;
-				gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
+				row_obj.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 			}
 		}
 		float dummy_height = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * row_cnt) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * row_cnt - this.DUMMY_SIZE_HEIGHT)));
@@ -393,12 +390,11 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 	{
 		this.root_type = Layout_LegionBranch.RootType.Present;
 		this.SetTab(this.root_type);
-		foreach (object obj in this.scroll_view.transform)
+		foreach (Transform child in this.scroll_view.transform)
 		{
-			Transform transform = (Transform)obj;
-			if (!(transform.name == "_dummy"))
+			if (child.name != "_dummy")
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(child.gameObject);
 			}
 		}
 		int row_cnt = 0;
@@ -406,12 +402,12 @@ public class Layout_LegionBranch : Singleton<Layout_LegionBranch>
 		{
 			if (!SaveDataManager.PresentReceive.IsCheckReceived(this.present_data.present[i].date))
 			{
-				GameObject gameObject = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_present);
-				Present_Row component = gameObject.GetComponent<Present_Row>();
-				gameObject.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
-				component.SetData(this.present_data.present[i].message, this.present_data.present[i].code, this.present_data.present[i].number, this.present_data.present[i].date);
+				GameObject row_obj = NGUITools.AddChild(this.scroll_view.gameObject, this.prefab_present);
+				Present_Row row = row_obj.GetComponent<Present_Row>();
+				row_obj.transform.SetLocalPosition(0f, this.LIST_START_Y - row_cnt * this.LIST_OFFSET, 0f);
+				row.SetData(this.present_data.present[i].message, this.present_data.present[i].code, this.present_data.present[i].number, this.present_data.present[i].date);
 				row_cnt++;
-				gameObject.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
+				row_obj.GetComponent<MotionTween>().StartMotion(row_cnt * MotionTween.LIST_INTERVAL_TIME);
 			}
 		}
 		float dummy_height = ((this.DUMMY_SIZE_HEIGHT > Mathf.Abs(this.LIST_OFFSET) * row_cnt) ? this.DUMMY_SIZE_HEIGHT : (this.DUMMY_SIZE_HEIGHT + (Mathf.Abs(this.LIST_OFFSET) * row_cnt - this.DUMMY_SIZE_HEIGHT)));
