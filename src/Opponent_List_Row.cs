@@ -16,10 +16,7 @@ public class Opponent_List_Row : MonoBehaviour
 		this.label_name.text = _data.userName;
 		this.label_nickname.text = DatabaseManager.NickName.GetDataAtId(_data.nickname).name;
 		this.label_level.text = StringTable.PARAM_LEVEL + _data.level;
-		string[] array = _data.weapon.Split(new char[]
-		{
-			':'
-		});
+		string[] array = _data.weapon.Split(':');
 		switch (_data.team)
 		{
 		case 0:

@@ -23,10 +23,7 @@ public class OtherPlayer_List_Row : MonoBehaviour
 		this.label_level.text = StringTable.PARAM_LEVEL + _data.level;
 		this.user_id = _data.userId;
 		this.Geeted(_data.isGreeted);
-		this.array_weapon_data = _data.weapon.Split(new char[]
-		{
-			':'
-		});
+		this.array_weapon_data = _data.weapon.Split(':');
 		switch (_data.team)
 		{
 		case 0:
@@ -50,17 +47,14 @@ public class OtherPlayer_List_Row : MonoBehaviour
 		}
 		if (this.item_unit == null)
 		{
-			GameObject gameObject = PrefabManager.CreateInstance(base.gameObject, PrefabManager.LIST_ITEM_UNIT);
-			TransformExtension.SetLocalPosition(gameObject.transform, this.POS_ITEM_UNIT);
-			TransformExtension.SetLocalScale(gameObject.transform, this.SIZE_ITEM_UNIT);
-			this.item_unit = gameObject.GetComponent<ItemUnit>();
+			GameObject unit_obj = PrefabManager.CreateInstance(base.gameObject, PrefabManager.LIST_ITEM_UNIT);
+			unit_obj.transform.SetLocalPosition(this.POS_ITEM_UNIT);
+			unit_obj.transform.SetLocalScale(this.SIZE_ITEM_UNIT);
+			this.item_unit = unit_obj.GetComponent<ItemUnit>();
 		}
 		if (!string.IsNullOrEmpty(this.array_weapon_data[0]))
 		{
-			string[] array = this.array_weapon_data[0].Split(new char[]
-			{
-				'/'
-			});
+			string[] array = this.array_weapon_data[0].Split('/');
 			Item._Data data = new Item._Data();
 			data.item_id = int.Parse(array[NetworkDataDefine.WEAPON_DATA_ID]);
 			data.level = int.Parse(array[NetworkDataDefine.WEAPON_DATA_LEVEL]);
@@ -85,10 +79,7 @@ public class OtherPlayer_List_Row : MonoBehaviour
 		this.index = _index;
 		Debug.Log("isGreeted:" + _data.isGreeted);
 		this.Geeted(_data.isGreeted);
-		this.array_weapon_data = _data.weapon.Split(new char[]
-		{
-			':'
-		});
+		this.array_weapon_data = _data.weapon.Split(':');
 		switch (_data.team)
 		{
 		case 0:
@@ -112,17 +103,14 @@ public class OtherPlayer_List_Row : MonoBehaviour
 		}
 		if (this.item_unit == null)
 		{
-			GameObject gameObject = PrefabManager.CreateInstance(base.gameObject, PrefabManager.LIST_ITEM_UNIT);
-			TransformExtension.SetLocalPosition(gameObject.transform, this.POS_ITEM_UNIT);
-			TransformExtension.SetLocalScale(gameObject.transform, this.SIZE_ITEM_UNIT);
-			this.item_unit = gameObject.GetComponent<ItemUnit>();
+			GameObject unit_obj = PrefabManager.CreateInstance(base.gameObject, PrefabManager.LIST_ITEM_UNIT);
+			unit_obj.transform.SetLocalPosition(this.POS_ITEM_UNIT);
+			unit_obj.transform.SetLocalScale(this.SIZE_ITEM_UNIT);
+			this.item_unit = unit_obj.GetComponent<ItemUnit>();
 		}
 		if (!string.IsNullOrEmpty(this.array_weapon_data[0]))
 		{
-			string[] array = this.array_weapon_data[0].Split(new char[]
-			{
-				'/'
-			});
+			string[] array = this.array_weapon_data[0].Split('/');
 			Item._Data data = new Item._Data();
 			data.item_id = int.Parse(array[NetworkDataDefine.WEAPON_DATA_ID]);
 			data.level = int.Parse(array[NetworkDataDefine.WEAPON_DATA_LEVEL]);
