@@ -157,17 +157,7 @@ public class DialogNavigator : DialogBase
 		// The message window pops in halfway through the fade.
 		TaskManager.WaitAfterExec(WindowDefine.COMMON_DIALOG_SPPED * 0.5f, delegate()
 		{
-			iTween.ScaleTo(this.obj_message_window, iTween.Hash(new object[]
-			{
-				"x",
-				1f,
-				"y",
-				1f,
-				"time",
-				WindowDefine.COMMON_DIALOG_SPPED,
-				"easetype",
-				iTween.EaseType.easeOutBack
-			}));
+			iTween.ScaleTo(this.obj_message_window, iTween.Hash("x", 1f, "y", 1f, "time", WindowDefine.COMMON_DIALOG_SPPED, "easetype", iTween.EaseType.easeOutBack));
 		});
 		if (this.is_init)
 		{
@@ -341,17 +331,7 @@ public class DialogNavigator : DialogBase
 		if (!this.current_data.is_end)
 		{
 			ExcelData_Navigator.NavigatorData next_data = DatabaseManager.Navigator.GetNavigatorDataAtSceneIdx(this.current_data.scene, this.current_data.id);
-			iTween.ScaleTo(this.obj_message_window, iTween.Hash(new object[]
-			{
-				"x",
-				0f,
-				"y",
-				0f,
-				"time",
-				WindowDefine.COMMON_DIALOG_SPPED,
-				"easetype",
-				iTween.EaseType.easeInBack
-			}));
+			iTween.ScaleTo(this.obj_message_window, iTween.Hash("x", 0f, "y", 0f, "time", WindowDefine.COMMON_DIALOG_SPPED, "easetype", iTween.EaseType.easeInBack));
 			if (next_data != null)
 			{
 				this.current_data = next_data;
@@ -378,17 +358,7 @@ public class DialogNavigator : DialogBase
 		tween_position.ignoreTimeScale = false;
 		TweenAlpha tween_alpha = TweenAlpha.Begin(this.obj_navigator.gameObject, WindowDefine.COMMON_DIALOG_SPPED, 0.0f);
 		tween_alpha.ignoreTimeScale = false;
-		iTween.ScaleTo(this.obj_message_window, iTween.Hash(new object[]
-		{
-			"x",
-			0f,
-			"y",
-			0f,
-			"time",
-			WindowDefine.COMMON_DIALOG_SPPED,
-			"easetype",
-			iTween.EaseType.easeInBack
-		}));
+		iTween.ScaleTo(this.obj_message_window, iTween.Hash("x", 0f, "y", 0f, "time", WindowDefine.COMMON_DIALOG_SPPED, "easetype", iTween.EaseType.easeInBack));
 		TaskManager.WaitAfterExec(WindowDefine.COMMON_DIALOG_SPPED, delegate()
 		{
 			this.gameObject.SetActive(false);

@@ -44,17 +44,7 @@ public class DialogNetworkConnect : DialogBase
 		iTween.Stop(this.root_dialog.gameObject, "scale");
 		this.root_dialog.transform.SetLocalScaleToZero();
 		this.root_dialog.gameObject.SetActive(true);
-		iTween.ScaleTo(this.root_dialog.gameObject, iTween.Hash(new object[]
-		{
-			"x",
-			1f,
-			"y",
-			1f,
-			"time",
-			WindowDefine.COMMON_DIALOG_SPPED,
-			"easetype",
-			iTween.EaseType.easeOutBack
-		}));
+		iTween.ScaleTo(this.root_dialog.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", WindowDefine.COMMON_DIALOG_SPPED, "easetype", iTween.EaseType.easeOutBack));
 		this.obj_buttons_root.SetActive(true);
 		// Buttons start invisible and fade in only after the pop-in finishes, so they are not
 		// pressed mid-animation.
@@ -69,17 +59,7 @@ public class DialogNetworkConnect : DialogBase
 	public void Close()
 	{
 		iTween.Stop(this.root_dialog.gameObject, "scale");
-		iTween.ScaleTo(this.root_dialog.gameObject, iTween.Hash(new object[]
-		{
-			"x",
-			0f,
-			"y",
-			0f,
-			"time",
-			WindowDefine.COMMON_DIALOG_SPPED,
-			"easetype",
-			iTween.EaseType.easeInBack
-		}));
+		iTween.ScaleTo(this.root_dialog.gameObject, iTween.Hash("x", 0f, "y", 0f, "time", WindowDefine.COMMON_DIALOG_SPPED, "easetype", iTween.EaseType.easeInBack));
 		TaskManager.WaitAfterExec(WindowDefine.COMMON_DIALOG_SPPED, delegate
 		{
 			this.root_dialog.gameObject.SetActive(false);

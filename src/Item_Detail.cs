@@ -215,13 +215,7 @@ public class Item_Detail : MonoBehaviour
 			this.label_mat.text = (this.base_data.mat * 10).ToString();
 			this.label_mdf.text = (this.base_data.mdf * 10).ToString();
 			this.label_spd.text = (this.base_data.spd * 10).ToString();
-			this.label_level.text = string.Concat(new object[]
-			{
-				string.Empty,
-				1,
-				"/",
-				level_cap
-			});
+			this.label_level.text = 1 + "/" + level_cap;
 			this.monster_unit.SetData(string.Empty);
 			this.label_monster_name.text = StringTable.PARAM_NONE;
 			this.label_monster_status_up.text = StringTable.PARAM_NONE;
@@ -460,13 +454,7 @@ public class Item_Detail : MonoBehaviour
 				this.label_mdf.text = (this.item_data.GetLevelCalcValue(Item.CalcState.MDF) * 10).ToString();
 				this.label_spd.text = (this.item_data.GetLevelCalcValue(Item.CalcState.SPD) * 10).ToString();
 			}
-			this.label_level.text = string.Concat(new object[]
-			{
-				string.Empty,
-				this.item_data.level,
-				"/",
-				this.item_data.GetLevelCap()
-			});
+			this.label_level.text = this.item_data.level + "/" + this.item_data.GetLevelCap();
 			ExcelData_Skill.SkillData skill_data = null;
 			for (int i = 0; i < this.base_data.array_skill_id.Length; i++)
 			{
